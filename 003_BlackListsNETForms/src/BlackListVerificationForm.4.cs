@@ -4,7 +4,6 @@ using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;

@@ -8,7 +8,6 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraTab;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
@@ -17,7 +16,6 @@ using CoreBlackListsBL = LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessL
 using LORVAVEX.PROCNASA.Controls;
 using System.Xml.Serialization;
 using System.Data.OleDb;
-using DevExpress.XtraWizard;
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.Common;
 using System.Linq;

@@ -7,17 +7,12 @@ using System.Windows.Forms;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Download;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.GeneralConfig;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataAccess.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.GeneralConfig;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
 using LORVAVEX.MINETRA.WinForms.Common.Classes;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.Controls;
 using DevExpress.XtraEditors;
-using DevExpress.Utils.Menu;
-using BlackListsNET.Core.GeneralLogs;
-using BlackListsNET.Core.DataAccess.Auditoria;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Forms;
 
 namespace BlackListsNET.Forms
 {

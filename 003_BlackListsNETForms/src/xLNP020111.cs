@@ -5,7 +5,6 @@ namespace BlackListsNET.Forms
     using LORVAVEX.MINETRA.WinForms;
     using System;
     using System.Windows.Forms;
-    using DevExpress.XtraEditors.DXErrorProvider;
     using System.Data;
     using LORVAVEX.MINETRA.WinForms.eBOOK;
     using LORVAVEX.MINETRA.WinForms.eBOOK.Forms;
@@ -13,15 +12,11 @@ namespace BlackListsNET.Forms
     using LORVAVEX.MINETRA.WinForms.Common.Classes;
     using DevExpress.XtraGrid.Columns;
     using System.Threading;
-    using DevExpress.XtraGrid.Views.Printing;
-    using DevExpress.XtraPrinting;
-    using DevExpress.XtraPrintingLinks;
     using System.Collections.Generic;
     using System.Linq;
     using DevExpress.XtraGrid;
     using DevExpress.XtraEditors.Controls;
     using DevExpress.Utils;
-    using LORVAVEX.PROCNASA.Common;
     using DevExpress.XtraEditors.Repository;
     using LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects;
     using LORVAVEX.MINETRA.CoreFoundation.Chk_Net.BusinessLayer;
@@ -37,7 +32,6 @@ namespace BlackListsNET.Forms
     using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
     using LORVAVEX.PROCNASA.BackgroundTask;
     using LORVAVEX.PROCNASA.Controls;
-    using LORVAVEX.PROCNASA.Forms;
     using LORVAVEX.PROCNASA.Forms.Generic;
     using BlackListsNET.Forms.Digitalizador;
 

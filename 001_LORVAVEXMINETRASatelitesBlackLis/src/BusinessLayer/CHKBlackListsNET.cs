@@ -52,7 +52,6 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.PresentationLayer.Configurations.Fec
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.PresentationLayer;
 
-using LORVAVEX.PROCNASA.Clases;
 
 
 

@@ -11,7 +11,7 @@ using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.DOF;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Properties;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

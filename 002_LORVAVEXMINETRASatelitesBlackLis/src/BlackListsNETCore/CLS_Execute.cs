@@ -12,12 +12,12 @@ using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verification;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Properties;
-using LORVAVEX.EVRERA;
-using LORVAVEX.EVRERA.BusinessLayer;
-using LORVAVEX.EVRERA.Classes;
-using LORVAVEX.EVRERA.DataAccess;
+using LORVAVEX.PROCNASA;
+using LORVAVEX.PROCNASA.BusinessLayer;
+using LORVAVEX.PROCNASA.Classes;
+using LORVAVEX.PROCNASA.DataAccess;
 using CLS_ProjectInfo = LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects.CLS_ProjectInfo;
-using Response = LORVAVEX.EVRERA.BusinessLayer.CLS_ServerZeroClient.Response;
+using Response = LORVAVEX.PROCNASA.BusinessLayer.CLS_ServerZeroClient.Response;
 
 namespace BlackListsNETCore
 {

@@ -4,16 +4,10 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DocumentTemplates;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.UserInterface;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.Print;
 using System.Windows.Forms;
 using Ionic.Zip;
-using Ionic.Crc;
-using Ionic.Zlib;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Books;
 using System.Drawing.Printing;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
@@ -23,12 +17,9 @@ using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.GeneralConfig;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Reports;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.GeneralConfig;
-using LORVAVEX.EVRERA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using DevExpress.XtraEditors;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.UserInterface.Articulo69B;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.BusinessPartner;
 
 namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
 {

@@ -1,4 +1,3 @@
-using LORVAVEX.MINETRA.Framework.FWCore.EntityObject;
 using System;
 
 namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects

@@ -1,10 +1,7 @@
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessPresentation.Common;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Common;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Common;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
 using LORVAVEX.MINETRA.WinForms.Common.Classes;
 using LORVAVEX.PROCNASA.BackgroundTask;

@@ -14,17 +14,14 @@ using DevExpress.XtraGrid.Views.Grid;
 
 using LORVAVEX.MINETRA.WinForms;
 using LORVAVEX.MINETRA.WinForms.Common;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.PROCNASA.Controls;
 
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verification;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
-using LORVAVEX.MINETRA.Procnasa.Persistence.Common;
 using LORVAVEX.MINETRA.CoreFoundation.Chk_Net.BusinessLayer;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Validations;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Structure;
 using LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects;
 
 using BlackListsNET.Properties;

@@ -293,7 +293,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 string _NameSheet = string.Empty;
                 // Any article other than Articulo69 gets the LN69B prefix.
                 if (Article == CLS_Enums_Info.ArticleType.Articulo69) _NameSheet = "LN69"; else _NameSheet = "LN69B";
-                Funciones Funciones = new Funciones();
+                Funciones.Funciones Funciones = new Funciones.Funciones();
 
 
                 #region Compañia

@@ -98,7 +98,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         #endregion ATRIBUTOS
 
         #region EVENTOS
-        public delegate void Callback(CLS_ResponseVerificationProcess_Info response);
         public event Callback OnCallback;
         #endregion EVENTOS
 

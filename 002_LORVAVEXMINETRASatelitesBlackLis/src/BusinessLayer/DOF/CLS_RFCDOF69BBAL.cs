@@ -10,14 +10,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.DOF
     using System.Net.Mail;
     using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.DOF;
     using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.DOF;
-    using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Result;
-    using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.XML;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
     using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
     using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
-    using Procnasa.Core.Utilerias;
     using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
     using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones;
     using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer;

@@ -9,24 +9,19 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones
 	using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Properties;
 	using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones;
 	using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
-	using LORVAVEX.EVRERA.BusinessLayer;
-	using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.InternalBooks;
+	using LORVAVEX.PROCNASA.BusinessLayer;
 	using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 	using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
-	using LORVAVEX.MINETRA.CoreFoundation.Login.Presentation.LoginForm;
 	using ClosedXML.Excel;
 	using System.Data;
 	using LORVAVEX.MINETRA.CoreFoundation.Chk_Net.BusinessLayer;
-	using LORVAVEX.MINETRA.CoreFoundation.CoreData.DataLayer;
 	using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Digitalizador;
 	using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Digitalizador;
-	using LORVAVEX.MINETRA.CoreFoundation.Chk_Net.DataLayer;
 	using DevExpress.XtraSplashScreen;
 	using Ionic.Zip;
 
 
 	using System.IO;
-	using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.BilletesDAL;
 	using System.Linq;
 	using System.Diagnostics;
 	using DevExpress.XtraEditors;
@@ -439,7 +434,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones
 							hojaExcel.Worksheet.Columns().AdjustToContents();
 						}
 
-						string FullPath = LORVAVEX.EVRERA.Funciones.mod_path_(Path) + FileName + ".xlsx";
+						string FullPath = LORVAVEX.PROCNASA.Funciones.mod_path_(Path) + FileName + ".xlsx";
 						LibroExcel.SaveAs(FullPath);
 						return true;
 					}
@@ -519,7 +514,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones
 							dtColumns = dtCombine.Clone();
 						}
 
-						string FullPath = LORVAVEX.EVRERA.Funciones.mod_path_(Path) + FileName + ".xlsx";
+						string FullPath = LORVAVEX.PROCNASA.Funciones.mod_path_(Path) + FileName + ".xlsx";
 						LibroExcel.SaveAs(FullPath);
 						return true;
 					}
@@ -651,7 +646,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones
 						var DocumentFile = BL.GetDocumentFileFromDb(info.FileDataId);
 						if (DocumentFile != null)
 						{
-							LORVAVEX.EVRERA.BusinessLayer.CLS_FileAccess.WriteFile(NFileName, DocumentFile);
+							LORVAVEX.PROCNASA.BusinessLayer.CLS_FileAccess.WriteFile(NFileName, DocumentFile);
 
 							System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo(NFileName);
 							startInfo.WorkingDirectory = RootPath;
@@ -705,7 +700,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones
 						hojaExcel.Worksheet.Cell(1, 1).InsertTable(dsXls);
 						hojaExcel.Worksheet.Columns().AdjustToContents();
 
-						string FullPath = LORVAVEX.EVRERA.Funciones.mod_path_(Path) + FileName;
+						string FullPath = LORVAVEX.PROCNASA.Funciones.mod_path_(Path) + FileName;
 						LibroExcel.SaveAs(FullPath);
 						return true;
 					}

@@ -2,7 +2,6 @@ using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Business.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Digitalizador;

@@ -7,14 +7,14 @@ using System.Threading;
 using System.Linq;
 using Ionic.Zip;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Download;
-using LORVAVEX.EVRERA.BackgroundTask;
+using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.GeneralConfig;
 using System.Net;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Download;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.ValidateSettingsLN;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Download;
-using LORVAVEX.EVRERA.BusinessLayer;
-using LORVAVEX.EVRERA.GLOBAL;
+using LORVAVEX.PROCNASA.BusinessLayer;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
@@ -1667,7 +1667,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 				_bodyMail = _bodyMail.Replace("@PROYECTO", estuderConfig.ClientName);
 				_bodyMail = _bodyMail.Replace("@EMPRESA", _comNam);
 				_bodyMail = _bodyMail.Replace("@FOLIODESCARGA", BitacoraInfo.Id.ToString());
-				_bodyMail = _bodyMail.Replace("@USUARIO", LORVAVEX.EVRERA.GLOBAL.gUsuario.Iniciales);
+				_bodyMail = _bodyMail.Replace("@USUARIO", LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
 				_bodyMail = _bodyMail.Replace("@FECHAINICIO", BitacoraInfo.FHA_FIN.ToString());
 				_bodyMail = _bodyMail.Replace("@FECHAPUBLICACION69", BitacoraInfo.FHA_CAMBIO_SAT_69.ToString());
 				_bodyMail = _bodyMail.Replace("@FECHAPUBLICACION69B", BitacoraInfo.FHA_CAMBIO_SAT_69B.ToString());
@@ -3134,7 +3134,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 				_bodyMail = _bodyMail.Replace("@PROYECTO", estuderConfig.ClientName);
 				_bodyMail = _bodyMail.Replace("@EMPRESA", _comNam);
 				_bodyMail = _bodyMail.Replace("@FOLIODESCARGA", BitacoraInfo.Id.ToString());
-				_bodyMail = _bodyMail.Replace("@USUARIO", LORVAVEX.EVRERA.GLOBAL.gUsuario.Iniciales);
+				_bodyMail = _bodyMail.Replace("@USUARIO", LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
 				_bodyMail = _bodyMail.Replace("@FECHAINICIO", BitacoraInfo.FHA_FIN.ToString());
 				_bodyMail = _bodyMail.Replace("@RESULTADO", _Res);
 
@@ -3301,7 +3301,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 				_bodyMail = _bodyMail.Replace("@PROYECTO", estuderConfig.ClientName);
 				_bodyMail = _bodyMail.Replace("@EMPRESA", _comNam);
 				_bodyMail = _bodyMail.Replace("@FOLIODESCARGA", BitacoraInfo.Id.ToString());
-				_bodyMail = _bodyMail.Replace("@USUARIO", LORVAVEX.EVRERA.GLOBAL.gUsuario.Iniciales);
+				_bodyMail = _bodyMail.Replace("@USUARIO", LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
 				_bodyMail = _bodyMail.Replace("@FECHAINICIO", BitacoraInfo.FHA_FIN.ToString());
 				_bodyMail = _bodyMail.Replace("@RESULTADO", _Res);
 
@@ -3479,7 +3479,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 				_bodyMail = _bodyMail.Replace("@EMPRESA", estuderConfig.ClientName);
 				_bodyMail = _bodyMail.Replace("@FOLIODESCARGADOF", BitacoraDOFInfo.Id.ToString());
 				_bodyMail = _bodyMail.Replace("@FOLIODESCARGANOT", BitacoraNotInfo.Id.ToString());
-				_bodyMail = _bodyMail.Replace("@USUARIO", LORVAVEX.EVRERA.GLOBAL.gUsuario.Iniciales);
+				_bodyMail = _bodyMail.Replace("@USUARIO", LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
 				_bodyMail = _bodyMail.Replace("@FECHAINICIODOF", BitacoraDOFInfo.FHA_FIN.ToString());
 				_bodyMail = _bodyMail.Replace("@FECHAINICIONOT", BitacoraNotInfo.FHA_FIN.ToString());
 				_bodyMail = _bodyMail.Replace("@RESULTADODOF", _ResDOF);

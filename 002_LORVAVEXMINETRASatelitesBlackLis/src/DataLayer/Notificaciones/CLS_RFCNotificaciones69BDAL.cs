@@ -7,23 +7,16 @@ using System.Data.SqlClient;
 using System.Globalization;
 using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
-using LORVAVEX.PROCNASA.GLOBAL;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.Utilities.Debug;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using ModEnums = LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.ModEnums;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.Utilities.Serialization;
-using LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using TDAO = LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer;
 using TBO = LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Notificaciones;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.GeneralConfig;
-using LORVAVEX.MINETRA.CoreFoundation.BusinessLayer.Catalogs.eBook;
 
-using LORVAVEX.MINETRA.CoreFoundation.DataLayer;
-using LORVAVEX.MINETRA.CoreFoundation.BusinessLayer;
 
-using LORVAVEX.MINETRA.CoreFoundation.Utilities;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.GeneralConfig;
 

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using System.Text;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 
 namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Evrera.Base;
 
 namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Bitacoras
 {

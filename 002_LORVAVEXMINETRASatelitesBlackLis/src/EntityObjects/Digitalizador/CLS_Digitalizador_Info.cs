@@ -1,4 +1,3 @@
-using Evrera.Base;
 
 namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Digitalizador
 {

@@ -1,5 +1,4 @@
 using System;
-using Evrera.Base;
 
 namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Download
 {

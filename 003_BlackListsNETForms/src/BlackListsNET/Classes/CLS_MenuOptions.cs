@@ -11,7 +11,6 @@ using LORVAVEX.MINETRA.CoreFoundation.MinetraLicenseService;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.Common.CommonClasses;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobantes;
@@ -22,7 +21,7 @@ using LORVAVEX.MINETRA.WinForms.eBook;
 using LORVAVEX.MINETRA.WinForms.eBook.Forms;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using LORVAVEX.PROCNASA.DataAccess;
-using LORVAVEX.PROCNASA.GLOBAL;
+using static LORVAVEX.PROCNASA.GLOBAL;
 using CLS_ProjectInfo = LORVAVEX.MINETRA.CoreFoundation.CHK_NET.EntityObjects.CLS_ProjectInfo;
 
 namespace BlackListsNET.Classes
