@@ -33,7 +33,19 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// La operación o verificación viene desde LORVAVEX
             /// </summary>
-            Todos = 1
+            Todos = 1,
+            /// <summary>
+            /// Igual a <see cref="Todos"/>: se verifica SAT, DOF y notificaciones
+            /// </summary>
+            SatDof = Todos,
+            /// <summary>
+            /// Igual a <see cref="Todos"/>, como la pone la verificación general
+            /// </summary>
+            Matriz = Todos,
+            /// <summary>
+            /// Igual a <see cref="Todos"/>, como la pone la verificación individual
+            /// </summary>
+            Invoice = Todos
         }
 
         /// <summary>
@@ -79,7 +91,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// La tabla guardará el registro en [dbo].[Aud_YearHistory]
             /// </summary>
-            Guardar = 1
+            Guardar = 1,
+            /// <summary>
+            /// Igual a <see cref="NoGuardar"/> (parámetro 0 del menú)
+            /// </summary>
+            Nuevos = NoGuardar,
+            /// <summary>
+            /// Igual a <see cref="Guardar"/> (parámetro 1 del menú)
+            /// </summary>
+            Todos = Guardar
         }
 
         /// <summary>
@@ -102,7 +122,35 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// No se necesita realizar el calculo
             /// </summary>
-            Ninguno = 3
+            Ninguno = 3,
+            /// <summary>
+            /// Igual a <see cref="Guardata"/>: comprobantes de Guardata
+            /// </summary>
+            CFDIs33 = Guardata,
+            /// <summary>
+            /// Igual a <see cref="AuditaNET"/>: comprobantes de Audita.NET
+            /// </summary>
+            CFDIs40 = AuditaNET,
+            /// <summary>
+            /// Igual a <see cref="Ambos"/>
+            /// </summary>
+            CXPPivoteCFDIs = Ambos,
+            /// <summary>
+            /// Igual a <see cref="Ninguno"/>
+            /// </summary>
+            CXPPivoteHistoricas = Ninguno,
+            /// <summary>
+            /// Igual a <see cref="Ambos"/>: se muestran los comprobantes de los dos módulos
+            /// </summary>
+            Null = Ambos,
+            /// <summary>
+            /// Igual a <see cref="AuditaNET"/>: se muestran los comprobantes del SAT (Audita.NET)
+            /// </summary>
+            Sat = AuditaNET,
+            /// <summary>
+            /// Igual a <see cref="Guardata"/>: se muestran los comprobantes de la empresa (Guardata)
+            /// </summary>
+            Correo = Guardata
         }
 
         /// <summary>
@@ -144,7 +192,51 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// No se necesita realizar la busqueda
             /// </summary>
-            Ninguno = 3
+            Ninguno = 3,
+            /// <summary>
+            /// El origen es la lista de RFCs capturada en la verificación individual
+            /// </summary>
+            SATList = 4,
+            /// <summary>
+            /// Igual a <see cref="Todos"/> (parámetro 0 del menú)
+            /// </summary>
+            RFC = Todos,
+            /// <summary>
+            /// Igual a <see cref="Proveedores"/> (parámetro 1 del menú)
+            /// </summary>
+            RazonSocial = Proveedores,
+            /// <summary>
+            /// Igual a <see cref="Clientes"/> (parámetro 2 del menú)
+            /// </summary>
+            Link = Clientes,
+            /// <summary>
+            /// Igual a <see cref="Todos"/>: proveedores y clientes
+            /// </summary>
+            Ambos = Todos,
+            /// <summary>
+            /// Igual a <see cref="Todos"/>
+            /// </summary>
+            Matriz = Todos,
+            /// <summary>
+            /// Igual a <see cref="Todos"/>
+            /// </summary>
+            SAT = Todos,
+            /// <summary>
+            /// Igual a <see cref="Clientes"/>
+            /// </summary>
+            Contribuyentes = Clientes,
+            /// <summary>
+            /// Igual a <see cref="Proveedores"/>
+            /// </summary>
+            SAT_PROVEEDOR = Proveedores,
+            /// <summary>
+            /// Igual a <see cref="Clientes"/>
+            /// </summary>
+            SAT_CLIENTE = Clientes,
+            /// <summary>
+            /// Igual a <see cref="Ninguno"/>
+            /// </summary>
+            NONE = Ninguno
         }
 
         /// <summary>
@@ -159,7 +251,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// Si agrega las columnas en el reporte concentrado
             /// </summary>
-            ConDetalles = 1
+            ConDetalles = 1,
+            /// <summary>
+            /// Igual a <see cref="ConDetalles"/>
+            /// </summary>
+            Detallado = ConDetalles,
+            /// <summary>
+            /// Igual a <see cref="SinDetalles"/>
+            /// </summary>
+            Simple = SinDetalles
         }
 
         /// <summary>
@@ -194,7 +294,63 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// No se reconoce el artículo, por lo tanto, no se guardará
             /// </summary>
-            Ninguno = 6
+            Ninguno = 6,
+            /// <summary>
+            /// Los artículos 69 y 69-B juntos
+            /// </summary>
+            All = 7,
+            /// <summary>
+            /// Igual a <see cref="Articulo69"/>
+            /// </summary>
+            A69 = Articulo69,
+            /// <summary>
+            /// Igual a <see cref="Articulo69"/>
+            /// </summary>
+            _69 = Articulo69,
+            /// <summary>
+            /// Igual a <see cref="Articulo69"/>
+            /// </summary>
+            Article69 = Articulo69,
+            /// <summary>
+            /// Igual a <see cref="Articulo69"/>: reporte de la lista del SAT
+            /// </summary>
+            SAT = Articulo69,
+            /// <summary>
+            /// Igual a <see cref="Articulo69B"/>
+            /// </summary>
+            A69B = Articulo69B,
+            /// <summary>
+            /// Igual a <see cref="Articulo69B"/>
+            /// </summary>
+            _69B = Articulo69B,
+            /// <summary>
+            /// Igual a <see cref="Articulo69B"/>
+            /// </summary>
+            ART69B = Articulo69B,
+            /// <summary>
+            /// Igual a <see cref="Articulo69B"/>: reporte de las listas del SAT, DOF y notificaciones
+            /// </summary>
+            DofSat = Articulo69B,
+            /// <summary>
+            /// Igual a <see cref="DOF69B"/>
+            /// </summary>
+            DOF = DOF69B,
+            /// <summary>
+            /// Igual a <see cref="DOF69B"/>
+            /// </summary>
+            Article69_DOF = DOF69B,
+            /// <summary>
+            /// Igual a <see cref="NOTIFICACIONES69B"/>
+            /// </summary>
+            NOTIFICACION = NOTIFICACIONES69B,
+            /// <summary>
+            /// Igual a <see cref="NOTIFICACIONES69B"/>
+            /// </summary>
+            NOTIFICADOS = NOTIFICACIONES69B,
+            /// <summary>
+            /// Igual a <see cref="NOTIFICACIONES69B"/>
+            /// </summary>
+            Article69_Not = NOTIFICACIONES69B
         }
         
         /// <summary>
@@ -225,7 +381,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// Verificación servida local
             /// </summary>
-            Local = 1
+            Local = 1,
+            /// <summary>
+            /// Igual a <see cref="Local"/>
+            /// </summary>
+            List = Local,
+            /// <summary>
+            /// Igual a <see cref="Local"/>
+            /// </summary>
+            PostSat = Local
         }
 
         /// <summary>
@@ -240,7 +404,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// No genera el formato de excel
             /// </summary>
-            SinFormulario = 1
+            SinFormulario = 1,
+            /// <summary>
+            /// Igual a <see cref="ConFormulario"/>: envío desde el formulario
+            /// </summary>
+            ATG_XML = ConFormulario
         }
 
         /// <summary>
@@ -255,7 +423,19 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// Si se manda con el correo electrónico para la notificación
             /// </summary>
-            Enviar = 1
+            Enviar = 1,
+            /// <summary>
+            /// Igual a <see cref="Enviar"/>
+            /// </summary>
+            Si = Enviar,
+            /// <summary>
+            /// Igual a <see cref="Enviar"/>
+            /// </summary>
+            SI = Enviar,
+            /// <summary>
+            /// Igual a <see cref="NoEnviar"/>
+            /// </summary>
+            No = NoEnviar
         }
 
         /// <summary>
@@ -285,7 +465,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// El archivo debe de ser eliminado del cliente
             /// </summary>
-            Eliminar = 0
+            Eliminar = 0,
+            /// <summary>
+            /// Igual a <see cref="Eliminar"/>
+            /// </summary>
+            Si = Eliminar,
+            /// <summary>
+            /// Igual a <see cref="NoELiminar"/>
+            /// </summary>
+            No = NoELiminar
         }
 
         /// <summary>
@@ -314,7 +502,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// Si debe de realizar el Cálculo
             /// </summary>
-            ConTotalFacturacion = 1
+            ConTotalFacturacion = 1,
+            /// <summary>
+            /// Igual a <see cref="ConTotalFacturacion"/>
+            /// </summary>
+            Aceptada = ConTotalFacturacion,
+            /// <summary>
+            /// Igual a <see cref="SinTotalFacturacion"/>
+            /// </summary>
+            NoAceptada = SinTotalFacturacion
         }
 
         /// <summary>
@@ -329,7 +525,37 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
             /// <summary>
             /// El comprobante fue recibido
             /// </summary>
-            Recibidas = 1
+            Recibidas = 1,
+            /// <summary>
+            /// Igual a <see cref="Recibidas"/>
+            /// </summary>
+            Input = Recibidas,
+            /// <summary>
+            /// Igual a <see cref="Emitidas"/>
+            /// </summary>
+            Output = Emitidas
+        }
+
+        /// <summary>
+        /// Columnas de la lista del artículo 69 (LN69)
+        /// </summary>
+        public enum A69
+        {
+            /// <summary>
+            /// RFC del contribuyente
+            /// </summary>
+            RFC
+        }
+
+        /// <summary>
+        /// Columnas de la lista del artículo 69-B (LN69B)
+        /// </summary>
+        public enum A69B
+        {
+            /// <summary>
+            /// RFC del contribuyente
+            /// </summary>
+            RFC
         }
     }
 }

@@ -353,10 +353,10 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                         Directory.CreateDirectory(NameFileA);
                         // The file is named like "LN69_Guardata_D_<f>.xlsx" and sits inside
                         // Temp\<f>.
-                        NameFile = _NameSheet + "_" + CLS_Enums_Info.InvoicesModule.Guardata.ToString() + "_D_" + f + ".xlsx";
+                        NameFile = _NameSheet + "_" + nameof(CLS_Enums_Info.InvoicesModule.Guardata) + "_D_" + f + ".xlsx";
                         NameFileZipA = System.IO.Path.Combine(NameFileA, NameFile);
 
-                        NameFile2 = _NameSheet + "_" + CLS_Enums_Info.InvoicesModule.AuditaNET.ToString() + "_D_" + f + ".xlsx";
+                        NameFile2 = _NameSheet + "_" + nameof(CLS_Enums_Info.InvoicesModule.AuditaNET) + "_D_" + f + ".xlsx";
                         NameFileZipG = System.IO.Path.Combine(NameFileA, NameFile2);
 
                     }
@@ -366,14 +366,14 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                         {
                             NameFileA = System.IO.Path.Combine(url, f);
                             Directory.CreateDirectory(NameFileA);
-                            NameFile = _NameSheet + "_" + CLS_Enums_Info.InvoicesModule.Guardata.ToString() + "_D_" + f + ".xlsx";
+                            NameFile = _NameSheet + "_" + nameof(CLS_Enums_Info.InvoicesModule.Guardata) + "_D_" + f + ".xlsx";
                             NameFileZipA = System.IO.Path.Combine(NameFileA, NameFile);
                         }
                         else
                         {
                             NameFileA = System.IO.Path.Combine(url, f);
                             Directory.CreateDirectory(NameFileA);
-                            NameFile2 = _NameSheet + "_" + CLS_Enums_Info.InvoicesModule.AuditaNET.ToString() + "_D_" + f + ".xlsx";
+                            NameFile2 = _NameSheet + "_" + nameof(CLS_Enums_Info.InvoicesModule.AuditaNET) + "_D_" + f + ".xlsx";
                             NameFileZipA = System.IO.Path.Combine(url, NameFile2);
                         }
                     }
@@ -399,25 +399,25 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 
                         if (Modulo == CLS_Enums_Info.InvoicesModule.Ambos)
                         {
-                            Funciones.ExportExcelDetails(DSCon, DSFact, NameFileA, Path.GetFileNameWithoutExtension(NameFile), CLS_Enums_Info.InvoicesModule.Guardata.ToString());
-                            Funciones.ExportExcelDetails(DSCon, DSFact, NameFileA, Path.GetFileNameWithoutExtension(NameFile2), CLS_Enums_Info.InvoicesModule.AuditaNET.ToString());
+                            Funciones.ExportExcelDetails(DSCon, DSFact, NameFileA, Path.GetFileNameWithoutExtension(NameFile), nameof(CLS_Enums_Info.InvoicesModule.Guardata));
+                            Funciones.ExportExcelDetails(DSCon, DSFact, NameFileA, Path.GetFileNameWithoutExtension(NameFile2), nameof(CLS_Enums_Info.InvoicesModule.AuditaNET));
 
                             // Both workbooks are in NameFileA. The attachment name is NameFile2
                             // with the module swapped for Ambos, so "LN69B_AuditaNET_D_<f>.xlsx"
                             // becomes "LN69B_Ambos_D_<f>.xlsx".
-                            FileAttach.Add(Funciones.ComprimirXLSX(NameFile2.Replace(CLS_Enums_Info.InvoicesModule.AuditaNET.ToString(), CLS_Enums_Info.InvoicesModule.Ambos.ToString()).Replace(CLS_Enums_Info.InvoicesModule.Guardata.ToString(), CLS_Enums_Info.InvoicesModule.Ambos.ToString()), NameFileA));
+                            FileAttach.Add(Funciones.ComprimirXLSX(NameFile2.Replace(nameof(CLS_Enums_Info.InvoicesModule.AuditaNET), nameof(CLS_Enums_Info.InvoicesModule.Ambos)).Replace(nameof(CLS_Enums_Info.InvoicesModule.Guardata), nameof(CLS_Enums_Info.InvoicesModule.Ambos)), NameFileA));
 
                         }
                         else
                         {
                             if (Modulo == CLS_Enums_Info.InvoicesModule.Guardata)
                             {
-                                Funciones.ExportExcelDetails(DSCon, DSFact, NameFileA, Path.GetFileNameWithoutExtension(NameFile), CLS_Enums_Info.InvoicesModule.Guardata.ToString());
+                                Funciones.ExportExcelDetails(DSCon, DSFact, NameFileA, Path.GetFileNameWithoutExtension(NameFile), nameof(CLS_Enums_Info.InvoicesModule.Guardata));
                                 FileAttach.Add(Funciones.ComprimirXLSX(NameFile, NameFileA));
                             }
                             else
                             {
-                                Funciones.ExportExcelDetails(DSCon, DSFact, NameFileA, Path.GetFileNameWithoutExtension(NameFile2), CLS_Enums_Info.InvoicesModule.AuditaNET.ToString());
+                                Funciones.ExportExcelDetails(DSCon, DSFact, NameFileA, Path.GetFileNameWithoutExtension(NameFile2), nameof(CLS_Enums_Info.InvoicesModule.AuditaNET));
                                 FileAttach.Add(Funciones.ComprimirXLSX(NameFile2, NameFileA));
                             }
 

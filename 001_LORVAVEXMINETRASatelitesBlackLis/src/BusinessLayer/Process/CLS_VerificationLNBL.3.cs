@@ -523,8 +523,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                             else if (Article == CLS_Enums_Info.ArticleType.Articulo69B)
                             {
                                 InsertarRegistroVacioBitacora(RazonSocial, row["Division"].ToString(), "69B");
-                                InsertarRegistroVacioBitacora(RazonSocial, row["Division"].ToString(), CLS_Enums_Info.ArticleType.DOF69B.ToString());
-                                InsertarRegistroVacioBitacora(RazonSocial, row["Division"].ToString(), CLS_Enums_Info.ArticleType.NOTIFICACIONES69B.ToString());
+                                InsertarRegistroVacioBitacora(RazonSocial, row["Division"].ToString(), nameof(CLS_Enums_Info.ArticleType.DOF69B));
+                                InsertarRegistroVacioBitacora(RazonSocial, row["Division"].ToString(), nameof(CLS_Enums_Info.ArticleType.NOTIFICACIONES69B));
                             }
                         }
 

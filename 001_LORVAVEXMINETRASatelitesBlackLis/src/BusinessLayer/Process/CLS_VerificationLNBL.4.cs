@@ -294,8 +294,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 // ".xlsx".
                 if (Modulo == CLS_Enums_Info.InvoicesModule.Ambos)
                 {
-                    xlsxGuardata = "Concentrado_" + Article.ToString() + "_" + CLS_Enums_Info.InvoicesModule.Guardata.ToString() + "_" + timestamp + ".xlsx";
-                    xlsxAuditaNET = "Concentrado_" + Article.ToString() + "_" + CLS_Enums_Info.InvoicesModule.AuditaNET.ToString() + "_" + timestamp + ".xlsx";
+                    xlsxGuardata = "Concentrado_" + Article.ToString() + "_" + nameof(CLS_Enums_Info.InvoicesModule.Guardata) + "_" + timestamp + ".xlsx";
+                    xlsxAuditaNET = "Concentrado_" + Article.ToString() + "_" + nameof(CLS_Enums_Info.InvoicesModule.AuditaNET) + "_" + timestamp + ".xlsx";
                     filenameGuardata = Path.Combine(l_DirectoryPath, xlsxGuardata);
                     filenameAuditaNET = Path.Combine(l_DirectoryPath, xlsxAuditaNET);
                 }
@@ -303,12 +303,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 {
                     if (Modulo == CLS_Enums_Info.InvoicesModule.Guardata)
                     {
-                        xlsxGuardata = "Concentrado_" + Article.ToString() + "_" + CLS_Enums_Info.InvoicesModule.Guardata.ToString() + "_" + timestamp + ".xlsx";
+                        xlsxGuardata = "Concentrado_" + Article.ToString() + "_" + nameof(CLS_Enums_Info.InvoicesModule.Guardata) + "_" + timestamp + ".xlsx";
                         filenameGuardata = Path.Combine(l_DirectoryPath, xlsxGuardata);
                     }
                     else
                     {
-                        xlsxAuditaNET = "Concentrado_" + Article.ToString() + "_" + CLS_Enums_Info.InvoicesModule.AuditaNET.ToString() + "_" + timestamp + ".xlsx";
+                        xlsxAuditaNET = "Concentrado_" + Article.ToString() + "_" + nameof(CLS_Enums_Info.InvoicesModule.AuditaNET) + "_" + timestamp + ".xlsx";
                         filenameAuditaNET = Path.Combine(l_DirectoryPath, xlsxAuditaNET);
                     }
                 }
@@ -327,8 +327,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                     List<string> l_ResultAttachment = new List<string>();
                     if (Modulo == CLS_Enums_Info.InvoicesModule.Ambos)
                     {
-                        DT_ResultsGuardata = l_CLS_Articulo69BAL.LoadHeaderAndDetail(Article, CLS_Enums_Info.InvoicesModule.Guardata.ToString(), Connection);
-                        DT_ResultsAuditaNET = l_CLS_Articulo69BAL.LoadHeaderAndDetail(Article, CLS_Enums_Info.InvoicesModule.AuditaNET.ToString(), Connection);
+                        DT_ResultsGuardata = l_CLS_Articulo69BAL.LoadHeaderAndDetail(Article, nameof(CLS_Enums_Info.InvoicesModule.Guardata), Connection);
+                        DT_ResultsAuditaNET = l_CLS_Articulo69BAL.LoadHeaderAndDetail(Article, nameof(CLS_Enums_Info.InvoicesModule.AuditaNET), Connection);
                         // The export receives the directory with a trailing backslash and the bare
                         // name, while compression receives the Path.Combine result. Both must name
                         // the same file.
@@ -343,13 +343,13 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                     {
                         if (Modulo == CLS_Enums_Info.InvoicesModule.Guardata)
                         {
-                            DT_ResultsGuardata = l_CLS_Articulo69BAL.LoadHeaderAndDetail(Article, CLS_Enums_Info.InvoicesModule.Guardata.ToString(), Connection);
+                            DT_ResultsGuardata = l_CLS_Articulo69BAL.LoadHeaderAndDetail(Article, nameof(CLS_Enums_Info.InvoicesModule.Guardata), Connection);
                             l_Funciones.ExportarExcel2(DT_ResultsGuardata, l_DirectoryPath + "\\", xlsxGuardata);
                             l_ResultAttachment.Add(l_Funciones.ComprimirXLSXFile(filenameGuardata));
                         }
                         else
                         {
-                            DT_ResultsAuditaNET = l_CLS_Articulo69BAL.LoadHeaderAndDetail(Article, CLS_Enums_Info.InvoicesModule.AuditaNET.ToString(), Connection);
+                            DT_ResultsAuditaNET = l_CLS_Articulo69BAL.LoadHeaderAndDetail(Article, nameof(CLS_Enums_Info.InvoicesModule.AuditaNET), Connection);
                             l_Funciones.ExportarExcel2(DT_ResultsAuditaNET, l_DirectoryPath + "\\", xlsxAuditaNET);
                             l_ResultAttachment.Add(l_Funciones.ComprimirXLSXFile(filenameAuditaNET));
                         }

@@ -195,8 +195,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                                     foreach (CLS_HistorialVerificacionArticulo69Info UltimahistorialDet in lstHistorials)
                                                     {
                                                         string EstatusAnexar = string.Empty;
-                                                        if (UltimahistorialDet.Articulo == CLS_Enums_Info.ArticleType.DOF69B.ToString()) EstatusAnexar = "DOF";
-                                                        if (UltimahistorialDet.Articulo == CLS_Enums_Info.ArticleType.NOTIFICACIONES69B.ToString()) EstatusAnexar = "NOT";
+                                                        if (UltimahistorialDet.Articulo == nameof(CLS_Enums_Info.ArticleType.DOF69B)) EstatusAnexar = "DOF";
+                                                        if (UltimahistorialDet.Articulo == nameof(CLS_Enums_Info.ArticleType.NOTIFICACIONES69B)) EstatusAnexar = "NOT";
                                                         // Rows stored as plain "69B" belong to the SAT list.
                                                         if (UltimahistorialDet.Articulo == "69B") EstatusAnexar = "SAT";
 

@@ -150,9 +150,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                             // and NOTIFICACIONES69B and against the literal "69B".
                                             // Each history row fills only the placeholders
                                             // carrying its prefix, for example "@Tot_Ver_DOF".
-                                            if (objHVF.Articulo == CLS_Enums_Info.ArticleType.DOF69B.ToString())
+                                            if (objHVF.Articulo == nameof(CLS_Enums_Info.ArticleType.DOF69B))
                                                 prefijo = "DOF";
-                                            if (objHVF.Articulo == CLS_Enums_Info.ArticleType.NOTIFICACIONES69B.ToString())
+                                            if (objHVF.Articulo == nameof(CLS_Enums_Info.ArticleType.NOTIFICACIONES69B))
                                                 prefijo = "NOT";
                                             if (objHVF.Articulo == "69B")
                                                 prefijo = "SAT";

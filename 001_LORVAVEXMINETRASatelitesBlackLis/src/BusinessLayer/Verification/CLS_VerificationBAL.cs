@@ -122,7 +122,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                 }
                 else if (CurrentArticle == CLS_Enums_Info.ArticleType.DOF69B)
                 {
-                    HistoryInfo.Articulo = CLS_Enums_Info.ArticleType.DOF69B.ToString();
+                    HistoryInfo.Articulo = nameof(CLS_Enums_Info.ArticleType.DOF69B);
                 }
                 else if (CurrentArticle == CLS_Enums_Info.ArticleType.NOTIFICACIONES69)
                 {
@@ -130,7 +130,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                 }
                 else if (CurrentArticle == CLS_Enums_Info.ArticleType.NOTIFICACIONES69B)
                 {
-                    HistoryInfo.Articulo = CLS_Enums_Info.ArticleType.NOTIFICACIONES69B.ToString();
+                    HistoryInfo.Articulo = nameof(CLS_Enums_Info.ArticleType.NOTIFICACIONES69B);
                 }
                 // The enum's integer value is stored, so renumbering OriginVerification changes
                 // the meaning of existing entries.

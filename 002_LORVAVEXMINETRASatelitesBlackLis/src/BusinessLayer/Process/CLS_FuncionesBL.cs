@@ -353,22 +353,22 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 // exist.
                 if (Module == CLS_Enums_Info.InvoicesModule.Ambos)
                 {
-                    ExportToExcelLN(CurrentArticle, CLS_Enums_Info.InvoicesModule.Guardata.ToString(), savePath, Connection, ref _result);
+                    ExportToExcelLN(CurrentArticle, nameof(CLS_Enums_Info.InvoicesModule.Guardata), savePath, Connection, ref _result);
                     // The empty exception only routes control to StopByError. The real message was
                     // already added to ErrorList by the inner overload.
                     if (!_result) { throw new Exception(); }
 
-                    ExportToExcelLN(CurrentArticle, CLS_Enums_Info.InvoicesModule.AuditaNET.ToString(), savePath, Connection, ref _result);
+                    ExportToExcelLN(CurrentArticle, nameof(CLS_Enums_Info.InvoicesModule.AuditaNET), savePath, Connection, ref _result);
                     if (!_result) { throw new Exception(); }
                 }
                 else if (Module == CLS_Enums_Info.InvoicesModule.AuditaNET)
                 {
-                    ExportToExcelLN(CurrentArticle, CLS_Enums_Info.InvoicesModule.AuditaNET.ToString(), savePath, Connection, ref _result);
+                    ExportToExcelLN(CurrentArticle, nameof(CLS_Enums_Info.InvoicesModule.AuditaNET), savePath, Connection, ref _result);
                     if (!_result) { throw new Exception(); }
                 }
                 else if (Module == CLS_Enums_Info.InvoicesModule.Guardata)
                 {
-                    ExportToExcelLN(CurrentArticle, CLS_Enums_Info.InvoicesModule.Guardata.ToString(), savePath, Connection, ref _result);
+                    ExportToExcelLN(CurrentArticle, nameof(CLS_Enums_Info.InvoicesModule.Guardata), savePath, Connection, ref _result);
                     if (!_result) { throw new Exception(); }
                 }
 
