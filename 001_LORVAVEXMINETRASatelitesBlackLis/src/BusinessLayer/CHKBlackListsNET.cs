@@ -13,44 +13,22 @@ using System.Windows.Forms;
 
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
-using LORVAVEX.MINETRA.CoreFoundation.ExceptionsManagement;
-using LORVAVEX.MINETRA.CoreFoundation.Security.BusinessLayer;
-using LORVAVEX.MINETRA.Framework.Estuder.BusinessLayer;
-using LORVAVEX.MINETRA.Presentation.Common;
-using LORVAVEX.MINETRA.Presentation.Common.eBook;
-using ID = LORVAVEX.MINETRA.Framework.Estuder.BusinessLayer.InstallData;
 
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.GeneralConfig;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.DataAccess;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Digitalizador;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataAccess.SQLSERVER;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.PresentationLayer.GeneralConfig;
-using LORVAVEXCommon = LORVAVEX.PROCNASA.BusinessLayer.CLS_CommonMethods;
-using LORVAVEXCommonProperties = LORVAVEX.PROCNASA.Properties;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Properties;
-using LORVAVEX.MINETRA.CoreFoundation.Cuenti.DataAccess;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Download;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.DOF;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Bitacoras;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Notificaciones;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.PresentationLayer.Historiales;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobantes;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.PresentationLayer.Comprobantes.PaymentInvoice;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.PresentationLayer.Comprobantes;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.PresentationLayer.Reportes;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Configurations;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.Bitacoras;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verification;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using BLL = LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer;
-using LORVAVEX.MINETRA.CoreFoundation.Estuder.BusinessLayer.Reporting;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.PresentationLayer.Configurations.Fechas;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
-using LORVAVEX.MINETRA.CoreFoundation.eBook.PresentationLayer;
 
 
 

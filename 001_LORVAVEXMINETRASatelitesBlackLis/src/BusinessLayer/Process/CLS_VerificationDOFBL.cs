@@ -21,7 +21,6 @@ using LORVAVEX.PROCNASA.BusinessLayer;
 using System.Threading;
 using LORVAVEX.MINETRA.WinForms.Common;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
-using LORVAVEX.PROCNASA.Utils;
 
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Notificaciones;
 

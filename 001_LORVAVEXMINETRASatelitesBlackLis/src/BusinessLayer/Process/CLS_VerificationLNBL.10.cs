@@ -11,7 +11,6 @@ using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Properties;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.BusinessLayer;
-using LORVAVEX.PROCNASA.ParameterManager;
 using System;
 using System.Data;
 using System.Windows.Forms;

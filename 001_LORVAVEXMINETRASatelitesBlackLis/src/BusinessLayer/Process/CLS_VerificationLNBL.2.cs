@@ -4,11 +4,8 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Threading;
 
-using LORVAVEX.MINETRA.WebServices;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.DefaultBooks;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Articulo69;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Articulo69B;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using System.IO;
 using System.Reflection;

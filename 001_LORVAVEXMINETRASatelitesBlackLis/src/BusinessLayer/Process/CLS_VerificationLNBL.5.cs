@@ -17,7 +17,7 @@ using LORVAVEX.PROCNASA.BusinessLayer;
 
 using RFCDOF_DOF69BBL = LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.DOF.CLS_RFCDOF69BBAL;
 using RFCNOTIFICACIONES_BloqueosBL = LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Notificaciones.CLS_RFCNotificaciones69BBAL;
-using RESUMEN_GENERALBL = LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process.CLS_ResumenGenLNBAL;
+using RESUMEN_GENERALBL = LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.CLS_ResumenGenLNBAL;
 
 using LORVAVEX.MINETRA.WinForms.Common;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;

@@ -1,16 +1,12 @@
 using System;
 using LORVAVEX.PROCNASA.BackgroundTask;
-using LORVAVEX.PROCNASA.PlugIns;
-using LORVAVEX.PROCNASA.CustomControls;
 using System.Windows.Forms;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Config;
 using Ionic.Zip;
 using System.Data.SqlClient;
 using System.Data;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.ValidateRFCNASA;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Utilities;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
 
 namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process

@@ -12,7 +12,6 @@ using LORVAVEX.PROCNASA.DataAccess;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.DOF;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using System.Collections;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.CertifyCFDI;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.ValidateRFCNASA;
 using System.Windows.Forms;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones;
