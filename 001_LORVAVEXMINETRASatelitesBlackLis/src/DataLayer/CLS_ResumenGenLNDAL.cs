@@ -1104,7 +1104,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
         {
             try
             {
-                Funciones _funcionesBlackList = new Funciones();
+                BusinessLayer.Funciones.Funciones _funcionesBlackList = new BusinessLayer.Funciones.Funciones();
                 if (_funcionesBlackList.VerifyIfStoredExists("usp_rpt_" + ReportName, ConnectionString))
                 {
                     Hashtable _parameters = new Hashtable();

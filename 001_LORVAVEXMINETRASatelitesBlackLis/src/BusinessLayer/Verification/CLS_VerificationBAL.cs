@@ -10,6 +10,7 @@ using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
+using LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.Estuder.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.GeneralConfig;
 using LORVAVEX.MINETRA.WinForms.Common;

@@ -602,7 +602,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.DOF
       }
       public void VerifyDefaultProceduresDOFA69B(bool FromCHK)
       {
-          Funciones objFunciones = new Funciones();
+          BusinessLayer.Funciones.Funciones objFunciones = new BusinessLayer.Funciones.Funciones();
           MaestraDal = new CLS_MAESTRA
           {
               ConnectionString = this.ConnectionString,
@@ -1070,7 +1070,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.DOF
       {
           try
           {
-              Funciones objFunciones = new Funciones();
+              BusinessLayer.Funciones.Funciones objFunciones = new BusinessLayer.Funciones.Funciones();
               string FunctionScript = Properties.Resources.fn_DifferenceDateDOF.ToString();
 
               // Only the exact text CREATE FUNCTION is swapped, which lets the same resource both
@@ -1192,7 +1192,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.DOF
       {
         try
         {
-            Funciones objFunciones = new Funciones();
+            BusinessLayer.Funciones.Funciones objFunciones = new BusinessLayer.Funciones.Funciones();
             // The procedure name is built from ReportName. If that procedure does not exist, the
             // method returns null rather than an empty table.
             if (objFunciones.VerifyIfStoredExists("usp_rpt_" + ReportName, this.ConnectionString))

@@ -300,7 +300,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Download
                 // database. Otherwise the default connection string is used.
                 if (ConfigInfo69.IdProject > 0)
                 {
-                    Funciones BALFunc69 = new Funciones();
+                    BusinessLayer.Funciones.Funciones BALFunc69 = new BusinessLayer.Funciones.Funciones();
                     NewConn69 = BALFunc69.NewConnectionString(ConfigInfo69.IdProject);
                 }
                 else
@@ -469,7 +469,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Download
                 string NewConn = string.Empty;
                 if (ConfigInfo.IdProject > 0)
                 {
-                    Funciones BALFunc = new Funciones();
+                    BusinessLayer.Funciones.Funciones BALFunc = new BusinessLayer.Funciones.Funciones();
                     NewConn = BALFunc.NewConnectionString(ConfigInfo.IdProject);
                 }
                 else
