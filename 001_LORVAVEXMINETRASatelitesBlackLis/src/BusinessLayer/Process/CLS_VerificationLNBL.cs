@@ -270,26 +270,26 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         #endregion
 
         #region VALIDATE
-        public virtual void SetIsAuto(bool _IsAuto)
+        public virtual void SetIsAuto(bool isauto)
         {
             if (LorvavexProcess != null)
             {
                 // This has no effect when no process description exists.
-                LorvavexProcess.ISAUTO = _IsAuto;
+                LorvavexProcess.ISAUTO = isauto;
             }
         }
-        public virtual void SetWithServer0(bool _Withserver0)
+        public virtual void SetWithServer0(bool isserver)
         {
             if (LorvavexProcess != null)
             {
-                LorvavexProcess.SERVER0 = _Withserver0;
+                LorvavexProcess.SERVER0 = isserver;
             }
         }
-        public virtual void SetWithForm(bool _WithForm)
+        public virtual void SetWithForm(bool custform)
         {
             if (LorvavexProcess != null)
             {
-                LorvavexProcess.FORM = _WithForm;
+                LorvavexProcess.FORM = custform;
             }
         }
         #endregion VALIDATE
