@@ -1,0 +1,40 @@
+/* Report GetLoadGeneralDOFA69B: the entries of the DOF 69-B book for the general grid.
+   @VERIFICAR: 0 = result of the verification just run, 1 = load the grid (every live entry).
+   @ORIGEN (verification): 0 = clients and suppliers, 1 = suppliers, 2 = clients.
+   In a verification the session holds #RFCS and #LN69BDOF_TMP; checked RFCs not found in the
+   list are added as 'RFC SIN INCIDENCIAS'. The caller puts the table names (DOF book, clients,
+   suppliers, attachments) in place of the @ markers before saving the report. */
+CREATE TABLE #RESULT (ID INT, RFC NVARCHAR(50), RAZONSOCIAL NVARCHAR(MAX), TIPO NVARCHAR(100), OFICIO NVARCHAR(MAX),
+    FECHADEPUBLICACION NVARCHAR(200), FECHANOTIFICACION NVARCHAR(200), ORIGEN NVARCHAR(50), FECHACAPTURANASA DATETIME,
+    ESTATUSINVESTIGACION NVARCHAR(500), USUARIOCAMBIODEESTATUS NVARCHAR(50), ESTATUSINVESTIGACIONGENERAL NVARCHAR(500),
+    USUARIOCAMBIOESTATUSGENERAL NVARCHAR(50), ADJUNTOS BIT);
+
+INSERT INTO #RESULT
+SELECT D.NUM_DOC, D.RFC, D.RazonSocial, D.Tipo, D.NUM_OFICIO, D.FechaDePublicacion, D.FhaNotificacionOficioPresuncion,
+    UPPER(D.Origen), D.FhaAltaDoc, D.EstatusInvestigacion, D.UsuarioCambioEstatus, D.EstatusInvestigacionGeneral,
+    D.UsuarioCambioEstatusGeneral, 0
+FROM @RFCDOF69B D
+WHERE D.NUM_DOC > 0
+    AND (@VERIFICAR <> 0
+        OR (D.Origen = 'PROVEEDORES' AND @ORIGEN <> 2)
+        OR (D.Origen = 'CLIENTES' AND @ORIGEN <> 1));
+
+IF @VERIFICAR = 0
+    INSERT INTO #RESULT (ID, RFC, RAZONSOCIAL, ORIGEN, TIPO, ADJUNTOS)
+    SELECT 0, T.RFC, T.RAZONSOCIAL, T.ORIGEN, 'RFC SIN INCIDENCIAS', 0
+    FROM (SELECT R.RFC, C.RazonSocial AS RAZONSOCIAL, 'CLIENTES' AS ORIGEN FROM #RFCS R
+              INNER JOIN @ECLIENT C ON C.RFC = R.RFC COLLATE DATABASE_DEFAULT AND C.NUM_DOC > 0 WHERE @ORIGEN <> 1
+          UNION ALL
+          SELECT R.RFC, P.RazonSocial, 'PROVEEDORES' FROM #RFCS R
+              INNER JOIN @PROVEEDOR P ON P.RFC = R.RFC COLLATE DATABASE_DEFAULT AND P.NUM_DOC > 0 WHERE @ORIGEN <> 2) T
+    WHERE T.RFC NOT IN ('XAXX010101000', 'XEXX010101000')
+        AND NOT EXISTS (SELECT 1 FROM #LN69BDOF_TMP LN WHERE LN.RFC = T.RFC);
+
+/* ADJUNTOS: the RFC has documents attached under the DOF 69-B article (3) */
+UPDATE R SET R.ADJUNTOS = 1
+FROM #RESULT R
+WHERE EXISTS (SELECT 1 FROM @DIGARTICULO69 A WHERE A.NUM_DOC > 0 AND A.TIPOARTICULO = 3 AND A.RFC = R.RFC COLLATE DATABASE_DEFAULT);
+
+SELECT * FROM #RESULT ORDER BY FECHACAPTURANASA DESC, RFC;
+
+DROP TABLE #RESULT;
