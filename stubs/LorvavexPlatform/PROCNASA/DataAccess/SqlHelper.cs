@@ -1,9 +1,11 @@
 // Stand-in for the maker's platform (LORVAVEX.PROCNASA.DataAccess): runs SQL through
-// System.Data.SqlClient on the connection or connection string it is given.
+// System.Data.SqlClient on the connection or connection string it is given. While a table-structure
+// check holds its transaction on the book database, work on that database joins it.
 using System;
 using System.Collections;
 using System.Data;
 using System.Data.SqlClient;
+using LORVAVEX.MINETRA.CoreFoundation;
 
 namespace LORVAVEX.PROCNASA.DataAccess
 {
@@ -14,45 +16,27 @@ namespace LORVAVEX.PROCNASA.DataAccess
 
         public static DataTable ExecuteDatatable(string Sql, string ConnectionString, int Timeout = 30)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            {
-                connection.Open();
-                return ExecuteDatatable(Sql, connection, Timeout);
-            }
+            return Db.Run(ConnectionString, (connection, transaction) => Fill(new SqlCommand(Sql, connection, transaction) { CommandTimeout = Timeout }));
         }
 
         public static DataTable ExecuteDatatable(string Sql, SqlConnection Connection, int Timeout = 30)
         {
-            using (SqlCommand command = new SqlCommand(Sql, Connection) { CommandTimeout = Timeout })
-            {
-                return Fill(command);
-            }
+            return Fill(new SqlCommand(Sql, Connection) { CommandTimeout = Timeout });
         }
 
         public static int ExecuteNonQuery(string Sql, string ConnectionString, int Timeout = 30)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            {
-                connection.Open();
-                return ExecuteNonQuery(Sql, connection, Timeout);
-            }
+            return Db.Run(ConnectionString, (connection, transaction) => ExecuteNonQuery(new SqlCommand(Sql, connection, transaction) { CommandTimeout = Timeout }));
         }
 
         public static int ExecuteNonQuery(string Sql, SqlConnection Connection, int Timeout = 30)
         {
-            using (SqlCommand command = new SqlCommand(Sql, Connection) { CommandTimeout = Timeout })
-            {
-                return command.ExecuteNonQuery();
-            }
+            return ExecuteNonQuery(new SqlCommand(Sql, Connection) { CommandTimeout = Timeout });
         }
 
         public static object ExecuteScalar(string Sql, string ConnectionString)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            {
-                connection.Open();
-                return ExecuteScalar(Sql, connection, null);
-            }
+            return Db.Run(ConnectionString, (connection, transaction) => ExecuteScalar(Sql, connection, transaction));
         }
 
         public static object ExecuteScalar(string Sql, SqlConnection Connection, SqlTransaction Transaction)
@@ -65,16 +49,17 @@ namespace LORVAVEX.PROCNASA.DataAccess
 
         public static DataTable GetTableFromStoredProcedure(string Procedure, Hashtable Parameters, string ConnectionString, int Timeout)
         {
-            using (SqlConnection connection = new SqlConnection(ConnectionString))
-            {
-                connection.Open();
-                return GetTableFromStoredProcedure(Procedure, Parameters, connection, Timeout);
-            }
+            return Db.Run(ConnectionString, (connection, transaction) => GetTableFromStoredProcedure(Procedure, Parameters, connection, transaction, Timeout));
         }
 
         public static DataTable GetTableFromStoredProcedure(string Procedure, Hashtable Parameters, SqlConnection Connection, int Timeout)
         {
-            using (SqlCommand command = new SqlCommand(Procedure, Connection) { CommandType = CommandType.StoredProcedure, CommandTimeout = Timeout })
+            return GetTableFromStoredProcedure(Procedure, Parameters, Connection, null, Timeout);
+        }
+
+        private static DataTable GetTableFromStoredProcedure(string Procedure, Hashtable Parameters, SqlConnection Connection, SqlTransaction Transaction, int Timeout)
+        {
+            using (SqlCommand command = new SqlCommand(Procedure, Connection, Transaction) { CommandType = CommandType.StoredProcedure, CommandTimeout = Timeout })
             {
                 if (Parameters != null)
                 {
@@ -91,13 +76,7 @@ namespace LORVAVEX.PROCNASA.DataAccess
         /// <summary>Whether the project's book database holds a stored procedure of that name.</summary>
         public static bool StoreProcedureExists(string Name)
         {
-            using (SqlConnection connection = new SqlConnection(GLOBAL.CONFIG.SystemConnectionString))
-            using (SqlCommand command = new SqlCommand("SELECT COUNT(*) FROM sys.objects WHERE type = 'P' AND name = @name", connection))
-            {
-                command.Parameters.AddWithValue("@name", Name);
-                connection.Open();
-                return Convert.ToInt32(command.ExecuteScalar()) > 0;
-            }
+            return Db.Int(GLOBAL.CONFIG.SystemConnectionString, "SELECT COUNT(*) FROM sys.objects WHERE type = 'P' AND name = @name", ("@name", Name)) > 0;
         }
 
         /// <summary>Opens and closes a connection; false when it can't be opened.</summary>
@@ -119,12 +98,21 @@ namespace LORVAVEX.PROCNASA.DataAccess
 
         private static DataTable Fill(SqlCommand command)
         {
-            DataTable table = new DataTable();
+            using (command)
             using (SqlDataAdapter adapter = new SqlDataAdapter(command))
             {
+                DataTable table = new DataTable();
                 adapter.Fill(table);
+                return table;
             }
-            return table;
+        }
+
+        private static int ExecuteNonQuery(SqlCommand command)
+        {
+            using (command)
+            {
+                return command.ExecuteNonQuery();
+            }
         }
     }
 }
