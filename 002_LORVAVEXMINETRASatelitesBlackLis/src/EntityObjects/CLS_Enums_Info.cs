@@ -5,6 +5,19 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects
     /// </summary>
     public class CLS_Enums_Info
     {
+        /// <summary>
+        /// Nombre con el que se declaró el valor. Varios nombres de estos enums comparten número
+        /// (los que usan los formularios), y para esos valores ToString() puede dar cualquiera.
+        /// </summary>
+        public static string Nombre(System.Enum Valor)
+        {
+            foreach (System.Reflection.FieldInfo Campo in Valor.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                if (Campo.GetValue(null).Equals(Valor))
+                    return Campo.Name;
+            }
+            return Valor.ToString();
+        }
      
         /// <summary>
         /// Cual es la fuente de descarga del archivo

@@ -293,8 +293,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 // ".xlsx".
                 if (Modulo == CLS_Enums_Info.InvoicesModule.Ambos)
                 {
-                    xlsxGuardata = "Concentrado_" + Article.ToString() + "_" + nameof(CLS_Enums_Info.InvoicesModule.Guardata) + "_" + timestamp + ".xlsx";
-                    xlsxAuditaNET = "Concentrado_" + Article.ToString() + "_" + nameof(CLS_Enums_Info.InvoicesModule.AuditaNET) + "_" + timestamp + ".xlsx";
+                    xlsxGuardata = "Concentrado_" + CLS_Enums_Info.Nombre(Article) + "_" + nameof(CLS_Enums_Info.InvoicesModule.Guardata) + "_" + timestamp + ".xlsx";
+                    xlsxAuditaNET = "Concentrado_" + CLS_Enums_Info.Nombre(Article) + "_" + nameof(CLS_Enums_Info.InvoicesModule.AuditaNET) + "_" + timestamp + ".xlsx";
                     filenameGuardata = Path.Combine(l_DirectoryPath, xlsxGuardata);
                     filenameAuditaNET = Path.Combine(l_DirectoryPath, xlsxAuditaNET);
                 }
@@ -302,12 +302,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 {
                     if (Modulo == CLS_Enums_Info.InvoicesModule.Guardata)
                     {
-                        xlsxGuardata = "Concentrado_" + Article.ToString() + "_" + nameof(CLS_Enums_Info.InvoicesModule.Guardata) + "_" + timestamp + ".xlsx";
+                        xlsxGuardata = "Concentrado_" + CLS_Enums_Info.Nombre(Article) + "_" + nameof(CLS_Enums_Info.InvoicesModule.Guardata) + "_" + timestamp + ".xlsx";
                         filenameGuardata = Path.Combine(l_DirectoryPath, xlsxGuardata);
                     }
                     else
                     {
-                        xlsxAuditaNET = "Concentrado_" + Article.ToString() + "_" + nameof(CLS_Enums_Info.InvoicesModule.AuditaNET) + "_" + timestamp + ".xlsx";
+                        xlsxAuditaNET = "Concentrado_" + CLS_Enums_Info.Nombre(Article) + "_" + nameof(CLS_Enums_Info.InvoicesModule.AuditaNET) + "_" + timestamp + ".xlsx";
                         filenameAuditaNET = Path.Combine(l_DirectoryPath, xlsxAuditaNET);
                     }
                 }

@@ -403,7 +403,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 // A timestamp down to milliseconds keeps repeated exports from reusing a file
                 // name, e.g. Concentrado_<article>_Guardata_20240105143012123.xlsx.
                 string figTime = DateTime.Now.ToString("yyyyMMddHHmmssfff");
-                string fileName = "Concentrado_" + CurrentArticle.ToString() + "_" + Module + "_" + figTime + ".xlsx";
+                string fileName = "Concentrado_" + CLS_Enums_Info.Nombre(CurrentArticle) + "_" + Module + "_" + figTime + ".xlsx";
                 string SavePath = savePath + "\\" + fileName;
                 string result = string.Empty;
 
