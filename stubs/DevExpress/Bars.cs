@@ -203,7 +203,7 @@ namespace DevExpress.XtraBars.Ribbon
             foreach (var page in Pages)
             {
                 var tab = new TabPage(page.Text ?? page.Name ?? "");
-                var row = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, AutoScroll = true };
+                var row = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
                 foreach (var group in page.Groups)
                 {
                     if (!group.Visible) continue;
@@ -224,7 +224,7 @@ namespace DevExpress.XtraBars.Ribbon
             var button = new Button
             {
                 AutoSize = true,
-                MinimumSize = new Size(64, 64),
+                MinimumSize = new Size(64, 60),
                 FlatStyle = FlatStyle.Flat,
                 TextImageRelation = TextImageRelation.ImageAboveText,
                 Image = item.ImageOptions.LargeImage ?? LargeImages?.Get(item.ImageOptions.LargeImageIndex) ?? item.ImageOptions.Image,

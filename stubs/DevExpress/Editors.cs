@@ -79,6 +79,17 @@ namespace DevExpress.XtraEditors
         public ImageAlignToText ImageAlignToText { get; set; }
         public LayoutControl StyleController { get; set; }
 
+        /// <summary>Draws the text even when the label is lower than a line of it (the font here may be
+        /// larger than the designed one), centred vertically and aligned as TextAlign says.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            var horizontal = TextAlign == ContentAlignment.MiddleRight || TextAlign == ContentAlignment.TopRight || TextAlign == ContentAlignment.BottomRight ? StringAlignment.Far
+                : TextAlign == ContentAlignment.MiddleCenter || TextAlign == ContentAlignment.TopCenter || TextAlign == ContentAlignment.BottomCenter ? StringAlignment.Center : StringAlignment.Near;
+            using (var brush = new SolidBrush(Enabled ? ForeColor : SystemColors.GrayText))
+            using (var format = new StringFormat(StringFormatFlags.NoWrap) { Alignment = horizontal, LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter })
+                e.Graphics.DrawString(Text, Font, brush, ClientRectangle, format);
+        }
+
         private void ApplyAppearance()
         {
             if (Appearance.Font != null) Font = Appearance.Font;

@@ -84,6 +84,7 @@ namespace DevExpress.XtraGrid
             };
             Grid.CellFormatting += (s, e) => mainView?.FormatCell(e);
             Grid.CellClick += (s, e) => mainView?.CellClicked(e);
+            Grid.CellPainting += (s, e) => mainView?.PaintCheck(e);
             Grid.DataError += (s, e) => e.ThrowException = false;
             Footer = new Label { Dock = DockStyle.Bottom, Height = 20, Visible = false, TextAlign = ContentAlignment.MiddleLeft };
             FindBox = new TextBox { Left = 60, Top = 4, Width = 240 };
@@ -121,7 +122,7 @@ namespace DevExpress.XtraGrid
         public List<BaseView> ViewCollection { get; } = new List<BaseView>();
 
         /// <summary>Shows the data source's current contents again.</summary>
-        public void RefreshDataSource() => mainView?.Refresh();
+        public void RefreshDataSource() => mainView?.RefreshData();
 
         void ISupportInitialize.BeginInit() { }
         void ISupportInitialize.EndInit() { }
@@ -287,7 +288,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         private DataView rows;
         private string findText = "";
         private int sortLock;
-        private bool pending;
+        private bool pending, bestFit;
 
         public GridView()
         {
@@ -360,11 +361,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Groups are shown as runs of sorted rows, none of them collapsed.</summary>
         public void ExpandAllGroups() { }
 
+        /// <summary>Fits the columns to their header and first rows (and again after each rebinding).</summary>
         public void BestFitColumns()
         {
+            bestFit = true;
             if (grid == null) return;
             grid.Grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
-            grid.Grid.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+            FitColumns();
         }
 
         // ----- for the platform stand-in (row selection, export) and the grid control -----
@@ -413,6 +416,16 @@ namespace DevExpress.XtraGrid.Views.Grid
             grid.BeginInvoke((Action)(() => { if (pending) Refresh(); }));
         }
 
+        /// <summary>Shows the source's current rows: the bound view follows its table's changes, so
+        /// only a new source (or pending column changes) needs a new binding.</summary>
+        internal void RefreshData()
+        {
+            var table = grid?.DataSource as DataTable ?? (grid?.DataSource as DataView)?.Table;
+            if (rows == null || rows.Table != table || pending || AutoColumns && !SameFields(table)) { Refresh(); return; }
+            grid.Grid.Invalidate();
+            UpdateFooter();
+        }
+
         /// <summary>Binds the data source again with the current columns, grouping and find text.</summary>
         internal void Refresh()
         {
@@ -431,12 +444,13 @@ namespace DevExpress.XtraGrid.Views.Grid
                 rows = new DataView(table) { Sort = GroupSort(table), RowFilter = FindFilter(table) };
             }
             if (IsRowChecked != null)
-                dgv.Columns.Add(new DataGridViewCheckBoxColumn { Name = CheckColumnName, HeaderText = "", Width = 28, ReadOnly = true, SortMode = DataGridViewColumnSortMode.NotSortable });
+                dgv.Columns.Add(new DataGridViewTextBoxColumn { Name = CheckColumnName, HeaderText = "", Width = 28, ReadOnly = true, SortMode = DataGridViewColumnSortMode.NotSortable });
             foreach (var column in ShownColumns()) dgv.Columns.Add(MakeColumn(column, table));
             dgv.AutoGenerateColumns = table == null && Columns.Count == 0;
             dgv.ReadOnly = !OptionsBehavior.Editable;
             dgv.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
             dgv.DataSource = (object)rows ?? source;
+            if (bestFit && !OptionsView.ColumnAutoWidth) FitColumns();
             dgv.ResumeLayout();
             grid.FindPanel.Visible = OptionsFind.AlwaysVisible;
             grid.CaptionLabel.Visible = OptionsView.ShowViewCaption;
@@ -450,12 +464,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             var dgv = grid.Grid;
             var cellColumn = dgv.Columns[e.ColumnIndex];
             var row = dgv.Rows[e.RowIndex].DataBoundItem;
-            if (cellColumn.Name == CheckColumnName)
-            {
-                e.Value = IsRowChecked != null && IsRowChecked(row);
-                e.FormattingApplied = true;
-            }
-            else if (cellColumn is DataGridViewImageColumn && cellColumn.Tag is GridColumn column && column.ColumnEdit is RepositoryItemCheckEdit check)
+            if (cellColumn is DataGridViewImageColumn && cellColumn.Tag is GridColumn column && column.ColumnEdit is RepositoryItemCheckEdit check)
             {
                 e.Value = IsTrue(e.Value) ? check.ImageOptions.ImageChecked : check.ImageOptions.ImageUnchecked;
                 e.FormattingApplied = true;
@@ -470,7 +479,32 @@ namespace DevExpress.XtraGrid.Views.Grid
             var dgv = grid.Grid;
             if (dgv.Columns[e.ColumnIndex].Name != CheckColumnName) return;
             ToggleRowChecked(dgv.Rows[e.RowIndex].DataBoundItem);
-            dgv.InvalidateRow(e.RowIndex);
+            dgv.InvalidateCell(e.ColumnIndex, e.RowIndex);
+        }
+
+        /// <summary>Draws the check column's boxes from the row selector.</summary>
+        internal void PaintCheck(DataGridViewCellPaintingEventArgs e)
+        {
+            var dgv = grid.Grid;
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || IsRowChecked == null || dgv.Columns[e.ColumnIndex].Name != CheckColumnName) return;
+            e.PaintBackground(e.ClipBounds, false);
+            var box = new Rectangle(e.CellBounds.X + (e.CellBounds.Width - 13) / 2, e.CellBounds.Y + (e.CellBounds.Height - 13) / 2, 13, 13);
+            ControlPaint.DrawCheckBox(e.Graphics, box, IsRowChecked(dgv.Rows[e.RowIndex].DataBoundItem) ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
+            e.Handled = true;
+        }
+
+        private void FitColumns()
+        {
+            var dgv = grid.Grid;
+            int sample = Math.Min(RowCount, 200);
+            foreach (DataGridViewColumn cell in dgv.Columns)
+            {
+                if (!(cell.Tag is GridColumn column)) continue;
+                int width = TextRenderer.MeasureText(cell.HeaderText ?? "", dgv.ColumnHeadersDefaultCellStyle.Font ?? dgv.Font).Width;
+                if (cell is DataGridViewTextBoxColumn)
+                    for (int r = 0; r < sample; r++) width = Math.Max(width, TextRenderer.MeasureText(GetDisplayText(r, column), dgv.Font).Width);
+                cell.Width = Math.Min(width + 12, 480);
+            }
         }
 
         private void Repaint() => grid?.Grid.Invalidate();
@@ -553,8 +587,9 @@ namespace DevExpress.XtraGrid.Views.Grid
                 else if (ch == '\'') like.Append("''");
                 else like.Append(ch);
             }
-            return string.Join(" OR ", table.Columns.Cast<DataColumn>()
-                .Select(c => "CONVERT([" + Escape(c.ColumnName) + "], 'System.String') LIKE '%" + like + "%'"));
+            var searched = table.Columns.Cast<DataColumn>().Where(c => c.DataType != typeof(byte[]) && c.DataType != typeof(object)).ToList();
+            if (searched.Count == 0) return "1 = 0";
+            return string.Join(" OR ", searched.Select(c => "CONVERT([" + Escape(c.ColumnName) + "], 'System.String') LIKE '%" + like + "%'"));
         }
 
         private static string Escape(string columnName) => columnName.Replace("\\", "\\\\").Replace("]", "\\]");

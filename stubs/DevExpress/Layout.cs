@@ -139,7 +139,7 @@ namespace DevExpress.XtraLayout
 
         private static bool FixedHeight(BaseLayoutItem item) =>
             item.MinSize.Height > 0 && item.MinSize.Height == item.MaxSize.Height
-            || item is LayoutControlItem c && (c.Control is LabelControl || c.Control is Button || c.Control is ComboBox || c.Control is CheckBox)
+            || item is LayoutControlItem c && (c.Control is LabelControl || c.Control is Button || c.Control is ComboBox || c.Control is CheckBox || c.Control is TextBox t && !t.Multiline)
             || item is SimpleSeparator;
 
         /// <summary>

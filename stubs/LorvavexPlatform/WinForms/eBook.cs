@@ -4,9 +4,7 @@
 // reports through the Crystal Reports stand-in.
 using System;
 using System.Collections;
-using System.ComponentModel;
 using System.Data;
-using System.Linq;
 using System.Windows.Forms;
 using CrystalDecisions.CrystalReports.Engine;
 
@@ -97,7 +95,8 @@ namespace LORVAVEX.MINETRA.WinForms.eBook
         /// Shows report reportId for the documents in ids. The platform finds the report's file
         /// from its id; the stand-in's viewer shows the report and the ids it was asked for.
         /// </summary>
-        public void PerformReport(int reportId, ArrayList ids, int copies)
+        /// <param name="option">The platform's print option (the callers pass 0); not used by the stand-in.</param>
+        public void PerformReport(int reportId, ArrayList ids, int option)
         {
             var data = new DataSet("Reporte" + reportId);
             var table = data.Tables.Add("Documentos");
