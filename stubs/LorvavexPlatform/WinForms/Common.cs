@@ -15,21 +15,22 @@ namespace LORVAVEX.MINETRA.WinForms.Common
     /// <summary>One menu option of a program: its key and the parameters that follow it.</summary>
     public class BaseMenuOptions
     {
-        /// <summary>The parameters after the option key; null when there are none.</summary>
-        protected List<string> m_ParameterList;
-
-        /// <param name="optionKeys">The option key followed by its parameters, separated by spaces
-        /// (e.g. "BLAB 12 1", as the platform's menu passes them after user and password).</param>
+        /// <param name="optionKeys">The option key chosen in the platform's menu.</param>
         public BaseMenuOptions(string optionKeys)
         {
-            var parts = (optionKeys ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            OptionKeys = parts.Length > 0 ? parts[0] : "";
-            m_ParameterList = parts.Length > 1 ? parts.Skip(1).ToList() : null;
+            OptionKeys = optionKeys;
         }
 
         public string OptionKeys { get; }
 
-        public List<string> ParameterList => m_ParameterList;
+        /// <summary>The option's parameters, as the program that starts it hands them on; null when there are none.</summary>
+        public List<string> ParameterList
+        {
+            get { return m_ParameterList; }
+            set { m_ParameterList = value; }
+        }
+
+        protected List<string> m_ParameterList;
 
         /// <summary>Runs the option; each program overrides it.</summary>
         public virtual void PerformOption()

@@ -17,8 +17,8 @@ namespace LORVAVEX.MINETRA.WinForms.eBOOK
         /// The platform opens the process the button describes; the stand-in shows the button's
         /// settings and the parameters it was given.
         /// </summary>
-        /// <param name="button">The button (CLS_ButtonInfo) whose process is run.</param>
-        public void ExecuteProcess(object button, Hashtable parameters)
+        /// <param name="button">The button whose process is run.</param>
+        public void ExecuteProcess(LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects.InternalBooks.CLS_ButtonInfo button, Hashtable parameters)
         {
             using (var form = new Form { Text = "Proceso", Size = new System.Drawing.Size(480, 420), StartPosition = FormStartPosition.CenterScreen })
             {
