@@ -74,7 +74,7 @@ namespace BlackListsNETCore
                 // Stored before anything can fail, so the report options still see the path if
                 // Login returns an error.
                 PathCorp = Path;
-                if (GLOBAL.CONFIG != null || String.IsNullOrEmpty(GLOBAL.CONFIG.SystemConnectionString))
+                if (GLOBAL.CONFIG == null || String.IsNullOrEmpty(GLOBAL.CONFIG.SystemConnectionString))
                 {
                     //Llena los parámetros del proyecto desde el parametrosBlackListsNET.xml
                     GLOBAL.CONFIG = new CLS_Config99("Lorvavex", Path);

@@ -125,7 +125,7 @@ namespace BlackListsNET.Classes
                     break;
 
                 case "BLAE":
-                    xLNP030101 frm0301 = new xLNP030101();
+                    ConfigurationForm frm0301 = new ConfigurationForm();
                     performForm(frm0301);
                     break;
 
@@ -393,7 +393,7 @@ namespace BlackListsNET.Classes
             if (m_ParameterList != null)
             {
                 string TVDesc = "";
-                xLNP020101 xLNP020101Frm = new xLNP020101();
+                BlackListVerificationForm xLNP020101Frm = new BlackListVerificationForm();
 
                 // Only "0" selects the web service. Any value other than "0" or "1" keeps Local
                 // with an empty TVDesc, so the title has no mode text.

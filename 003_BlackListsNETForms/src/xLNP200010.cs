@@ -1,0 +1,12 @@
+using System.Data;
+using System.Windows.Forms;
+using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
+using static LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.CLS_Enums_Info;
+
+namespace BlackListsNET.Forms
+{
+    // Skeleton: the members its callers use. The form itself is written in its own issue.
+    public partial class xLNP200010 : Form
+    {
+    }
+}
