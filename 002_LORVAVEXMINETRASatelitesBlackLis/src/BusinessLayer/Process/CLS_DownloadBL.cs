@@ -1288,7 +1288,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 			{
 				foreach (string file in Directory.GetFiles(Path))
 				{
-					if (file != FileNoDel)
+					if (System.IO.Path.GetFullPath(file) != System.IO.Path.GetFullPath(FileNoDel))
 					{
 						File.Delete(file);
 					}

@@ -1,0 +1,174 @@
+using System.Data;
+using System.IO;
+using System.Linq;
+using ClosedXML.Excel;
+using Ionic.Zip;
+using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones;
+using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
+using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.GeneralConfig;
+using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
+using LORVAVEX.PROCNASA.BusinessLayer;
+using Xunit;
+
+namespace BlackListsNET.Tests
+{
+    /// <summary>
+    /// Rules of the business layer that need no database: the ZIP handling of the list downloads
+    /// (CLS_DownloadBL) and the Excel files the report and mail code writes (Funciones).
+    /// </summary>
+    [Collection("GLOBAL.CONFIG")]
+    public class BusinessRulesTests
+    {
+        /// <summary>A download process with no ServerZero, its CSV folder set as the configuration would.</summary>
+        private static CLS_DownloadBL Download(string folder)
+        {
+            GLOBAL.CONFIG = new CLS_Config99("Lorvavex", folder);
+            return new CLS_DownloadBL("") { ConfigLNInfo = new CLS_ConfiguracionLNInfo { DirDescargaCSV = folder } };
+        }
+
+        private static string Zip(string folder, params string[] entries)
+        {
+            string file = Path.Combine(folder, "lista.zip");
+            using (var zip = new ZipFile())
+            {
+                foreach (string entry in entries)
+                    zip.AddEntry(entry, entry);
+                zip.Save(file);
+            }
+            return file;
+        }
+
+        /// <summary>
+        /// SAT download: the ZIP is extracted into &lt;DirDescargaCSV&gt;\SAT\; the 69-B list is the
+        /// entry whose name has an upper-case "B", the 69 list the other one. Without such an
+        /// entry, or with an entry that leaves the folder, the step fails.
+        /// </summary>
+        [Theory]
+        [InlineData("Listado_Completo_69.csv", "Listado_Completo_69-B.csv", true)]
+        [InlineData("Listado_Completo_69-B.csv", "Listado_Completo_69.csv", true)]
+        [InlineData("Listado_69.csv", "Listado_69_b.csv", false)]
+        [InlineData("Listado_69.csv", "../Listado_69B.csv", false)]
+        public void ExtractZip_FindsThe69And69BLists(string first, string second, bool found)
+        {
+            string folder = TempFolder.Create();
+            CLS_DownloadBL download = Download(folder);
+            string csv69 = null, csv69B = null;
+            bool result = false;
+
+            download.ExtractZip(Zip(folder, first, second), ref csv69, ref csv69B, ref result);
+
+            Assert.Equal(found, result);
+            if (found)
+            {
+                Assert.Equal(new[] { "Listado_Completo_69.csv", "Listado_Completo_69-B.csv" },
+                    new[] { File.ReadAllText(csv69), File.ReadAllText(csv69B) });
+            }
+            else
+            {
+                Assert.True(download.HasError);
+                Assert.False(File.Exists(Path.Combine(folder, "Listado_69B.csv")));
+            }
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>DOF and notifications downloads: the lists are told apart by name, in any case.</summary>
+        [Theory]
+        [InlineData("DOF", "dof_69b.csv", @"\DOF\dof_69b.csv")]
+        [InlineData("NOT", "Notificaciones_69B.csv", @"\NOT\Notificaciones_69B.csv")]
+        public void ExtractZipDOFAndNotifications_FindsTheListOfItsOrigin(string origin, string entry, string expected)
+        {
+            string folder = TempFolder.Create();
+            CLS_DownloadBL download = Download(folder);
+            string dof = null, notifications = null;
+            bool result = false;
+
+            download.ExtractZipDOFAndNotifications(Zip(folder, entry, "Leeme.txt"), origin, ref dof, ref notifications, ref result);
+
+            Assert.True(result);
+            string found = origin == "DOF" ? dof : notifications;
+            Assert.Equal(folder + expected, found);
+            Assert.Equal(entry, File.ReadAllText(found));
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>After a download only the new ZIP stays in the SAT folder (as DownloadZip calls it).</summary>
+        [Fact]
+        public void DeleteZipsExcept_KeepsOnlyTheNewDownload()
+        {
+            string folder = TempFolder.Create();
+            Directory.CreateDirectory(Path.Combine(folder, "SAT"));
+            foreach (string name in new[] { "anterior.zip", "Listado_69.csv", "nueva.zip" })
+                File.WriteAllText(Path.Combine(folder, "SAT", name), name);
+
+            Download(folder).DeleteZipsExcept(folder + "\\SAT", folder + "\\SAT\\" + "nueva.zip");
+
+            Assert.Equal(new[] { "nueva.zip" }, Directory.GetFiles(Path.Combine(folder, "SAT")).Select(Path.GetFileName));
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>Verification mail: each result table goes as a workbook (sheet "Result") zipped on its own.</summary>
+        [Fact]
+        public void VerificationAttachment_IsTheResultWorkbookZipped()
+        {
+            string folder = TempFolder.Create();
+            var results = new DataTable();
+            results.Columns.Add("RFC");
+            results.Columns.Add("ESTATUS");
+            results.Rows.Add("AAA010101AAA", "Definitivo");
+            var funciones = new Funciones();
+            string xlsx = Path.Combine(folder, "SAT_20240101.xlsx");
+
+            funciones.ExportExcelXLSX(results, xlsx);
+            string zip = funciones.ComprimirXLSXFile(xlsx);
+
+            Assert.Equal(Path.Combine(folder, "SAT_20240101.zip"), zip);
+            using (var archive = ZipFile.Read(zip))
+                Assert.Equal(new[] { "SAT_20240101.xlsx" }, archive.EntryFileNames);
+            Assert.Equal(new[] { new[] { "RFC", "ESTATUS" }, new[] { "AAA010101AAA", "Definitivo" } }, Sheet(xlsx, "Result"));
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// Concentrated report with details for both modules (BLAL): one workbook per module, each
+        /// sheet the flagged RFCs joined to that module's invoices, then both zipped as "Ambos".
+        /// </summary>
+        [Fact]
+        public void ConcentratedReportWithDetails_SplitsInvoicesByModule()
+        {
+            string folder = TempFolder.Create();
+            var concentrated = new DataSet();
+            DataTable rfcs = concentrated.Tables.Add("LN69");
+            rfcs.Columns.Add("RFC");
+            rfcs.Columns.Add("NOMBRE");
+            rfcs.Rows.Add("AAA010101AAA", "Proveedor A");
+            var invoices = new DataSet();
+            DataTable detail = invoices.Tables.Add("LN69");
+            detail.Columns.Add("RFC_LN");
+            detail.Columns.Add("UUID");
+            detail.Columns.Add("MODULO");
+            detail.Rows.Add("AAA010101AAA", "uuid-1", "Guardata");
+            detail.Rows.Add("AAA010101AAA", "uuid-2", "AuditaNET");
+            var funciones = new Funciones();
+
+            funciones.ExportExcelDetails(concentrated, invoices, folder, "LN69_Guardata_D_1", "Guardata");
+            funciones.ExportExcelDetails(concentrated, invoices, folder, "LN69_AuditaNET_D_1", "AuditaNET");
+            string zip = funciones.ComprimirXLSX("LN69_Ambos_D_1.xlsx", folder);
+
+            string[] header = { "RFC", "NOMBRE", "RFC_LN", "UUID" };
+            Assert.Equal(new[] { header, new[] { "AAA010101AAA", "Proveedor A", "AAA010101AAA", "uuid-1" } },
+                Sheet(Path.Combine(folder, "LN69_Guardata_D_1.xlsx"), "LN69"));
+            Assert.Equal(new[] { header, new[] { "AAA010101AAA", "Proveedor A", "AAA010101AAA", "uuid-2" } },
+                Sheet(Path.Combine(folder, "LN69_AuditaNET_D_1.xlsx"), "LN69"));
+            using (var archive = ZipFile.Read(zip))
+                Assert.Equal(new[] { "LN69_AuditaNET_D_1.xlsx", "LN69_Guardata_D_1.xlsx" }, archive.EntryFileNames.OrderBy(n => n));
+            Directory.Delete(folder, true);
+        }
+
+        private static string[][] Sheet(string file, string sheet)
+        {
+            using (var workbook = new XLWorkbook(file))
+                return workbook.Worksheet(sheet).RangeUsed().Rows()
+                    .Select(row => row.Cells().Select(cell => cell.GetString()).ToArray()).ToArray();
+        }
+    }
+}
