@@ -43,6 +43,30 @@ namespace BlackListsNET.Tests
             Assert.Equal(new[] { "1", "False", message }, new[] { row["Campo1"], row["Campo2"], row["Campo3"] });
         }
 
+        [Theory]
+        [InlineData("15|true|OK|||||||", true, "OK")]
+        [InlineData("15|True|OK|||||||", false, "OK")]
+        [InlineData("15|false|Sin conexion|||||||", false, "Sin conexion")]
+        public void GetResponseFromString_ReadsStatusAndMessageFields(string result, bool ok, string description)
+        {
+            Response response = new CLS_Execute().GetResponseFromString(result);
+
+            Assert.Equal(ok, response.OK);
+            Assert.Equal(description, response.Description);
+            var data = new DataSet();
+            data.ReadXml(new StringReader(response.Data));
+            Assert.Equal("15", data.Tables["Response"].Rows[0]["Campo1"]);
+        }
+
+        [Fact]
+        public void GetResponseFromString_FewerThanTenFields_GivesNoData()
+        {
+            Response response = new CLS_Execute().GetResponseFromString("15|true|OK");
+
+            Assert.False(response.OK);
+            Assert.Null(response.Data);
+        }
+
         private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

@@ -483,7 +483,7 @@ namespace BlackListsNETCore
         /// </summary>
         /// <param name="_result">Respuesta de la función seleccionada del BlackList</param>
         /// <returns>Retorna un objeto del tipo Response</returns>
-        private Response GetResponseFromString(string _result)
+        internal Response GetResponseFromString(string _result)
         {
             // Parses "f1|f2|...|f10" into a Response. OK is true only when f2 is exactly lowercase
             // "true", so "True" from a bool format counts as false.
