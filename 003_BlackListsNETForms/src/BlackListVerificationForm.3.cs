@@ -148,16 +148,15 @@ namespace BlackListsNET.Forms
             {
                 // bEnableEvents is a re-entry guard. It is cleared before any work so that a
                 // second click while the dialogs are open does nothing. It is set back to true
-                // only when there is no history and when the user answers No. Every other path
-                // returns with it still false.
+                // when nothing is sent (no history, answer No, send cancelled or no address); a
+                // send releases it through the HIDELOADING step.
                 if (bEnableEvents)
                 {
                     bEnableEvents = false;
-                    // StyleEvent is always General here. The last history entry is looked up as a
-                    // general verification whichever tab is selected.
-                    var StyleEvent = CLS_Enums_Info.GeneralOrIndividual.General;
+                    // StyleEvent is always Individual here, the style this form's verifications are
+                    // logged under. The last history entry is looked up whichever tab is selected.
+                    var StyleEvent = CLS_Enums_Info.GeneralOrIndividual.Individual;
                     DataTable _DataTable = new DataTable();
-                    StyleEvent = CLS_Enums_Info.GeneralOrIndividual.General;
                     // These casts assume each grid is bound directly to a DataTable. A grid bound
                     // to any other source makes the cast throw. The DOF, notification and summary
                     // tables are stored in the form fields, so the later send and other handlers
@@ -197,7 +196,7 @@ namespace BlackListsNET.Forms
                         {
                             MessageBox.Show("Envio cancelado", "Envío de Correo",
                                 MessageBoxButtons.OK, MessageBoxIcon.Question);
-
+                            bEnableEvents = true;
                             return;
                         }
                         // Only the "para" address is required. An empty CC is passed through
@@ -206,7 +205,7 @@ namespace BlackListsNET.Forms
                         {
                             MessageBox.Show("No se ha capturado un correo para el envio", "Envío de Correo",
                                 MessageBoxButtons.OK, MessageBoxIcon.Question);
-
+                            bEnableEvents = true;
                             return;
                         }
                         // AutoSend is switched off only for the duration of this manual send and
@@ -372,10 +371,10 @@ namespace BlackListsNET.Forms
                         "Seleccione una opción", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             // On the DOF tab the change is applied only when the current article
-                            // is Article69. It is then recorded under the Article69_DOF type
-                            // instead of CurrentArticle, so the DOF history stays apart from the
-                            // SAT history.
-                            if (this.CurrentArticle == CLS_Enums_Info.ArticleType.Article69)
+                            // is 69-B (the only one with a DOF tab). It is then recorded under the
+                            // Article69_DOF type instead of CurrentArticle, so the DOF history
+                            // stays apart from the SAT history.
+                            if (this.CurrentArticle == CLS_Enums_Info.ArticleType._69B)
                                 this.VerificationBAL.CambiarEstatusInvestigacion(TempGridCheckMarkSelectionDOFIndividual, _Estatus, CLS_Enums_Info.ArticleType.Article69_DOF, CLS_Enums_Info.GeneralOrIndividual.Individual, DtDOF);
                         }
                     }
@@ -400,9 +399,9 @@ namespace BlackListsNET.Forms
                         if (MessageBox.Show(_mensaje,
                         "Seleccione una opción", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
-                            // Same rule as the DOF tab: the change is made only for Article69 and
-                            // is recorded as Article69_Not against the notifications table.
-                            if(this.CurrentArticle == CLS_Enums_Info.ArticleType.Article69)
+                            // Same rule as the DOF tab: the change is made only for 69-B and is
+                            // recorded as Article69_Not against the notifications table.
+                            if(this.CurrentArticle == CLS_Enums_Info.ArticleType._69B)
                                 this.VerificationBAL.CambiarEstatusInvestigacion(TempGridCheckMarkSelectionNOTIndividual, _Estatus, CLS_Enums_Info.ArticleType.Article69_Not, CLS_Enums_Info.GeneralOrIndividual.Individual, DtNot);
                         }
                     }

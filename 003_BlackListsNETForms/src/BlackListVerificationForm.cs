@@ -211,9 +211,10 @@ namespace BlackListsNET.Forms
 				if (bEnableEvents == true)
 				{
 					bEnableEvents = false;
-					// Style and origin are always forced to General and SATList here, whatever was
-					// set on the public properties or chosen in SelectOrigenRfCs.
-					VerifyStyle = CLS_Enums_Info.GeneralOrIndividual.General;
+					// Style and origin are always forced to Individual and SATList here, whatever was
+					// set on the public properties or chosen in SelectOrigenRfCs: the typed list is
+					// verified, logged and mailed as an individual verification.
+					VerifyStyle = CLS_Enums_Info.GeneralOrIndividual.Individual;
 					Origin = CLS_Enums_Info.OriginType.SATList;
 					// The Verify button is disabled for the length of the run so the same list is
 					// not sent twice.
@@ -264,9 +265,9 @@ namespace BlackListsNET.Forms
 			frm.StartPosition = FormStartPosition.CenterScreen;
 			string defaultStyle = string.Empty;
 
-			// Items are added in the order of Enum.GetNames, so each index matches an enum member
+			// The origins 0, 1 and 2 by their declared names, so each index matches an enum member
 			// by position.
-			foreach (string s in Enum.GetNames(typeof(CLS_Enums_Info.OriginType)))
+			foreach (string s in new[] { nameof(CLS_Enums_Info.OriginType.Todos), nameof(CLS_Enums_Info.OriginType.Proveedores), nameof(CLS_Enums_Info.OriginType.Clientes) })
 			{
 				frm.ComboBoxEdit.Properties.Items.Add(s);
 			}

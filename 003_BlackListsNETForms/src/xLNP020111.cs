@@ -242,14 +242,14 @@ namespace BlackListsNET.Forms
             Frm.LabelControl.Text = "Origen:";
             Frm.StartPosition = FormStartPosition.CenterScreen;
 
-            // The combo items are listed in enum declaration order. The selected index is later
-            // cast back to OriginType, which is correct only while the enum values run 0, 1, 2 and
-            // so on in that order.
-            foreach (string Nombre in Enum.GetNames(typeof(CLS_Enums_Info.OriginType)))
+            // The combo offers the origins 0, 1 and 2 (Todos, Proveedores, Clientes) by their
+            // declared names, so the selected index casts back to OriginType; it starts on the
+            // origin the menu option gave.
+            foreach (string Nombre in new[] { nameof(CLS_Enums_Info.OriginType.Todos), nameof(CLS_Enums_Info.OriginType.Proveedores), nameof(CLS_Enums_Info.OriginType.Clientes) })
             {
                 Frm.ComboBoxEdit.Properties.Items.Add(Nombre);
             }
-            Frm.ComboBoxEdit.SelectedIndex = 0;
+            Frm.ComboBoxEdit.SelectedIndex = (int)Origin;
 
 
             // A selected index of -1 is rejected even when the dialog returns OK.

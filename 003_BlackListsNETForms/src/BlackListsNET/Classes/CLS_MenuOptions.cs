@@ -348,8 +348,9 @@ namespace BlackListsNET.Classes
 
         /// <summary>
         /// All forms open modally, so PerformOption returns only after the user closes the form.
+        /// Virtual so that a test can take the form instead of showing it.
         /// </summary>
-        private void performForm(Form frm)
+        protected virtual void performForm(Form frm)
         {
             frm.ShowDialog();
         }
