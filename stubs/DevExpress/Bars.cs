@@ -208,7 +208,7 @@ namespace DevExpress.XtraBars.Ribbon
                 {
                     if (!group.Visible) continue;
                     var box = new GroupBox { Text = group.Text ?? "", AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Padding = new Padding(3, 0, 3, 0) };
-                    var buttons = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoSize = true, WrapContents = false };
+                    var buttons = new FlowLayoutPanel { Location = new Point(3, 16), AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
                     foreach (var item in group.ItemLinks) buttons.Controls.Add(MakeButton(item));
                     box.Controls.Add(buttons);
                     row.Controls.Add(box);
