@@ -457,9 +457,14 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 if (!_result)
                     throw new Exception();
 
-                // The grid event name depends on TypeGenInd. Individual and General views listen
-                // for different steps.
-                if (TypeGenInd == CLS_Enums_Info.GeneralOrIndividual.Individual)
+                // The grid event name depends on TypeGenInd and on the list: Individual and General
+                // views, and their SAT, DOF and notifications grids, listen for different steps.
+                string Grid = TypeGenInd == CLS_Enums_Info.GeneralOrIndividual.Individual ? "LOADONGRIDINDIVIDUAL" : "LOADONGRID";
+                if (CurrentArticle == CLS_Enums_Info.ArticleType.DOF69B)
+                    callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = Grid + "DOF", TableValue = dtResultGeneral });
+                else if (CurrentArticle == CLS_Enums_Info.ArticleType.NOTIFICACIONES69B)
+                    callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = Grid + "NOT", TableValue = dtResultGeneral });
+                else if (TypeGenInd == CLS_Enums_Info.GeneralOrIndividual.Individual)
                     callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "LOADONGRIDINDIVIDUALINICIO", TableValue = dtResultGeneral });
                 else
                     callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "LOADONGRIDGENERALINICIO", TableValue = dtResultGeneral });
