@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
@@ -83,6 +84,21 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
         public int GetIdLastBitacora()
         {
             return BitacoraDAL.GetIdLastBitacora();
+        }
+
+        /// <summary>
+        /// Las descargas registradas, de la más reciente a la más antigua.
+        /// </summary>
+        public DataTable GetHistorial()
+        {
+            try
+            {
+                return BitacoraDAL.GetHistorial();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("CLS_BitacoraControl_LN_BAL.GetHistorial: " + ex.Message);
+            }
         }
 
         /// <summary>

@@ -451,6 +451,17 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
             }
         }
 
+        /// <summary>
+        /// The download runs, newest first; null when the book has no table.
+        /// </summary>
+        public DataTable GetHistorial()
+        {
+            if (string.IsNullOrEmpty(HeaderTableName))
+                return null;
+            return SqlHelper.ExecuteDatatable("SELECT NUM_DOC, FHA_INICIO, FHA_FIN, Evento, Estatus, Mensaje, NoControl, CorreoEnviado, FHA_CAMBIO_SAT_69, FHA_CAMBIO_SAT_69B, FHA_CAMBIO_DOC_69B FROM "
+                + HeaderTableName + " WHERE NUM_DOC > 0 ORDER BY NUM_DOC DESC", ConnectionString);
+        }
+
         public string UltimaFechaDescarga()
         {
             try
