@@ -108,14 +108,16 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
         }
 
         /// <summary>
-        /// Conexión a la base de datos corporativa; lee la configuración corporativa si aún no se ha leído.
+        /// Conexión a la base de datos corporativa; lee la configuración corporativa si aún no se ha leído
+        /// (una lectura fallida no se guarda: la siguiente vuelve a leer).
         /// </summary>
         private static string CorpConnectionString()
         {
             if (GLOBAL.CONFIG_CORP == null)
             {
-                GLOBAL.CONFIG_CORP = new CLS_ConfigCorp("MinetraCorp", AppDomain.CurrentDomain.BaseDirectory);
-                GLOBAL.CONFIG_CORP.Read();
+                CLS_ConfigCorp Corp = new CLS_ConfigCorp("MinetraCorp", AppDomain.CurrentDomain.BaseDirectory);
+                Corp.Read();
+                GLOBAL.CONFIG_CORP = Corp;
             }
             return GLOBAL.CONFIG_CORP.DbMinetraConnectionString;
         }

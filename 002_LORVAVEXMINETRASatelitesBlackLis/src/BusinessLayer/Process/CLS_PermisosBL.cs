@@ -488,12 +488,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         }
 
         /// <summary>
-        /// The data is read through CLS_EnviosConcentradoBAL, not through Conn.
+        /// The data is read through CLS_EnviosConcentradoBAL, not through Conn, which is not opened:
+        /// opened here, outside the try, a failure ended the program from the worker thread.
         /// </summary>
         public virtual void GetGroupsLN()
         {
             SqlConnection Conn = new SqlConnection(ConnectionString);
-            Conn.Open();
             try
             {
                 bool result = true;
@@ -517,7 +517,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         public virtual void GetUsersLN()
         {
             SqlConnection Conn = new SqlConnection(ConnectionString);
-            Conn.Open();
             try
             {
                 bool result = true;
@@ -541,7 +540,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         public virtual void GetJobLN()
         {
             SqlConnection Conn = new SqlConnection(ConnectionString);
-            Conn.Open();
             try
             {
                 bool result = true;
