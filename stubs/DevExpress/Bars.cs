@@ -211,7 +211,6 @@ namespace DevExpress.XtraBars.Ribbon
                     var buttons = new FlowLayoutPanel { Location = new Point(3, 16), AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, WrapContents = false };
                     foreach (var item in group.ItemLinks) buttons.Controls.Add(MakeButton(item));
                     box.Controls.Add(buttons);
-                    box.MinimumSize = new Size(buttons.PreferredSize.Width + box.Padding.Horizontal + 6, 0); // Mono sizes an auto-size GroupBox no wider than its default 200
                     row.Controls.Add(box);
                 }
                 tab.Controls.Add(row);
