@@ -1,15 +1,36 @@
-using System.Data;
-using System.Windows.Forms;
-using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
-using static LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.CLS_Enums_Info;
+using System;
+using DevExpress.XtraBars;
 
 namespace BlackListsNET.Forms
 {
-    // Skeleton: the members its callers use. The form itself is written in its own issue.
-    public partial class EmailRecipientsForm : Form
+    /// <summary>
+    /// Asks for the recipients of a mail. The caller reads textEditEmailPara and textEditEmailCC
+    /// after the dialog closes; Cancelacion stays true unless the user accepts. Several addresses
+    /// are separated by ";", as the mail senders split them.
+    /// </summary>
+    public partial class EmailRecipientsForm : LORVAVEX.MINETRA.WinForms.eBookGeneralRibbonForm
     {
-        public DevExpress.XtraEditors.TextEdit textEditEmailPara { get; } = new DevExpress.XtraEditors.TextEdit();
-        public DevExpress.XtraEditors.TextEdit textEditEmailCC { get; } = new DevExpress.XtraEditors.TextEdit();
         public bool Cancelacion { get; private set; } = true;
+
+        public EmailRecipientsForm()
+        {
+            InitializeComponent();
+        }
+
+        private void EmailRecipientsForm_Load(object sender, EventArgs e)
+        {
+            FormNameBarStaticItem.Caption = this.Name;
+        }
+
+        private void barButtonItemAceptar_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            Cancelacion = false;
+            this.Close();
+        }
+
+        private void barButtonItemCancelar_ItemClick(object sender, ItemClickEventArgs e)
+        {
+            this.Close();
+        }
     }
 }
