@@ -233,6 +233,29 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         }
 
         /// <summary>
+        /// Las divisiones del árbol de GetEmpresas con las columnas que leen los reportes por
+        /// división (Proyecto, IdProyect, Division, Origen_Division, CLAVE): la raíz (LEVEL_SUM='1')
+        /// y sus subdivisiones como las recorre ListRows. Sin raíz la tabla queda vacía.
+        /// </summary>
+        public virtual DataTable ListDivisions(DataTable DtOrigin)
+        {
+            dtConcentrado = new DataTable();
+            dtConcentrado.Columns.Add("Proyecto", typeof(string));
+            dtConcentrado.Columns.Add("IdProyect", typeof(string));
+            dtConcentrado.Columns.Add("Division", typeof(string));
+            dtConcentrado.Columns.Add("Origen_Division", typeof(string));
+            dtConcentrado.Columns.Add("CLAVE", typeof(string));
+            DataRow[] RowsDivMaster = DtOrigin.Select("LEVEL_SUM='1'");
+            if (RowsDivMaster.Length > 0)
+            {
+                string AliasMaster = RowsDivMaster[0]["ALIAS"].ToString();
+                dtConcentrado.Rows.Add(RowsDivMaster[0]["PROJECTNAME"].ToString(), RowsDivMaster[0]["PROJECTID"].ToString(), AliasMaster, AliasMaster, RowsDivMaster[0]["CLAVE"].ToString());
+                this.ListRows(DtOrigin, AliasMaster, RowsDivMaster[0]["ID"].ToString(), AliasMaster);
+            }
+            return dtConcentrado;
+        }
+
+        /// <summary>
         /// Recorre la tabla padre e hijos para crear un datatable con la misma estrutura para revisar las bds por división.
         /// </summary>
         /// <param name="node">Tabla con la jerargía</param>
