@@ -328,7 +328,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 if (info == null)
                     throw new Exception(string.Format("No se encontró la plantilla de correo: {0}", _tipoCorreo));
 
-                string url = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", ""), "Temp");
+                string url = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "Temp");
 
                 if (!Directory.Exists(url)) Directory.CreateDirectory(url);
                 string NameFile = string.Empty;

@@ -341,7 +341,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification
         {
             try
             {
-                string PathCORP = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "");
+                string PathCORP = System.IO.Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
                 string CONFIG_FILE_CORP = string.Empty;
 
                 if (!File.Exists(PathCORP + @"\MinetraCorp.sys"))
