@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text;
+using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Digitalizador;
@@ -95,6 +97,37 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
             {
                 throw new Exception("CLS_Digitalizador_DAL.GetDocumentosDigitalizados: " + ex.Message);
             }
+        }
+
+        /// <summary>
+        /// Inserta el documento; devuelve su Id (NUM_DOC).
+        /// </summary>
+        public int Insert(CLS_Digitalizador_Info Info)
+        {
+            List<CLS_FieldValues> values = new List<CLS_FieldValues>();
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.Descripcion, Info.Descripcion));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.FileFullName, Info.FileFullName));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.FileSizeDoc, Info.FileSizeDoc));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.FileDataId, Info.FileDataId.ToString(), ModEnums.FieldType.Numeric));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.RFC, Info.RFC));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.TipoArticulo, Info.TipoArticulo.ToString(), ModEnums.FieldType.Numeric));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.Observaciones, Info.Observaciones));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.DocId, Info.DocId.ToString(), ModEnums.FieldType.Numeric));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.BookId, Info.BookId.ToString(), ModEnums.FieldType.Numeric));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.FileName, Info.FileName));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.FileType, Info.FileType));
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.Llave, Info.Llave));
+            return Functions.InsertinBook(BookName, values, null, ConnectionString);
+        }
+
+        /// <summary>
+        /// Liga el documento con su archivo adjunto.
+        /// </summary>
+        public int UpdateFileDataId(int Id, int FileDataId)
+        {
+            List<CLS_FieldValues> values = new List<CLS_FieldValues>();
+            values.Add(new CLS_FieldValues(CLS_Digitalizador_Info.FielNames.FileDataId, FileDataId.ToString(), ModEnums.FieldType.Numeric));
+            return Functions.UpdateinBook(BookName, values, null, Id, ConnectionString);
         }
 
         /// <summary>

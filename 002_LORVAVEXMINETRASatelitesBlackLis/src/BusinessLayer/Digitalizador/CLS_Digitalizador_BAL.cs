@@ -42,6 +42,19 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Digitaliza
             return Archivo != null ? Archivo.FileData : null;
         }
 
+        /// <summary>
+        /// Guarda un documento nuevo: el registro en el book y el archivo como adjunto de ese
+        /// registro, que queda como su FileDataId. Devuelve el Id.
+        /// </summary>
+        public int Insert(CLS_Digitalizador_Info Info, byte[] FileData)
+        {
+            Info.Id = DigitalizadorDAL.Insert(Info);
+            new CLS_FileAttach().Save(new CLS_FileAttachInfo { ProgramSec = CLS_Digitalizador_DAL.BookName, IdSec = Info.Id, FileName = Info.FileName, AttachDate = DateTime.Now, FileData = FileData });
+            Info.FileDataId = Info.Id;
+            DigitalizadorDAL.UpdateFileDataId(Info.Id, Info.FileDataId);
+            return Info.Id;
+        }
+
         public void Delete(int Id)
         {
             DigitalizadorDAL.Delete(Id);

@@ -6,12 +6,14 @@ using LORVAVEX.MINETRA.CoreFoundation.eBOOK.EntityObjects.DefaultBooks;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.Business.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Digitalizador;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
+using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Digitalizador;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
 using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.BusinessLayer;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Threading;
 using CONTROLES = LORVAVEX.MINETRA.WinForms.Common;
 
@@ -363,6 +365,115 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 
 
             ResetError();
+        }
+
+        /// <summary>
+        /// Attaches the file to the RFC and reloads the list, on a thread in FORM mode.
+        /// </summary>
+        public virtual void StartAttach(string FilePath, string Descripcion, string Observaciones)
+        {
+            if (LorvavexProcess != null)
+            {
+                if (LorvavexProcess.FORM)
+                {
+                    callback.RunMethod(new Thread(() =>
+                    {
+                        AttachDocument(FilePath, Descripcion, Observaciones);
+                    }));
+                }
+                else
+                {
+                    AttachDocument(FilePath, Descripcion, Observaciones);
+                }
+            }
+
+            ResetError();
+        }
+
+        /// <summary>
+        /// Like DeleteDocument: saves the document and reloads the grid, then Finish or StopByError.
+        /// The book and document ids are the ones the last GetClientOrSupplierData left.
+        /// </summary>
+        public virtual void AttachDocument(string FilePath, string Descripcion, string Observaciones)
+        {
+            try
+            {
+                NumeroPaso = "1";
+                DescripcionPaso = "Guardando documento digitalizado.";
+                bool _isOk = true;
+                callback.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "SHOWLOADING", MssgDet = "Guardando documento.", MssgGral = "Por favor espere..." });
+                AddDocument(FilePath, Descripcion, Observaciones, ref _isOk);
+                if (!_isOk)
+                {
+                    throw new Exception();
+                }
+
+                NumeroPaso = "2";
+                DescripcionPaso = "Obtener tabla de documentos digitalizados.";
+                DataTable tempTable = GetListaDocumentos(ref _isOk);
+                if (!_isOk)
+                {
+                    throw new Exception();
+                }
+                callback.FireEvent(new CLS_BackgroundResponseInfo { StepCustom = "LOADONGRID", TableValue = tempTable });
+            }
+            catch (Exception)
+            {
+                HasError = true;
+            }
+            finally
+            {
+                if (HasError)
+                {
+                    StopByError();
+                }
+                else
+                {
+                    Finish("Proceso finalizado correctamente");
+                }
+            }
+        }
+
+        public virtual void AddDocument(string FilePath, string Descripcion, string Observaciones, ref bool _result)
+        {
+            try
+            {
+                FileInfo Archivo = new FileInfo(FilePath);
+                new CLS_Digitalizador_BAL().Insert(new CLS_Digitalizador_Info
+                {
+                    RFC = RFC,
+                    TipoArticulo = Convert.ToInt32(Articulo),
+                    BookId = BookId,
+                    DocId = DocId,
+                    Descripcion = Descripcion,
+                    Observaciones = Observaciones,
+                    FileFullName = Archivo.FullName,
+                    FileName = Archivo.Name,
+                    FileType = Archivo.Extension,
+                    FileSizeDoc = Archivo.Length.ToString(),
+                }, File.ReadAllBytes(FilePath));
+                _result = true;
+            }
+            catch (Exception Ex)
+            {
+                _result = false;
+                AddError(string.Format("AddDocument:{0}", Ex.Message));
+            }
+        }
+
+        /// <summary>
+        /// Writes the document's file to the temporary folder and returns its path, for the form
+        /// to open.
+        /// </summary>
+        public virtual string GetDocumentFile(int Id)
+        {
+            CLS_Digitalizador_BAL DigitalizadorDocsBAL = new CLS_Digitalizador_BAL();
+            CLS_Digitalizador_Info Info = DigitalizadorDocsBAL.GetEntityObject(Id);
+            byte[] Data = Info == null ? null : DigitalizadorDocsBAL.GetDocumentFileFromDb(Info.FileDataId);
+            if (Data == null) throw new Exception("No se encontró el archivo del documento.");
+            string FilePath = Path.Combine(Path.GetTempPath(), Info.FileName);
+            File.WriteAllBytes(FilePath, Data);
+            return FilePath;
         }
 
         /// <summary>
