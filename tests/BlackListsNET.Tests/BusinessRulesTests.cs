@@ -106,6 +106,24 @@ namespace BlackListsNET.Tests
             Directory.Delete(folder, true);
         }
 
+        /// <summary>
+        /// An unattended SAT download (BLAB, BLAC) with no SQL Server answers a failed result that
+        /// names the step, instead of ending the run with an exception.
+        /// </summary>
+        [Fact]
+        public void Download_ServerNotListening_AnswersFailedResult()
+        {
+            string folder = TempFolder.Create();
+            CLS_DownloadBL download = Download(folder);
+            GLOBAL.CONFIG.SystemConnectionString = "server=localhost," + ExecuteTests.FreePort() + ";Connect Timeout=1;uid=u;pwd=p;database=d";
+
+            download.Start();
+
+            Assert.StartsWith("0|false|", download.strResult);
+            Assert.Contains("CloseBitacora:", download.strResult);
+            Directory.Delete(folder, true);
+        }
+
         /// <summary>Verification mail: each result table goes as a workbook (sheet "Result") zipped on its own.</summary>
         [Fact]
         public void VerificationAttachment_IsTheResultWorkbookZipped()

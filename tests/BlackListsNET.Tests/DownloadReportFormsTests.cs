@@ -20,6 +20,7 @@ namespace BlackListsNET.Tests
     /// The download, report and dialog forms of issue 6, driven as the program joins them: their
     /// ribbon handlers and the steps their back end raises. No database is needed.
     /// </summary>
+    [Collection("GLOBAL.CONFIG")]
     public class DownloadReportFormsTests
     {
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;

@@ -67,7 +67,7 @@ namespace BlackListsNET.Tests
             Assert.Null(response.Data);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

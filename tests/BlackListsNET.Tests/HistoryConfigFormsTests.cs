@@ -18,6 +18,7 @@ namespace BlackListsNET.Tests
     /// concentrated report (BLAV). No database runs: the reads the forms start with fail, and the
     /// message boxes that report it are closed.
     /// </summary>
+    [Collection("GLOBAL.CONFIG")]
     public class HistoryConfigFormsTests
     {
         private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();

@@ -12,7 +12,7 @@ using static LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.CLS_Enu
 namespace BlackListsNET.Tests
 {
     /// <summary>What CLS_MenuOptions gives each form from the option's parameters.</summary>
-    [Collection(nameof(GLOBAL))]
+    [Collection("GLOBAL.CONFIG")]
     public class MenuOptionsTests
     {
         /// <summary>After the login the platform's settings are loaded (some forms read them when created).</summary>

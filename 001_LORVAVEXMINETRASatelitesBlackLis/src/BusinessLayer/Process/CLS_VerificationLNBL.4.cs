@@ -84,10 +84,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 if (InfoMotorConfig == null)
                     throw new Exception(string.Format("No se encontró la plantilla de correo: {0}", l_flujo));
 
-                // CodeBase is a URI, so the directory comes back as "file:\C:\App" and dropping
-                // "file:\" leaves "C:\App". The same step is repeated below to locate the
-                // corporate configuration.
-                string l_DirectoryPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\", ""), "Temp");
+                // CodeBase is a URI; its local path gives the assembly's folder. The same step is
+                // repeated below to locate the corporate configuration.
+                string l_DirectoryPath = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "Temp");
 
                 if (!Directory.Exists(l_DirectoryPath))
                     Directory.CreateDirectory(l_DirectoryPath);
@@ -101,7 +100,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 string timestamp = DateTime.Now.ToString("yyyyMMddHHmmssfff");
 
                 // Leemos la configuración corporativa para obtener la conexión a la BD de usuarios
-                string l_AppPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\", "");
+                string l_AppPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
                 string l_MinetraConnectionString = "";
                 // Overwrites the shared GLOBAL.CONFIG_CORP on every call with a freshly read
                 // configuration.

@@ -920,9 +920,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 			}
 			catch (Exception ex)
 			{
-				// An exception here escapes the finally block of Download, so email sending and
-				// the final UI events for that run are skipped.
-				throw;
+				// Recorded like the other steps, so Download still ends with its error message.
+				AddError(string.Format("CloseBitacora:{0}", ex.Message));
 			}
 		}
 
@@ -2928,7 +2927,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 			}
 			catch (Exception ex)
 			{
-				throw;
+				AddError(string.Format("CloseBitacoraDOF:{0}", ex.Message));
 			}
 		}
 
@@ -2998,7 +2997,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 			}
 			catch (Exception ex)
 			{
-				throw;
+				AddError(string.Format("CloseBitacoraNot:{0}", ex.Message));
 			}
 		}
 
