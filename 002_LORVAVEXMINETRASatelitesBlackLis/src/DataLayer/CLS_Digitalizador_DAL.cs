@@ -43,8 +43,14 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
         {
             try
             {
-                DataTable dt = SqlHelper.ExecuteDatatable(string.Format("SELECT * FROM {0} WHERE NUM_DOC = {1}", GetHeaderTableName(), Id), ConnectionString);
-                if (dt == null || dt.Rows.Count == 0)
+                DataTable dt = new DataTable();
+                using (SqlConnection Connection = new SqlConnection(ConnectionString))
+                using (SqlCommand Command = new SqlCommand(string.Format("SELECT * FROM {0} WHERE NUM_DOC = @Id", GetHeaderTableName()), Connection))
+                {
+                    Command.Parameters.AddWithValue("@Id", Id);
+                    new SqlDataAdapter(Command).Fill(dt);
+                }
+                if (dt.Rows.Count == 0)
                     return null;
 
                 DataRow row = dt.Rows[0];
@@ -135,7 +141,13 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
         /// </summary>
         public int Delete(int Id)
         {
-            return SqlHelper.ExecuteNonQuery(string.Format("UPDATE {0} SET NUM_DOC = NUM_DOC * -1 WHERE NUM_DOC = {1}", GetHeaderTableName(), Id), ConnectionString);
+            using (SqlConnection Connection = new SqlConnection(ConnectionString))
+            using (SqlCommand Command = new SqlCommand(string.Format("UPDATE {0} SET NUM_DOC = NUM_DOC * -1 WHERE NUM_DOC = @Id", GetHeaderTableName()), Connection))
+            {
+                Command.Parameters.AddWithValue("@Id", Id);
+                Connection.Open();
+                return Command.ExecuteNonQuery();
+            }
         }
 
         /// <summary>

@@ -99,7 +99,13 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
         /// </summary>
         public int Delete(int Id)
         {
-            return SqlHelper.ExecuteNonQuery(string.Format("UPDATE {0} SET NUM_DOC = NUM_DOC * -1 WHERE NUM_DOC = {1}", GetHeaderTableName(), Id), ConnectionString);
+            using (SqlConnection Connection = new SqlConnection(ConnectionString))
+            using (SqlCommand Command = new SqlCommand(string.Format("UPDATE {0} SET NUM_DOC = NUM_DOC * -1 WHERE NUM_DOC = @Id", GetHeaderTableName()), Connection))
+            {
+                Command.Parameters.AddWithValue("@Id", Id);
+                Connection.Open();
+                return Command.ExecuteNonQuery();
+            }
         }
 
         private List<CLS_FieldValues> GetValues(CLS_EnviosConcentradoInfo Info)
