@@ -1,10 +1,9 @@
 // Stand-in for Crystal Reports (CrystalDecisions.CrystalReports.Engine, CrystalDecisions.Shared).
 // Crystal is a report renderer that is not available here: the stand-in loads the .rpt file (it
-// must exist), keeps the parameters and data given, and on export writes a short text file that
-// says it was produced by the stand-in, naming the report, its parameters and its data tables.
+// must exist), keeps the parameters given, and on export writes a short text file that says it
+// was produced by the stand-in, naming the report and its parameters.
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.IO;
 using System.Text;
 using CrystalDecisions.Shared;
@@ -19,8 +18,6 @@ namespace CrystalDecisions.CrystalReports.Engine
     public class ReportDocument : IDisposable
     {
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        private DataSet data;
-
         private string fileName;
 
         public void Load(string filename)
@@ -31,8 +28,6 @@ namespace CrystalDecisions.CrystalReports.Engine
 
         public void SetParameterValue(string name, object value) => parameters[name] = value;
 
-        public void SetDataSource(DataSet dataSet) => data = dataSet;
-
         public void ExportToDisk(ExportFormatType formatType, string destination)
         {
             if (fileName == null) throw new InvalidOperationException("No report has been loaded.");
@@ -40,8 +35,6 @@ namespace CrystalDecisions.CrystalReports.Engine
             text.AppendLine("Produced by the Crystal Reports stand-in: no report renderer is available, so this file is not a " + formatType + " rendering.");
             text.AppendLine("Report: " + fileName);
             foreach (var parameter in parameters) text.AppendLine("Parameter " + parameter.Key + " = " + parameter.Value);
-            if (data != null)
-                foreach (DataTable table in data.Tables) text.AppendLine("Data table " + table.TableName + ": " + table.Rows.Count + " rows");
             File.WriteAllText(destination, text.ToString(), Encoding.UTF8);
         }
 

@@ -146,12 +146,10 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
         {
             IWantToKnowHowYouAre,
             Running,
-            Status,
             StatusRequest,
             GetStatus,
             CheckProcess,
             SendStep,
-            Step,
             Start,
             StartRequest,
             StartProcess,
@@ -165,8 +163,7 @@ namespace LORVAVEX.PROCNASA.BusinessLayer
             Close,
             CloseClient,
             CloseRequest,
-            Shutdown,
-            Exit
+            Shutdown
         }
 
         /// <summary>A request sent by the host.</summary>
