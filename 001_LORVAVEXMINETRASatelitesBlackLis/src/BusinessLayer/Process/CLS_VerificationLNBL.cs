@@ -415,10 +415,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                         case CLS_Enums_Info.OriginType.Todos:
                                             ValidateGeneralArticulo69ByList(CLS_Enums_Info.OriginType.Todos, CLS_Enums_Info.VerificationType.Local, SaveInvoice, InvoiceMod);
                                             break;
-                                        case CLS_Enums_Info.OriginType.SATList:
-                                            // La lista de RFC capturada en la verificación individual.
-                                            ValidateIndividualArticulo69(CLS_Enums_Info.OriginType.Todos, RFCs, CLS_Enums_Info.VerificationType.Local, SaveInvoice, InvoiceMod);
-                                            break;
                                     }
                                     break;
                                 case CLS_Enums_Info.GeneralOrIndividual.Individual:
@@ -441,10 +437,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                             break;
                                         case CLS_Enums_Info.OriginType.Todos:
                                             ValidateGeneralArticulo69B_ByList(CLS_Enums_Info.OriginType.Todos, CLS_Enums_Info.VerificationType.Local, SaveInvoice, InvoiceMod);
-                                            break;
-                                        case CLS_Enums_Info.OriginType.SATList:
-                                            // La lista de RFC capturada en la verificación individual.
-                                            ValidateIndividualArticulo69B(CLS_Enums_Info.OriginType.Todos, RFCs, CLS_Enums_Info.VerificationType.Local, SaveInvoice, InvoiceMod);
                                             break;
                                     }
                                     break;
@@ -474,10 +466,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                         case CLS_Enums_Info.OriginType.Todos:
                                             ValidateGeneralArticulo69ByList(CLS_Enums_Info.OriginType.Todos, CLS_Enums_Info.VerificationType.WebService, SaveInvoice, InvoiceMod);
                                             break;
-                                        case CLS_Enums_Info.OriginType.SATList:
-                                            // La lista de RFC capturada en la verificación individual.
-                                            ValidateIndividualArticulo69(CLS_Enums_Info.OriginType.Todos, RFCs, CLS_Enums_Info.VerificationType.WebService, SaveInvoice, InvoiceMod);
-                                            break;
                                     }
                                     break;
                                 case CLS_Enums_Info.GeneralOrIndividual.Individual:
@@ -500,10 +488,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                             break;
                                         case CLS_Enums_Info.OriginType.Todos:
                                             ValidateGeneralArticulo69B_ByList(CLS_Enums_Info.OriginType.Todos, CLS_Enums_Info.VerificationType.WebService, SaveInvoice, InvoiceMod);
-                                            break;
-                                        case CLS_Enums_Info.OriginType.SATList:
-                                            // La lista de RFC capturada en la verificación individual.
-                                            ValidateIndividualArticulo69B(CLS_Enums_Info.OriginType.Todos, RFCs, CLS_Enums_Info.VerificationType.WebService, SaveInvoice, InvoiceMod);
                                             break;
                                     }
                                     break;
