@@ -17,7 +17,8 @@ using Xunit;
 namespace BlackListsNET.Tests
 {
     /// <summary>
-    /// The download, report and dialog forms of issue 6, driven as the program joins them: their
+    /// The download, report and dialog forms (DOF and notifications downloads, division list,
+    /// concentrated report, recipients, configuration), driven as the program joins them: their
     /// ribbon handlers and the steps their back end raises. No database is needed.
     /// </summary>
     [Collection("GLOBAL.CONFIG")]

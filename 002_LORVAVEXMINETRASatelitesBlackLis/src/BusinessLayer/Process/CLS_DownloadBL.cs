@@ -2259,8 +2259,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 						MssgGral = "Por favor espere..."
 					}
 				);
-				// A throw from CloseBitacoraDOF escapes this finally, and email and final events
-				// are skipped.
 				CloseBitacoraDOF();
 				DescripcionPaso = "Enviando Correo.";
 				NumeroPaso = "9";

@@ -488,8 +488,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         }
 
         /// <summary>
-        /// The data is read through CLS_EnviosConcentradoBAL, not through Conn, which is not opened:
-        /// opened here, outside the try, a failure ended the program from the worker thread.
+        /// The data is read through CLS_EnviosConcentradoBAL, not through Conn, which stays closed.
         /// </summary>
         public virtual void GetGroupsLN()
         {
