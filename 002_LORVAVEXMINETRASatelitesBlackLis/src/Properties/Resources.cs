@@ -1,7 +1,6 @@
 // Hand-written accessor for the core library's resources, in place of the designer-generated
 // Resources.Designer.cs. Text and .rpt entries are the files of src/Resources embedded by the
 // csproj under their file name; the images are blank placeholders.
-using System;
 using System.Drawing;
 using System.IO;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using ClosedXML.Excel;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
@@ -132,10 +131,9 @@ namespace LORVAVEX.MINETRA.WinForms.Common.Classes
             {
                 Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // No program is associated with .xlsx files here: the file stays where it was written.
-                Trace.WriteLine("CLS_Excel: " + path + " was written but could not be opened: " + ex.Message);
             }
         }
     }

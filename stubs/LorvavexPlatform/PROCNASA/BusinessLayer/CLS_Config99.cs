@@ -2,7 +2,6 @@
 // settings file ParametrosBlackListsNET.xml from the folder given to the constructor and builds the
 // three connection strings from its server, user and database names.
 using System;
-using System.IO;
 using System.Xml.Linq;
 
 namespace LORVAVEX.PROCNASA.BusinessLayer
