@@ -14,7 +14,8 @@ namespace BlackListsNET.Tests
 {
     /// <summary>
     /// Rules of the business layer that need no database: the ZIP handling of the list downloads
-    /// (CLS_DownloadBL) and the Excel files the report and mail code writes (Funciones).
+    /// (CLS_DownloadBL), the Excel files the report and mail code writes (Funciones) and the books
+    /// the table check creates (CHKBlackListsNET).
     /// </summary>
     [Collection("GLOBAL.CONFIG")]
     public class BusinessRulesTests
@@ -187,6 +188,21 @@ namespace BlackListsNET.Tests
             using (var workbook = new XLWorkbook(file))
                 return workbook.Worksheet(sheet).RangeUsed().Rows()
                     .Select(row => row.Cells().Select(cell => cell.GetString()).ToArray()).ToArray();
+        }
+
+        /// <summary>
+        /// Table check (BLAA): the books it creates include RFCS_Notificados_LN, which the scripts of
+        /// the new-RFC mail write to.
+        /// </summary>
+        [Fact]
+        public void TableCheck_CreatesTheNotifiedRFCsBook()
+        {
+            GLOBAL.CONFIG = new CLS_Config99("Lorvavex", TempFolder.Create());
+            GLOBAL.gUsuario = new LORVAVEX.PROCNASA.Classes.CLS_USUARIO { Login = "USER" };
+
+            var books = new LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.CHKBlackListsNET().GetDefaultBookStruct();
+
+            Assert.Contains(books, book => book.Book.Name == "RFCS_Notificados_LN");
         }
     }
 }

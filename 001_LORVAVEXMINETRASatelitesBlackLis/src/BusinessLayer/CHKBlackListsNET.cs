@@ -193,6 +193,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
             DefaultBooksStructure.Add(Fechas.GetBookStructure(m_AssemblyName));
             #endregion
 
+            CLS_RFCS_NotificadosBAL RFCSNotificados = new CLS_RFCS_NotificadosBAL();
+            DefaultBooksStructure.Add(RFCSNotificados.GetBookStructure(m_AssemblyName));
+
 
             return DefaultBooksStructure;
         }

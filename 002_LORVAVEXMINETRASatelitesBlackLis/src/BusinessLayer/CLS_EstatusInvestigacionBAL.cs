@@ -26,8 +26,10 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
         /// </summary>
         private static readonly string[,] DefaultValues =
         {
-            { "En Investigación", "El RFC se está investigando." },
-            { "Investigado", "La investigación del RFC terminó." },
+            { "Atendido", "El caso del RFC ya se atendió." },
+            { "Congelado", "El caso del RFC está en pausa." },
+            { "En Defensa", "El RFC está presentando su defensa." },
+            { "Pendiente Información", "Falta información del RFC para continuar." },
             { "Remover Estatus", "Quita el estatus de investigación del RFC." }
         };
 

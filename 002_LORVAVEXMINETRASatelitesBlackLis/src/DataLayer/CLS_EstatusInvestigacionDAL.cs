@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
+using System.Linq;
 using LORVAVEX.MINETRA.CoreFoundation.Common.DataLayer;
 using LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
@@ -56,13 +56,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
         {
             try
             {
-                using (SqlConnection Connection = new SqlConnection(ConnectionString))
-                using (SqlCommand Command = new SqlCommand(string.Format("SELECT COUNT(*) FROM {0} WHERE NUM_DOC > 0 AND Estatus = @Estatus", GetHeaderTableName()), Connection))
-                {
-                    Command.Parameters.AddWithValue("@Estatus", Estatus);
-                    Connection.Open();
-                    return Convert.ToInt32(Command.ExecuteScalar()) > 0;
-                }
+                return GetAll().AsEnumerable().Any(Row => string.Equals(Row.Field<string>("Estatus"), Estatus, StringComparison.OrdinalIgnoreCase));
             }
             catch (Exception ex)
             {

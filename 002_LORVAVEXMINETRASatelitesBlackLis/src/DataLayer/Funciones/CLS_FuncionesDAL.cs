@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Linq;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer.InternalBooks;
 using LORVAVEX.MINETRA.CoreFoundation.eBook.EntityObjects.InternalBooks;
+using LORVAVEX.PROCNASA.DataAccess;
 using static LORVAVEX.PROCNASA.GLOBAL;
 
 namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones
@@ -26,13 +28,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones
         {
             try
             {
-                using (SqlConnection Connection = new SqlConnection(ConnectionString))
-                using (SqlCommand Command = new SqlCommand("SELECT COUNT(*) FROM sys.objects WHERE name = @Name AND type IN ('P', 'FN', 'IF', 'TF')", Connection))
-                {
-                    Command.Parameters.AddWithValue("@Name", StoredName ?? string.Empty);
-                    Connection.Open();
-                    return Convert.ToInt32(Command.ExecuteScalar()) > 0;
-                }
+                DataTable Objects = SqlHelper.ExecuteDatatable("SELECT name FROM sys.objects WHERE type IN ('P', 'FN', 'IF', 'TF')", ConnectionString);
+                return Objects.AsEnumerable().Any(Row => string.Equals(Row.Field<string>("name"), StoredName, StringComparison.OrdinalIgnoreCase));
             }
             catch (Exception ex)
             {
@@ -47,8 +44,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones
         {
             try
             {
-                DataTable Ids = GetProcedureIds("SELECT ID FROM " + ProceduresTable + " WHERE NOMBRE = @Name", Name);
-                return Ids.Rows.Count > 0 ? new CLS_ProceduresDbBAL().GetEntityObjects(Convert.ToInt32(Ids.Rows[0]["ID"])) : null;
+                DataRow Procedure = SqlHelper.ExecuteDatatable("SELECT ID, NOMBRE FROM " + ProceduresTable + " ORDER BY ID", CONFIG.SystemConnectionString).AsEnumerable()
+                    .FirstOrDefault(Row => string.Equals(Row.Field<string>("NOMBRE"), Name, StringComparison.OrdinalIgnoreCase));
+                return Procedure != null ? new CLS_ProceduresDbBAL().GetEntityObjects(Convert.ToInt32(Procedure["ID"])) : null;
             }
             catch (Exception ex)
             {
@@ -65,7 +63,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones
             {
                 List<CLS_ProceduresDbInfo> Procedures = new List<CLS_ProceduresDbInfo>();
                 CLS_ProceduresDbBAL ProceduresBAL = new CLS_ProceduresDbBAL();
-                foreach (DataRow Row in GetProcedureIds("SELECT ID FROM " + ProceduresTable + " ORDER BY ID", null).Rows)
+                foreach (DataRow Row in SqlHelper.ExecuteDatatable("SELECT ID FROM " + ProceduresTable + " ORDER BY ID", CONFIG.SystemConnectionString).Rows)
                     Procedures.Add(ProceduresBAL.GetEntityObjects(Convert.ToInt32(Row["ID"])));
                 return Procedures;
             }
@@ -73,19 +71,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones
             {
                 throw new Exception("CLS_FuncionesDAL.GetProcedures: " + ex.Message);
             }
-        }
-
-        private DataTable GetProcedureIds(string Sql, string Name)
-        {
-            DataTable Ids = new DataTable();
-            using (SqlConnection Connection = new SqlConnection(CONFIG.SystemConnectionString))
-            using (SqlCommand Command = new SqlCommand(Sql, Connection))
-            {
-                if (Name != null)
-                    Command.Parameters.AddWithValue("@Name", Name);
-                new SqlDataAdapter(Command).Fill(Ids);
-            }
-            return Ids;
         }
 
         /// <summary>

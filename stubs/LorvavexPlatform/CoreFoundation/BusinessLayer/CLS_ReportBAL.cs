@@ -1,8 +1,9 @@
 // Stand-in for the maker's platform (LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer): the
 // report catalog (dbCONF_REPORTES, questions in dbCONF_REPORTES_PREGUNTAS) of the book database.
-// Saving a report also creates its stored procedure rpt_<Name>, whose parameters are the report's
-// questions and whose body is the report's SQL; callers run it by StoredProcedure. The Crystal
-// template of a report is a file attached to it (ProgramSec "dbCONF_REPORTES").
+// Saving a report also creates its stored procedure usp_rpt_<Name>, whose parameters are the report's
+// questions and the user (@USUARIO), all NULL by default, and whose body is the report's SQL; callers
+// run it by StoredProcedure. The Crystal template of a report is a file attached to it (ProgramSec
+// "dbCONF_REPORTES").
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
@@ -44,7 +45,7 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
         public int Save(CLS_ReportInfo Report, List<CLS_ReportQuestionInfo> Questions)
         {
             string connection = Db.Book(ConnectionString);
-            Report.StoredProcedure = "rpt_" + Report.Name;
+            Report.StoredProcedure = "usp_rpt_" + Report.Name;
             Report.Id = Db.Int(connection,
                 "IF @Id > 0 UPDATE dbCONF_REPORTES SET NOMBRE = @Name, DESCRIPCION = @Description, TIPO = @Type, SENTENCIA_SQL = @Sql, PROCEDIMIENTO = @Procedure, ACTUALIZAR_CHK = @Update WHERE ID = @Id " +
                 "ELSE BEGIN INSERT INTO dbCONF_REPORTES (NOMBRE, DESCRIPCION, TIPO, SENTENCIA_SQL, PROCEDIMIENTO, ACTUALIZAR_CHK) VALUES (@Name, @Description, @Type, @Sql, @Procedure, @Update); SET @Id = SCOPE_IDENTITY(); END " +
@@ -58,7 +59,10 @@ namespace LORVAVEX.MINETRA.CoreFoundation.eBook.BusinessLayer
                     ("@Report", Report.Id), ("@Filter", question.FilterName), ("@Prompt", question.FilterPrompt),
                     ("@Type", question.FieldType), ("@Operator", question.CompareOperator), ("@Mandatory", question.Obligatorio));
             }
-            Db.CreateProcedure(connection, Report.StoredProcedure, Questions.Select(q => (q.FilterName, q.FieldType)), Report.SQLStatement);
+            IEnumerable<(string, string)> parameters = Questions.Select(q => (q.FilterName, q.FieldType));
+            if (!Questions.Any(q => string.Equals(q.FilterName, "@USUARIO", System.StringComparison.OrdinalIgnoreCase)))
+                parameters = parameters.Concat(new[] { ("@USUARIO", "TEXTO") });
+            Db.CreateProcedure(connection, Report.StoredProcedure, parameters, Report.SQLStatement);
             return Report.Id;
         }
 
