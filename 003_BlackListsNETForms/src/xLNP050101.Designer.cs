@@ -77,7 +77,7 @@ namespace BlackListsNET.Forms
             // 
             this.textEditUUID.Location = new System.Drawing.Point(112, 12);
             this.textEditUUID.Name = "textEditUUID";
-            this.textEditUUID.ReadOnly = true;
+            this.textEditUUID.Properties.ReadOnly = true;
             this.textEditUUID.Size = new System.Drawing.Size(300, 22);
             this.textEditUUID.TabIndex = 0;
             // 
@@ -92,7 +92,7 @@ namespace BlackListsNET.Forms
             // 
             this.textEditSerie.Location = new System.Drawing.Point(112, 40);
             this.textEditSerie.Name = "textEditSerie";
-            this.textEditSerie.ReadOnly = true;
+            this.textEditSerie.Properties.ReadOnly = true;
             this.textEditSerie.Size = new System.Drawing.Size(300, 22);
             this.textEditSerie.TabIndex = 1;
             // 
@@ -107,7 +107,7 @@ namespace BlackListsNET.Forms
             // 
             this.textEditFolio.Location = new System.Drawing.Point(112, 68);
             this.textEditFolio.Name = "textEditFolio";
-            this.textEditFolio.ReadOnly = true;
+            this.textEditFolio.Properties.ReadOnly = true;
             this.textEditFolio.Size = new System.Drawing.Size(300, 22);
             this.textEditFolio.TabIndex = 2;
             // 
@@ -122,7 +122,7 @@ namespace BlackListsNET.Forms
             // 
             this.textEditVersion.Location = new System.Drawing.Point(112, 96);
             this.textEditVersion.Name = "textEditVersion";
-            this.textEditVersion.ReadOnly = true;
+            this.textEditVersion.Properties.ReadOnly = true;
             this.textEditVersion.Size = new System.Drawing.Size(300, 22);
             this.textEditVersion.TabIndex = 3;
             // 
@@ -137,7 +137,7 @@ namespace BlackListsNET.Forms
             // 
             this.textEditTotal.Location = new System.Drawing.Point(112, 124);
             this.textEditTotal.Name = "textEditTotal";
-            this.textEditTotal.ReadOnly = true;
+            this.textEditTotal.Properties.ReadOnly = true;
             this.textEditTotal.Size = new System.Drawing.Size(300, 22);
             this.textEditTotal.TabIndex = 4;
             // 
@@ -152,7 +152,7 @@ namespace BlackListsNET.Forms
             // 
             this.textEditRFC.Location = new System.Drawing.Point(530, 12);
             this.textEditRFC.Name = "textEditRFC";
-            this.textEditRFC.ReadOnly = true;
+            this.textEditRFC.Properties.ReadOnly = true;
             this.textEditRFC.Size = new System.Drawing.Size(200, 22);
             this.textEditRFC.TabIndex = 5;
             // 
@@ -167,7 +167,7 @@ namespace BlackListsNET.Forms
             // 
             this.textEditRFCEmisor.Location = new System.Drawing.Point(530, 40);
             this.textEditRFCEmisor.Name = "textEditRFCEmisor";
-            this.textEditRFCEmisor.ReadOnly = true;
+            this.textEditRFCEmisor.Properties.ReadOnly = true;
             this.textEditRFCEmisor.Size = new System.Drawing.Size(200, 22);
             this.textEditRFCEmisor.TabIndex = 6;
             // 
@@ -182,7 +182,7 @@ namespace BlackListsNET.Forms
             // 
             this.textEditRFCReceptor.Location = new System.Drawing.Point(530, 68);
             this.textEditRFCReceptor.Name = "textEditRFCReceptor";
-            this.textEditRFCReceptor.ReadOnly = true;
+            this.textEditRFCReceptor.Properties.ReadOnly = true;
             this.textEditRFCReceptor.Size = new System.Drawing.Size(200, 22);
             this.textEditRFCReceptor.TabIndex = 7;
             // 
@@ -197,7 +197,7 @@ namespace BlackListsNET.Forms
             // 
             this.textEditTipoCambio.Location = new System.Drawing.Point(530, 96);
             this.textEditTipoCambio.Name = "textEditTipoCambio";
-            this.textEditTipoCambio.ReadOnly = true;
+            this.textEditTipoCambio.Properties.ReadOnly = true;
             this.textEditTipoCambio.Size = new System.Drawing.Size(200, 22);
             this.textEditTipoCambio.TabIndex = 8;
             // 
@@ -207,11 +207,11 @@ namespace BlackListsNET.Forms
             this.memoEditXML.Font = new System.Drawing.Font("Courier New", 9F);
             this.memoEditXML.Location = new System.Drawing.Point(0, 156);
             this.memoEditXML.Name = "memoEditXML";
-            this.memoEditXML.ReadOnly = true;
-            this.memoEditXML.ScrollBars = System.Windows.Forms.ScrollBars.Both;
+            this.memoEditXML.Properties.ReadOnly = true;
+            this.memoEditXML.Properties.ScrollBars = System.Windows.Forms.ScrollBars.Both;
             this.memoEditXML.Size = new System.Drawing.Size(784, 405);
             this.memoEditXML.TabIndex = 9;
-            this.memoEditXML.WordWrap = false;
+            this.memoEditXML.Properties.WordWrap = false;
             // 
             // xLNP050101
             // 

@@ -17,6 +17,7 @@ namespace BlackListsNET.Forms
         private readonly PanelControl[] Pasos;
         private readonly string[] Titulos = { "Bienvenido", "Carpetas de descarga", "Proyecto", "Resumen" };
         private int Paso;
+        private DataTable Proyectos;
 
         public xLNP090101()
         {
@@ -45,10 +46,13 @@ namespace BlackListsNET.Forms
 
             // Projects of Projects.sys, after "N/A" (Id 0: the lists are read in this project).
             FuncionesBL funciones = new FuncionesBL();
-            comboBoxEditProyecto.DisplayMember = "Name";
-            comboBoxEditProyecto.ValueMember = "Id";
-            comboBoxEditProyecto.DataSource = funciones.ProjectsToDataTable(funciones.ProjectsCatalog());
-            comboBoxEditProyecto.SelectedValue = Configuracion.IdProject;
+            Proyectos = funciones.ProjectsToDataTable(funciones.ProjectsCatalog());
+            foreach (DataRow proyecto in Proyectos.Rows)
+            {
+                comboBoxEditProyecto.Properties.Items.Add(proyecto["Name"]);
+                if (Convert.ToInt32(proyecto["Id"]) == Configuracion.IdProject)
+                    comboBoxEditProyecto.SelectedIndex = Proyectos.Rows.IndexOf(proyecto);
+            }
 
             MostrarPaso(0);
         }
@@ -83,8 +87,11 @@ namespace BlackListsNET.Forms
         {
             Configuracion.DirDescargaXML = textEditXML.Text.Trim();
             Configuracion.DirDescargaCSV = textEditCSV.Text.Trim();
-            DataRowView proyecto = comboBoxEditProyecto.SelectedItem as DataRowView;
-            Configuracion.IdProject = proyecto == null ? 0 : Convert.ToInt32(proyecto["Id"]);
+            // The saved project stays when none is picked (it may not be in Projects.sys).
+            if (comboBoxEditProyecto.SelectedIndex < 0)
+                return;
+            DataRow proyecto = Proyectos.Rows[comboBoxEditProyecto.SelectedIndex];
+            Configuracion.IdProject = Convert.ToInt32(proyecto["Id"]);
             Configuracion.Proyecto = Configuracion.IdProject == 0 ? string.Empty : proyecto["Name"].ToString();
         }
 

@@ -117,14 +117,37 @@ namespace DevExpress.XtraEditors
 
     public class TextEdit : TextBox
     {
+        public TextEdit() { Properties = new TextEditProperties(this); }
+
+        public TextEditProperties Properties { get; }
+
+        public class TextEditProperties
+        {
+            protected readonly TextBox owner;
+
+            internal TextEditProperties(TextBox owner) { this.owner = owner; }
+
+            public bool ReadOnly { get => owner.ReadOnly; set => owner.ReadOnly = value; }
+        }
     }
 
-    public class MemoEdit : TextBox
+    public class MemoEdit : TextEdit
     {
         public MemoEdit()
         {
             Multiline = true;
             ScrollBars = ScrollBars.Vertical;
+            Properties = new MemoEditProperties(this);
+        }
+
+        public new MemoEditProperties Properties { get; }
+
+        public class MemoEditProperties : TextEditProperties
+        {
+            internal MemoEditProperties(TextBox owner) : base(owner) { }
+
+            public ScrollBars ScrollBars { get => owner.ScrollBars; set => owner.ScrollBars = value; }
+            public bool WordWrap { get => owner.WordWrap; set => owner.WordWrap = value; }
         }
     }
 

@@ -45,6 +45,8 @@ namespace BlackListsNET.Tests
                 using (CloseMessageBoxes())
                 using (var wizard = new xLNP090101())
                 {
+                    wizard.Configuracion.IdProject = 7;
+                    wizard.Configuracion.Proyecto = "Empresa Norte";
                     wizard.Show();
                     var siguiente = Find<Button>(wizard, "simpleButtonSiguiente");
                     siguiente.PerformClick();
@@ -55,6 +57,11 @@ namespace BlackListsNET.Tests
                     Assert.True(siguiente.Enabled);
 
                     siguiente.PerformClick();
+                    siguiente.PerformClick();
+                    Assert.Equal(7, wizard.Configuracion.IdProject);
+                    Assert.Equal("Empresa Norte", wizard.Configuracion.Proyecto);
+
+                    Find<Button>(wizard, "simpleButtonAnterior").PerformClick();
                     var proyecto = Find<ComboBox>(wizard, "comboBoxEditProyecto");
                     proyecto.SelectedIndex = proyecto.FindStringExact("Empresa Sur");
                     siguiente.PerformClick();
