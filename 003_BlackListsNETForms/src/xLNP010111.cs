@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
+using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Bitacoras;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.GeneralConfig;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.GeneralConfig;
@@ -15,7 +16,8 @@ namespace BlackListsNET.Forms
     /// <summary>
     /// Download of the DOF 69-B list (BLAO): shows the last download against the server's
     /// (CLS_DownloadBL.StartFormDOF), downloads (StartDOF) and mails the result (SendMailDOF).
-    /// xLNP010112 is the same window for the notifications; it overrides the three calls.
+    /// xLNP010112 is the same window for the notifications; it overrides these calls and the
+    /// log read at load (GetIdLastBitacora).
     /// </summary>
     public partial class xLNP010111 : LORVAVEX.MINETRA.WinForms.eBookGeneralRibbonForm
     {
@@ -54,6 +56,8 @@ namespace BlackListsNET.Forms
 
         protected virtual void SendMail(int IdBitacora, string To, string CC) => DownloadLN.SendMailDOF(IdBitacora, To, CC);
 
+        protected virtual int GetIdLastBitacora() => new CLS_BitacoraDOFBAL().GetIdLastBitacora();
+
         /// <summary>
         /// The configuration dialog opens first when the general configuration or either download
         /// folder is missing, as in DownloadListsForm.
@@ -72,6 +76,7 @@ namespace BlackListsNET.Forms
                 splash = new CTRL_LoadingSplash(this);
                 DownloadLN = new CLS_DownloadBL(GetProcess(), "");
                 DownloadLN.OnCallback += new CLS_DownloadBL.Callback(DownloadLS_OnCallback);
+                IdBitacora = GetIdLastBitacora();
                 StartLastResult();
             }
             catch (Exception ex)
@@ -179,7 +184,8 @@ namespace BlackListsNET.Forms
                         RecomendacionLabelControl.ForeColor = e.BoolValue ? Color.DarkRed : Color.Black;
                         RecomendacionLabelControl.Text = e.MssgGral;
                         break;
-                    // The mail button sends the log of the last download that reported its id.
+                    // The mail button sends the last log read at load, or the log of the last
+                    // download that reported its id.
                     case "BITACORA":
                         IdBitacora = e.IntValue;
                         break;

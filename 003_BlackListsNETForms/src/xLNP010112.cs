@@ -1,10 +1,12 @@
+using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Bitacoras;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
 
 namespace BlackListsNET.Forms
 {
     /// <summary>
     /// Download of the 69-B notifications list (BLAP): the window of xLNP010111 on
-    /// CLS_DownloadBL.StartFormNotifications, StartNotifications and SendMailNOT.
+    /// CLS_DownloadBL.StartFormNotifications, StartNotifications and SendMailNOT, and on
+    /// CLS_BitacoraNotificacionesBAL.GetIdLastBitacora.
     /// </summary>
     public partial class xLNP010112 : xLNP010111
     {
@@ -27,5 +29,7 @@ namespace BlackListsNET.Forms
         protected override void StartDownload() => DownloadLN.StartNotifications();
 
         protected override void SendMail(int IdBitacora, string To, string CC) => DownloadLN.SendMailNOT(IdBitacora, To, CC);
+
+        protected override int GetIdLastBitacora() => new CLS_BitacoraNotificacionesBAL().GetIdLastBitacora();
     }
 }

@@ -422,7 +422,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     sb.AppendLine("CREATE TABLE #T1 (Articulo nvarchar(10), Tipo nvarchar(50), TOT_DescargaActual int, TOT_EliminadoActual int, GranTotalActual int,FHA_CAMBIO_SAT_69_Actual NVARCHAR(500),FHA_CAMBIO_DOC_69_Actual NVARCHAR(500),FHA_CAMBIO_SAT_69B_Actual NVARCHAR(500),FHA_CAMBIO_DOC_69B_Actual NVARCHAR(500))");
                     sb.AppendLine("CREATE TABLE #T2 (Articulo nvarchar(10), Tipo nvarchar(50), TOT_DescargaAnterior int, TOT_EliminadoAnterior int, GranTotalAnterior int,FHA_CAMBIO_SAT_69_Anterior NVARCHAR(500),FHA_CAMBIO_DOC_69_Anterior NVARCHAR(500),FHA_CAMBIO_SAT_69B_Anterior NVARCHAR(500),FHA_CAMBIO_DOC_69B_Anterior NVARCHAR(500))");
                     
-                    sb.AppendLine("INSERT INTO #T1 SELECT ArticuloLocal, TipoLocal ,TOT_DescargadosLocal, TOT_EliminadosLocal , GranTotalLocal  FROM " + DetailTableName + " WHERE NUM_DOC =@IDB  AND NUM_DOC >0");
+                    sb.AppendLine("INSERT INTO #T1 SELECT ArticuloLocal, TipoLocal ,TOT_DescargadosLocal, TOT_EliminadosLocal , GranTotalLocal,@FHA_CAMBIO_SAT_69,@FHA_CAMBIO_DOC_69,@FHA_CAMBIO_SAT_69B,@FHA_CAMBIO_DOC_69B  FROM " + DetailTableName + " WHERE NUM_DOC =@IDB  AND NUM_DOC >0");
                     // Both branches insert the same rows. When @IDB-1 is 0 or less, the NUM_DOC>0
                     // filter leaves #T2 empty, so every previous value falls back through ISNULL.
                     sb.AppendLine("IF ((@IDB-1)>0)BEGIN");

@@ -1668,8 +1668,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 				_bodyMail = _bodyMail.Replace("@FOLIODESCARGA", BitacoraInfo.Id.ToString());
 				_bodyMail = _bodyMail.Replace("@USUARIO", LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
 				_bodyMail = _bodyMail.Replace("@FECHAINICIO", BitacoraInfo.FHA_FIN.ToString());
-				_bodyMail = _bodyMail.Replace("@FECHAPUBLICACION69", BitacoraInfo.FHA_CAMBIO_SAT_69.ToString());
 				_bodyMail = _bodyMail.Replace("@FECHAPUBLICACION69B", BitacoraInfo.FHA_CAMBIO_SAT_69B.ToString());
+				_bodyMail = _bodyMail.Replace("@FECHAPUBLICACION69", BitacoraInfo.FHA_CAMBIO_SAT_69.ToString());
 				_bodyMail = _bodyMail.Replace("@RESULTADO", _Res);
 
 
@@ -3295,6 +3295,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 				{
 					_bodyMail = _template.Body;
 				}
+				_bodyMail = _bodyMail.Replace("@TABLARESULTADOS", sb.ToString());
 				_bodyMail = _bodyMail.Replace("@PROYECTO", estuderConfig.ClientName);
 				_bodyMail = _bodyMail.Replace("@EMPRESA", _comNam);
 				_bodyMail = _bodyMail.Replace("@FOLIODESCARGA", BitacoraInfo.Id.ToString());

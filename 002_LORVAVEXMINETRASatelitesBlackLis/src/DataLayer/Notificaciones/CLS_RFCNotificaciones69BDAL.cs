@@ -363,7 +363,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones
                     theSql.AppendLine("   EXECUTE SP_EXECUTESQL @SQL");
                     theSql.AppendLine(" END");
                     theSql.AppendLine(" INSERT INTO #DOCDI");
-                    theSql.AppendLine(" SELECT DISTINCT (RFC), (1)AS BIT FROM " + DIGITALIZADOR + " WHERE NUM_DOC >0 AND TIPOARTICULO =" + Convert.ToInt32(CLS_Enums_Info.ArticleType.DOF69B));
+                    theSql.AppendLine(" SELECT DISTINCT (RFC), (1)AS BIT FROM " + DIGITALIZADOR + " WHERE NUM_DOC >0 AND TIPOARTICULO =" + Convert.ToInt32(CLS_Enums_Info.ArticleType.NOTIFICACIONES69B));
                     theSql.AppendLine("");
                     // During verification, client or supplier RFCs that are not on the notified
                     // list are added with ID 0 and the type 'RFC SIN INCIDENCIAS'.
@@ -376,7 +376,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones
                     theSql.AppendLine(" END");
                     theSql.AppendLine("");
                     // ADJUNTOS starts at 0 and becomes 1 only for RFCs that have a scanned
-                    // document for article type DOF69B.
+                    // document for article type NOTIFICACIONES69B.
                     theSql.AppendLine(" UPDATE NOTA69B SET NOTA69B.ADJUNTOS= R.ADJUNTOS");
                     theSql.AppendLine(" FROM #RESULT NOTA69B");
                     theSql.AppendLine(" INNER JOIN #DOCDI R ON R.RFC COLLATE DATABASE_DEFAULT = NOTA69B.RFC COLLATE DATABASE_DEFAULT ");
@@ -489,7 +489,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones
                     theSql.AppendLine("	         END");
                     theSql.AppendLine("      END");
                     theSql.AppendLine("      INSERT INTO #DOCDI");
-                    theSql.AppendLine("      SELECT DISTINCT (RFC), (1)AS BIT FROM " + DIGITALIZADOR + " WHERE NUM_DOC >0 AND TIPOARTICULO =" + Convert.ToInt32(CLS_Enums_Info.ArticleType.DOF69B));
+                    theSql.AppendLine("      SELECT DISTINCT (RFC), (1)AS BIT FROM " + DIGITALIZADOR + " WHERE NUM_DOC >0 AND TIPOARTICULO =" + Convert.ToInt32(CLS_Enums_Info.ArticleType.NOTIFICACIONES69B));
                     theSql.AppendLine("");
                     theSql.AppendLine("      INSERT INTO #NOT69B");
                     theSql.AppendLine("      SELECT 0,RFC,NOMBRE,TIPO,NUM_OFICIO ,FECHADEPUBLICACION,FHANOTIFICACIONOFICIOPRESUNCION ,FHAALTADOC,'','','',0,'',''");
