@@ -44,8 +44,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones
         {
             try
             {
-                DataRow Procedure = SqlHelper.ExecuteDatatable("SELECT ID, NOMBRE FROM " + ProceduresTable + " ORDER BY ID", CONFIG.SystemConnectionString).AsEnumerable()
-                    .FirstOrDefault(Row => string.Equals(Row.Field<string>("NOMBRE"), Name, StringComparison.OrdinalIgnoreCase));
+                DataRow Procedure = GetProcedureRows().AsEnumerable().FirstOrDefault(Row => string.Equals(Row.Field<string>("NOMBRE"), Name, StringComparison.OrdinalIgnoreCase));
                 return Procedure != null ? new CLS_ProceduresDbBAL().GetEntityObjects(Convert.ToInt32(Procedure["ID"])) : null;
             }
             catch (Exception ex)
@@ -63,7 +62,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones
             {
                 List<CLS_ProceduresDbInfo> Procedures = new List<CLS_ProceduresDbInfo>();
                 CLS_ProceduresDbBAL ProceduresBAL = new CLS_ProceduresDbBAL();
-                foreach (DataRow Row in SqlHelper.ExecuteDatatable("SELECT ID FROM " + ProceduresTable + " ORDER BY ID", CONFIG.SystemConnectionString).Rows)
+                foreach (DataRow Row in GetProcedureRows().Rows)
                     Procedures.Add(ProceduresBAL.GetEntityObjects(Convert.ToInt32(Row["ID"])));
                 return Procedures;
             }
@@ -71,6 +70,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Funciones
             {
                 throw new Exception("CLS_FuncionesDAL.GetProcedures: " + ex.Message);
             }
+        }
+
+        /// <summary>
+        /// Los procedimientos registrados (ID, NOMBRE), en la transacción de la verificación de
+        /// tablas cuando hay una en curso.
+        /// </summary>
+        private DataTable GetProcedureRows()
+        {
+            return SqlHelper.ExecuteDatatable("SELECT ID, NOMBRE FROM " + ProceduresTable + " ORDER BY ID", CONFIG.SystemConnectionString);
         }
 
         /// <summary>
