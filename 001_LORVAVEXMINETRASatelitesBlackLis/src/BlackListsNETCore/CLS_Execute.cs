@@ -52,7 +52,7 @@ namespace BlackListsNETCore {
             try {                
                 //Validar datos de conexion guardados
                 this.PathCorp = Path;
-                if(GLOBAL.CONFIG != null || string.IsNullOrEmpty(GLOBAL.CONFIG.SystemConnectionString)) {
+                if(GLOBAL.CONFIG == null || string.IsNullOrEmpty(GLOBAL.CONFIG.SystemConnectionString)) {
                     GLOBAL.CONFIG = new CLS_Config99("Lorvavex", Path);
                     GLOBAL.CONFIG.Read();
                     // CONN_STRING_SIST takes the Estuder string, not the System one, while
