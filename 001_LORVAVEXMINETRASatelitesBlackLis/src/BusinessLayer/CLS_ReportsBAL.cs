@@ -670,7 +670,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
             {
                 CLS_Articulo69DAL oCLS_Articulo69DAL = new CLS_Articulo69DAL();
                 CLS_ReportBAL oReportBAL = new CLS_ReportBAL();
-                string nombreReporte = ReportNamePag_Guardata;
+                string nombreReporte = ReportNameDetPag_Guardata;
                 CLS_ReportInfo oReportInfo = oReportBAL.GetReport(nombreReporte);
 
                 if (oReportInfo == null || oReportInfo.Id <= 0)
@@ -727,7 +727,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
             {
                 CLS_Articulo69DAL oCLS_Articulo69DAL = new CLS_Articulo69DAL();
                 CLS_ReportBAL oReportBAL = new CLS_ReportBAL();
-                string nombreReporte = ReportNamePag_AuditaNET;
+                string nombreReporte = ReportNameDetPag_AuditaNET;
                 CLS_ReportInfo oReportInfo = oReportBAL.GetReport(nombreReporte);
 
                 if (oReportInfo == null || oReportInfo.Id <= 0)
