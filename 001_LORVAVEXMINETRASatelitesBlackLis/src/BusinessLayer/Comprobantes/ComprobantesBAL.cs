@@ -910,6 +910,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 }
                 //-----------------------------------------------------------
 
+                int errCount = ErrorList == null ? 0 : ErrorList.Count;
                 for (int i = 0; i < vIDs.Length; i++)
                 {
                     var result = true;
@@ -928,12 +929,17 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 //Espera-----------
                 if (SplashScreenManager.Default.IsSplashFormVisible)
                     SplashScreenManager.Default.CloseWaitForm();
+                if (ErrorList != null && ErrorList.Count > errCount)
+                    MessageBox.Show(string.Join(Environment.NewLine, ErrorList.Skip(errCount)), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // Shown after the wait form closes, whether or not any file failed.
                 MessageBox.Show("Proceso descarga XML finalizado.", "Información", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 //-----------
             }
             catch (Exception ex)
             {
+                if (SplashScreenManager.Default != null && SplashScreenManager.Default.IsSplashFormVisible)
+                    SplashScreenManager.Default.CloseWaitForm();
+                MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -1007,13 +1013,19 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 LORVAVEX.MINETRA.WinForms.eBook.CLS_Report rpt = new WinForms.eBook.CLS_Report();
                 // PerformReport receives the whole comma list; the QR entry under 99 is deleted
                 // after it returns.
-                rpt.PerformReport(cri.Id, array, 0);
-
-                //Eliminar codigo QR despues de crear PDF
-                qrBal.DeleteQRCode(99, ID);
+                try
+                {
+                    rpt.PerformReport(cri.Id, array, 0);
+                }
+                finally
+                {
+                    //Eliminar codigo QR despues de crear PDF
+                    qrBal.DeleteQRCode(99, ID);
+                }
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -1108,6 +1120,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
             }
             catch (Exception ex)
             {
+                if (SplashScreenManager.Default != null && SplashScreenManager.Default.IsSplashFormVisible)
+                    SplashScreenManager.Default.CloseWaitForm();
+                MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -1164,11 +1179,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     // the button is saved without an IconPath.
                     if (!string.IsNullOrEmpty(icoPath) && File.Exists(icoPath))
                     {
-                        btnConfBL.UploadIconImageFile(btnId, icoPath, gUsuario.Iniciales);
                         bConsFactPagBL.IconPath = icoPath;
                     }
                     // btnId takes the id returned by Save for this button.
                     btnId = btnConfBL.Save(bConsFactPagBL);
+                    if (!string.IsNullOrEmpty(icoPath) && File.Exists(icoPath))
+                        btnConfBL.UploadIconImageFile(btnId, icoPath, gUsuario.Iniciales);
                 }
                 //*********************************************
 
@@ -1198,10 +1214,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     icoPath = bl.GetResourceIcon_Path("BtnDescXML_New");
                     if (!string.IsNullOrEmpty(icoPath) && File.Exists(icoPath))
                     {
-                        btnConfBL.UploadIconImageFile(btnId, icoPath, gUsuario.Iniciales);
                         bConsFactPagBL.IconPath = icoPath;
                     }
                     btnId = btnConfBL.Save(bConsFactPagBL);
+                    if (!string.IsNullOrEmpty(icoPath) && File.Exists(icoPath))
+                        btnConfBL.UploadIconImageFile(btnId, icoPath, gUsuario.Iniciales);
                 }
                 //*********************************************
 
@@ -1231,10 +1248,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     icoPath = bl.GetResourceIcon_Path("BtnVerPDF_New");
                     if (!string.IsNullOrEmpty(icoPath) && File.Exists(icoPath))
                     {
-                        btnConfBL.UploadIconImageFile(btnId, icoPath, gUsuario.Iniciales);
                         bConsFactPagBL.IconPath = icoPath;
                     }
                     btnId = btnConfBL.Save(bConsFactPagBL);
+                    if (!string.IsNullOrEmpty(icoPath) && File.Exists(icoPath))
+                        btnConfBL.UploadIconImageFile(btnId, icoPath, gUsuario.Iniciales);
                 }
                 //*********************************************
 
@@ -1264,10 +1282,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     icoPath = bl.GetResourceIcon_Path("BtnDescPDF_New");
                     if (!string.IsNullOrEmpty(icoPath) && File.Exists(icoPath))
                     {
-                        btnConfBL.UploadIconImageFile(btnId, icoPath, gUsuario.Iniciales);
                         bConsFactPagBL.IconPath = icoPath;
                     }
                     btnId = btnConfBL.Save(bConsFactPagBL);
+                    if (!string.IsNullOrEmpty(icoPath) && File.Exists(icoPath))
+                        btnConfBL.UploadIconImageFile(btnId, icoPath, gUsuario.Iniciales);
                 }
                 //*********************************************
                 return true;
