@@ -925,7 +925,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                     SendMailSATLN(IdBitacora, To, CC);
 
                     strResult =
-                         $"{ BitacoraDOFInfo.Id }|{ ((HasError == true) ? "false" : "true") }|{ ((HasError == true) ? string.Concat(ErrorList) : "OK") }|||||||";
+                         $"{ IdBitacora }|{ ((HasError == true) ? "false" : "true") }|{ ((HasError == true) ? string.Concat(ErrorList) : "OK") }|||||||";
                 }
             }
         }
@@ -1029,6 +1029,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             }
             catch (Exception ex)
             {
+                AddError(string.Format("OpenBitacora:{0}", ex.Message));
+
                 throw new Exception(ex.Message);
             }
 
@@ -1113,7 +1115,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             }
             catch (Exception ex)
             {
-                throw;
+                AddError(string.Format("CloseBitacora:{0}", ex.Message));
             }
         }
 
@@ -1261,6 +1263,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 
         public virtual void ValidateBookLN(string _FileName, string _TableName, ref bool _result)
         {
+            string connOriginal = CONFIG.SystemConnectionString;
             try
             {
                 CLS_DowloadBAL Book = new CLS_DowloadBAL() { CHK = false };
@@ -1411,6 +1414,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 _result = false;
 
                 AddError(string.Format("ValidateBookLN:{0}", ex.Message));
+            }
+            finally
+            {
+                // A failed check must not leave the project's connection in the configuration.
+                CONFIG.SystemConnectionString = connOriginal;
             }
         }
 
@@ -2792,7 +2800,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                     SendMailDOFLN(IdBitacora, To, CC);
 
                     strResult =
-                         $"{ BitacoraDOFInfo.Id }|{ ((HasError == true) ? "false" : "true") }|{ ((HasError == true) ? string.Concat(ErrorList) : "OK") }|||||||";
+                         $"{ IdBitacora }|{ ((HasError == true) ? "false" : "true") }|{ ((HasError == true) ? string.Concat(ErrorList) : "OK") }|||||||";
                 }
             }
         }
@@ -2809,7 +2817,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                     SendMailNOTLN(IdBitacora, To, CC);
 
                     strResult =
-                         $"{ BitacoraDOFInfo.Id }|{ ((HasError == true) ? "false" : "true") }|{ ((HasError == true) ? string.Concat(ErrorList) : "OK") }|||||||";
+                         $"{ IdBitacora }|{ ((HasError == true) ? "false" : "true") }|{ ((HasError == true) ? string.Concat(ErrorList) : "OK") }|||||||";
                 }
             }
         }
@@ -3823,6 +3831,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             }
             catch (Exception ex)
             {
+                AddError(string.Format("OpenBitacoraDOF:{0}", ex.Message));
                 throw new Exception(ex.Message);
             }
         }
@@ -3880,7 +3889,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             }
             catch (Exception ex)
             {
-                throw;
+                AddError(string.Format("CloseBitacoraDOF:{0}", ex.Message));
             }
         }
 
@@ -3937,6 +3946,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             }
             catch (Exception ex)
             {
+                AddError(string.Format("OpenBitacoraNot:{0}", ex.Message));
                 throw new Exception(ex.Message);
             }
         }
@@ -3994,7 +4004,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             }
             catch (Exception ex)
             {
-                throw;
+                AddError(string.Format("CloseBitacoraNot:{0}", ex.Message));
             }
         }
 
@@ -4464,6 +4474,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                 }
 
 
+
+                Body = Body.Replace("@TABLARESULTADOS", sb.ToString());
 
                 Body = Body.Replace("@PROYECTO", config.ClientName);
 
