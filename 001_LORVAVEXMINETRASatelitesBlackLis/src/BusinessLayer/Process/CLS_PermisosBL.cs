@@ -511,12 +511,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         /// </summary>
         public virtual void GetGroupsLN()
         {
-            // The connection opens before the try block, so an exception from Open is not handled
-            // by the catch below.
+            // The connection opens inside the try block, so an exception from Open is handled by
+            // the catch below.
             SqlConnection cn = new SqlConnection(ConnectionString);
-            cn.Open();
             try
             {
+                cn.Open();
                 bool bl = true;
                 callback.FireEvent(new CLS_BackgroundResponseInfo()
                 {
@@ -558,9 +558,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         public virtual void GetUsersLN()
         {
             SqlConnection cn = new SqlConnection(ConnectionString);
-            cn.Open();
             try
             {
+                cn.Open();
                 bool bl = true;
                 callback.FireEvent(new CLS_BackgroundResponseInfo()
                 {
@@ -597,9 +597,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         public virtual void GetJobLN()
         {
             SqlConnection cn = new SqlConnection(ConnectionString);
-            cn.Open();
             try
             {
+                cn.Open();
                 bool bl = true;
                 callback.FireEvent(new CLS_BackgroundResponseInfo()
                 {
