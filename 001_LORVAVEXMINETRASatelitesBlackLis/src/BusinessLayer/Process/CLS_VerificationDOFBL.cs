@@ -541,6 +541,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 DescripcionPaso = "Cargando Lista de URLs.";
                 NumeroPaso = "1";
                 bool _result = true;
@@ -592,6 +594,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 DescripcionPaso = "Descargar Lista de URLs Oficios.";
                 NumeroPaso = "1";
                 bool _result = true;
@@ -660,6 +664,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 DescripcionPaso = "Abriebdo de URLs de Oficios.";
                 NumeroPaso = "1";
                 bool _result = true;
