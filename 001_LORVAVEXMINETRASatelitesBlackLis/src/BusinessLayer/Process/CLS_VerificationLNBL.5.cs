@@ -222,13 +222,13 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                                         TemplateBody = TemplateBody.Replace("@FechaVerificacion", UltimahistorialDet.FechaVerificacion.ToString("yyyy/MM/dd") ?? "");
                                                         TemplateBody = TemplateBody.Replace("@FechaInicial", fechaVerificacionInicial.ToString("yyyy/MM/dd") ?? "");
 
-                                                        if (Ultimahistorial.Message.ToUpper() == "OK")
+                                                        if (UltimahistorialDet.Message.ToUpper() == "OK")
                                                         {
-                                                            TemplateBody = TemplateBody.Replace("@Estatus"+EstatusAnexar, "<b style='color:#093'>" + Ultimahistorial.Message + "</b>");
+                                                            TemplateBody = TemplateBody.Replace("@Estatus"+EstatusAnexar, "<b style='color:#093'>" + UltimahistorialDet.Message + "</b>");
                                                         }
                                                         else
                                                         {
-                                                            TemplateBody = TemplateBody.Replace("@Estatus" + EstatusAnexar, "<b style='color:#F00'>" + Ultimahistorial.Message + "</b>");
+                                                            TemplateBody = TemplateBody.Replace("@Estatus" + EstatusAnexar, "<b style='color:#F00'>" + UltimahistorialDet.Message + "</b>");
                                                         }
                                                     }
                                                 }
