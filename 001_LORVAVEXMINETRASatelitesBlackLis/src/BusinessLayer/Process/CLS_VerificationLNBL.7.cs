@@ -166,17 +166,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                             message = message.Replace("@Reg_Rep_" + prefijo, string.Format("{0}", objHVF.RegistrosDuplicados));
                                             message = message.Replace("@Cant_RFC_SN_Reg_" + prefijo, string.Format("{0}", objHVF.CantidadRFC_SN_Registrar));
 
-                                            // The status in every section comes from objHV, the
-                                            // record for IdBitacora, not from objHVF, so the DOF,
-                                            // NOT and SAT blocks all show the same status text and
-                                            // colour.
-                                            if (objHV.Message.ToUpper() == "OK")
+                                            // The status in every section comes from objHVF, the
+                                            // history row for that section's source list.
+                                            if (objHVF.Message.ToUpper() == "OK")
                                             {
-                                                message = message.Replace("@Estatus" + prefijo, "<b style='color:#093'>" + objHV.Message + "</b>");
+                                                message = message.Replace("@Estatus" + prefijo, "<b style='color:#093'>" + objHVF.Message + "</b>");
                                             }
                                             else
                                             {
-                                                message = message.Replace("@Estatus" + prefijo, "<b style='color:#F00'>" + objHV.Message + "</b>");
+                                                message = message.Replace("@Estatus" + prefijo, "<b style='color:#F00'>" + objHVF.Message + "</b>");
                                             }
                                         }
                                     }
