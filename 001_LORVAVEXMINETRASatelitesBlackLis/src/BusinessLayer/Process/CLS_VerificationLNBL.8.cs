@@ -383,7 +383,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             {
                 string _MsgInvoice = string.Empty;
                 CLS_VerificationBAL _verificationBAL = new CLS_VerificationBAL();
-                _verificationBAL.ValidateIndividualArticulo69(Origen, RFCs, TipoVerificacion, ref Connection, IdB, this.SaveInvoice, InvoiceModule, OrigenVerificacion, ClaveVerificacion);
+                _verificationBAL.ValidateIndividualArticulo69(Origen, RFCs, TipoVerificacion, ref Connection, IdB, SaveInvoiceV, InvoiceModule, OrigenVerificacion, ClaveVerificacion);
                 // This is reached only if the BAL call returned without throwing.
                 _result = true;
                 return _MsgInvoice;
