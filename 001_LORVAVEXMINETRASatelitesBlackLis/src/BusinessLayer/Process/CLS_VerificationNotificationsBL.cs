@@ -739,6 +739,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 // Read by ServerZero SendStep, which reports it as "1: Cargando Lista de URLs."
                 DescripcionPaso = "Cargando Lista de URLs.";
                 NumeroPaso = "1";
@@ -796,6 +798,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 DescripcionPaso = "Descargar Lista de URLs Oficios.";
                 NumeroPaso = "1";
 
