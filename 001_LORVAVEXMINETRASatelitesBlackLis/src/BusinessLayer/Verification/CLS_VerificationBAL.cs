@@ -452,9 +452,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                         string cSDoctXml = dsRFCs.GetXml();
                         // Up to five attempts are made. Every failure waits 5 s before the loop
                         // checks again, including the last one, so five failures spend about 25 s
-                        // sleeping. If all five fail, no exception leaves the loop. dtVerifyRFCs
-                        // stays the empty table created at the top, only Mensaje400 keeps the last
-                        // error text, and the staging below runs with no results.
+                        // sleeping. If all five fail, the last error text kept in Mensaje400 is
+                        // thrown after the loop and the staging below does not run.
                         while (Error400 && i > 0)
                         {
                             try
@@ -475,6 +474,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                                 System.Threading.Thread.Sleep(5000);
                             }
                         }
+                        if (Error400)
+                            throw new Exception(Mensaje400);
 
                         download.CreateTableTMP(ds1, tmp, Connection);
                         download.BulkIns(dtVerifyRFCs, tmp, ds1, Connection);
@@ -601,7 +602,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                     string Mensaje400 = string.Empty;
                     bool Error400 = true;
                     // The retry rule is the same as in the individual check: five attempts with 5
-                    // s waits. If every attempt fails, the staging runs with an empty result.
+                    // s waits. If every attempt fails, the last error is thrown before staging.
                     while (Error400 && iteraciones > 0)
                     {
                         try
@@ -620,6 +621,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                             System.Threading.Thread.Sleep(5000);
                         }
                     }
+                    if (Error400)
+                        throw new Exception(Mensaje400);
 
                     download2.CreateTableRFCIndividual("#RFCs", Connection);
                     download2.BulkInsIndividual(dtGetTableSuppliers, "#RFCs", Connection);
@@ -741,8 +744,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                         DataSet dsRFCs = new DataSet();
                         dsRFCs.Tables.Add(dtRFC);
                         string cSDoctXml = dsRFCs.GetXml();
-                        // Five attempts with 5 s waits; after the last failure dtVerifyRFCs stays
-                        // empty and no exception is raised.
+                        // Five attempts with 5 s waits; after the last failure the last error text
+                        // is thrown.
                         while (Error400 && i > 0)
                         {
                             try
@@ -761,6 +764,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                                 System.Threading.Thread.Sleep(5000);
                             }
                         }
+                        if (Error400)
+                            throw new Exception(Mensaje400);
 
                         download.CreateTableTMP(ds1, tmp, Connection);
                         download.BulkIns(dtVerifyRFCs, tmp, ds1, Connection);
@@ -872,8 +877,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                     int iteraciones = 5;
                     string Mensaje400 = string.Empty;
                     bool Error400 = true;
-                    // Five attempts with 5 s waits; if all fail, the staging below receives the
-                    // empty dtVerifyRFCs.
+                    // Five attempts with 5 s waits; if all fail, the last error is thrown before
+                    // the staging below.
                     while (Error400 && iteraciones > 0)
                     {
                         try
@@ -892,6 +897,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                             System.Threading.Thread.Sleep(5000);
                         }
                     }
+                    if (Error400)
+                        throw new Exception(Mensaje400);
                     download2.CreateTableRFCIndividual("#RFCs", Connection);
                     download2.BulkInsIndividual(dtGetTableSuppliers, "#RFCs", Connection);
                     download2.CreateTableTMP(ds1, tmp, Connection);
