@@ -201,10 +201,13 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                             iciMessageError = ex.Message;
                             iciIntento--;
                             // Each failed attempt waits 5 seconds, including the last one. Five
-                            // failures add 25 seconds of waiting before the method goes on.
+                            // failures add 25 seconds of waiting before the last error is thrown.
                             System.Threading.Thread.Sleep(5000);
                         }
                     }
+
+                    if (proceso)
+                        throw new Exception(iciMessageError);
 
                     // The result table is built from the XML structure in ds, so the service
                     // result must have columns that match the downloaded file.
@@ -409,6 +412,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                         }
 
                     }
+
+                    if (proceso)
+                        throw new Exception(iciMessageError);
 
                     DonwloadDAL.CreateTableTMP(ds, cNameTable, Connection);
                     DonwloadDAL.BulkIns(dtArticle69B, cNameTable, ds, Connection);
