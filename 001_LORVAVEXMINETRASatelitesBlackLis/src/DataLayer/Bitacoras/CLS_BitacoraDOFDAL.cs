@@ -105,9 +105,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Estatus", BitacoraDOF.Estatus, ModEnums.FieldType.Text));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Mensaje", BitacoraDOF.Mensaje, ModEnums.FieldType.Text));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("NoControl", BitacoraDOF.NoControl, ModEnums.FieldType.Text));
-                    // bool.ToString() yields "True" or "False" even though the field is typed
-                    // Number. UpdateEnvioCorreo sends 1 or 0 instead.
-                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("CorreoEnviado", BitacoraDOF.CorreoEnviado.ToString().Trim(), ModEnums.FieldType.Number));
+                    // The flag is sent as 1 or 0 because the field is typed
+                    // Number, as UpdateEnvioCorreo also does.
+                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("CorreoEnviado", (BitacoraDOF.CorreoEnviado ? 1 : 0).ToString(), ModEnums.FieldType.Number));
 
 
                     var DetFieldsCollectionCollection = new List<List<MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues>>();
@@ -157,7 +157,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Estatus", BitacoraDOF.Estatus, ModEnums.FieldType.Text));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Mensaje", BitacoraDOF.Mensaje, ModEnums.FieldType.Text));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("NoControl", BitacoraDOF.NoControl, ModEnums.FieldType.Text));
-                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("CorreoEnviado", BitacoraDOF.CorreoEnviado.ToString().Trim(), ModEnums.FieldType.Number));
+                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("CorreoEnviado", (BitacoraDOF.CorreoEnviado ? 1 : 0).ToString(), ModEnums.FieldType.Number));
 
 
                     var DetFieldsCollectionCollection = new List<List<MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues>>();
