@@ -612,7 +612,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     // Starts every row of #LN69B_TMP with ID 0 and with blank status, user and
                     // origin; the two updates below fill them in. No DESCARGADO or ELIMINADO
                     // filter is applied here.
-                    sprocedure.AppendLine("      SELECT 0,RFC,NOMBRE,TIPO,INFOSATPRESUNTO,FHASATPRESUNTO,INFODOFPRESUNTO,FHADOFPRESUNTO,INFODESVIRTUARON,FHASATDESVIRTUARON,FHADOFDESVIRTUARON,INFODEFINITIVO,FHASATDEFINITIVOS,FHADOFDEFINITIVOS,INFOSENTENCIAFAVORABLE,INFOSENTENCIAFAVORABLE2,FHADOFSENTENCIAFAVORABLE,FHASATSENTENCIAFAVORABLE,'','','',FECHASATPRESUNTOCORREGIDA,0");
+                    sprocedure.AppendLine("      SELECT 0,RFC,NOMBRE,TIPO,INFOSATPRESUNTO,FHASATPRESUNTO,INFODOFPRESUNTO,FHADOFPRESUNTO,INFODESVIRTUARON,FHASATDESVIRTUARON,FHADOFDESVIRTUARON,INFODEFINITIVO,FHASATDEFINITIVOS,FHADOFDEFINITIVOS,INFOSENTENCIAFAVORABLE,INFOSENTENCIAFAVORABLE2,FHASATSENTENCIAFAVORABLE,FHADOFSENTENCIAFAVORABLE,'','','',FECHASATPRESUNTOCORREGIDA,0");
                     sprocedure.AppendLine("      FROM " + LocalTableName);
                     sprocedure.AppendLine("");
                     // ID becomes the NUM_DOC of a live book row with the same RFC, so it stays 0
@@ -1076,7 +1076,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     sprocedure.AppendLine("END");
                     sprocedure.AppendLine("CLOSE #ListaNegra");
                     sprocedure.AppendLine("DEALLOCATE #ListaNegra ");
-                    sprocedure.AppendLine("select *  from #Articulo69 order by ID");
+                    sprocedure.AppendLine("select *  from #Articulo69 order by RFC");
                     sprocedure.AppendLine("drop table #Articulo69");
                     using (SqlConnection connection = new SqlConnection(ConexionSucursales))
                     using (SqlDataAdapter adapter = new SqlDataAdapter(sprocedure.ToString(), connection))
@@ -1281,35 +1281,35 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 sprocedure.AppendLine("  IF (@VerTotalFacturas =1) BEGIN");
                 sprocedure.AppendLine("	  IF(@Modulo =2)BEGIN");
                 sprocedure.AppendLine("		  UPDATE A69 SET A69.TotalFacturasVigentesGuardata = G.TotalFacturas  FROM #Articulo69B A69");
-                sprocedure.AppendLine("		  INNER JOIN #TempCantVigentesG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sprocedure.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sprocedure.AppendLine("");
                 sprocedure.AppendLine("		  UPDATE A69 SET A69.TotalFacturasCanceladosGuardata = G.TotalFacturas  FROM #Articulo69B A69");
-                sprocedure.AppendLine("		  INNER JOIN #TempCantCanceladosG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sprocedure.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sprocedure.AppendLine("");
                 sprocedure.AppendLine("		  UPDATE A69 SET A69.TotalFacturasVigentesAuditaNET = A.TotalFacturas  FROM #Articulo69B A69");
-                sprocedure.AppendLine("		  INNER JOIN #TempCantVigentesA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sprocedure.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sprocedure.AppendLine("");
                 sprocedure.AppendLine("		  UPDATE A69 SET A69.TotalFacturasCanceladosAuditaNET = A.TotalFacturas  FROM #Articulo69B A69");
-                sprocedure.AppendLine("		  INNER JOIN #TempCantCanceladosA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
+                sprocedure.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
                 sprocedure.AppendLine("");
                 sprocedure.AppendLine("		  SELECT *  FROM #Articulo69B");
                 sprocedure.AppendLine("");
                 sprocedure.AppendLine("	  END ELSE BEGIN");
                 sprocedure.AppendLine("		  IF (@Modulo =0) BEGIN");
                 sprocedure.AppendLine("			  UPDATE A69 SET A69.TotalFacturasVigentesGuardata = G.TotalFacturas  FROM #Articulo69B A69");
-                sprocedure.AppendLine("			  INNER JOIN #TempCantVigentesG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sprocedure.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sprocedure.AppendLine("");
                 sprocedure.AppendLine("			  UPDATE A69 SET A69.TotalFacturasCanceladosGuardata = G.TotalFacturas  FROM #Articulo69B A69");
-                sprocedure.AppendLine("			  INNER JOIN #TempCantCanceladosG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sprocedure.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sprocedure.AppendLine("");
                 sprocedure.AppendLine("			  SELECT Division,DivisionOrigen,Empresa,RFC,RazonSocial,OrigenLN,EstatusInvestigacion,Tipo, InfoSATpresunto,InfoDOFpresunto,InfoDesvirtuaron,InfoDefinitivo,FechaSATpresunto,FechaDOFpresunto,FechaSATdesvirtuaron,FechaDOFdesvirtuaron,FechaSATdefinitivo,FechaDOFdefinitivo, FechaListaSAT, FechaActualizacionLista,FechaCambio,Usuario,UsuarioCambioEstatusInvestigacion,TotalFacturasVigentesGuardata,TotalFacturasCanceladosGuardata FROM #Articulo69B");
                 sprocedure.AppendLine("");
                 sprocedure.AppendLine("		  END ELSE BEGIN");
                 sprocedure.AppendLine("			  UPDATE A69 SET A69.TotalFacturasVigentesAuditaNET = A.TotalFacturas  FROM #Articulo69B A69");
-                sprocedure.AppendLine("			  INNER JOIN #TempCantVigentesA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sprocedure.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sprocedure.AppendLine("");
                 sprocedure.AppendLine("			  UPDATE A69 SET A69.TotalFacturasCanceladosAuditaNET = A.TotalFacturas  FROM #Articulo69B A69");
-                sprocedure.AppendLine("			  INNER JOIN #TempCantCanceladosA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
+                sprocedure.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
                 sprocedure.AppendLine("			  SELECT Division,DivisionOrigen,Empresa,RFC,RazonSocial,OrigenLN,EstatusInvestigacion,Tipo, InfoSATpresunto,InfoDOFpresunto,InfoDesvirtuaron,InfoDefinitivo,FechaSATpresunto,FechaDOFpresunto,FechaSATdesvirtuaron,FechaDOFdesvirtuaron,FechaSATdefinitivo,FechaDOFdefinitivo, FechaListaSAT, FechaActualizacionLista,FechaCambio,Usuario,UsuarioCambioEstatusInvestigacion,TotalFacturasVigentesAuditaNET,TotalFacturasCanceladosAuditaNET FROM #Articulo69B");
                 sprocedure.AppendLine("		  END");
                 sprocedure.AppendLine("	   END");
