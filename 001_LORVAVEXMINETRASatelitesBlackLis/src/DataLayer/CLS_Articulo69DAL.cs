@@ -316,7 +316,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     ScriptQuery.AppendLine("       SELECT DISTINCT (RFC), (1)AS BIT FROM " + NameGmaestraDigitalizacion + " WHERE NUM_DOC >0 AND TIPOARTICULO =0");
                     ScriptQuery.AppendLine("");
                     ScriptQuery.AppendLine("       INSERT INTO #ARTICULO69");
-                    ScriptQuery.AppendLine("       SELECT 0,RFC,NOMBRE,TIPO,'',PERSONA,FECHAINI,FECHAPUB,'','', FECHAINICIALCORREGIDA,0");
+                    ScriptQuery.AppendLine("       SELECT 0,RFC,NOMBRE,TIPO,'','',PERSONA,FECHAINI,FECHAPUB,'', FECHAINICIALCORREGIDA,0");
                     ScriptQuery.AppendLine("       FROM " + TMPTable_WSA);
                     ScriptQuery.AppendLine("");
 
@@ -498,6 +498,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     ScriptQuery.AppendLine("    EXECUTE SP_EXECUTESQL @SQL");
                     ScriptQuery.AppendLine(@" END");
                     ScriptQuery.AppendLine(@" ELSE BEGIN");
+                    ScriptQuery.AppendLine(@"   IF (@ORIGEN=0) SET @FILTROORIGEN =' AND A69.ORIGEN COLLATE DATABASE_DEFAULT IN (''CLIENTES'',''PROVEEDORES'')'");
+                    ScriptQuery.AppendLine(@"   ELSE IF (@ORIGEN=1) SET @FILTROORIGEN =' AND A69.ORIGEN COLLATE DATABASE_DEFAULT =''PROVEEDORES'''");
+                    ScriptQuery.AppendLine(@"   ELSE SET @FILTROORIGEN =' AND A69.ORIGEN COLLATE DATABASE_DEFAULT = ''CLIENTES'''");
                     ScriptQuery.AppendLine(@"   SET @SQL='INSERT INTO #ARTICULO69");
                     ScriptQuery.AppendLine(@"   SELECT A69.NUM_DOC,A69.RFC,A69.RAZONSOCIAL,A69.TIPO,A69.ESTATUSINVESTIGACION,A69.USUARIOCAMBIOESTATUS,A69.PERSONA,A69.FECHAINICIAL,A69.FECHAPUBLICACION,UPPER(A69.ORIGEN), A69.FECHAINICIALCORREGIDA,0");
                     ScriptQuery.AppendLine(@"   FROM " + HeaderTableName + " A69");
@@ -586,11 +589,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
 
                 if (SqlHelper.StoreProcedureExists(SpName))
                 {
-                    Query.AppendLine("ALTER FUNCTION [dbo].[" + SpName + "] @DateValue AS NVARCHAR(100)");
+                    Query.AppendLine("ALTER FUNCTION [dbo].[" + SpName + "] (@DateValue AS NVARCHAR(100))");
                 }
                 else
                 {
-                    Query.AppendLine("CREATE FUNCTION [dbo].[" + SpName + "] @DateValue AS NVARCHAR(100)");
+                    Query.AppendLine("CREATE FUNCTION [dbo].[" + SpName + "] (@DateValue AS NVARCHAR(100))");
                     Query.AppendLine("RETURNS VARCHAR(50)");
                     Query.AppendLine("AS");
                     Query.AppendLine("BEGIN");
@@ -1433,35 +1436,35 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 Query.AppendLine("  IF (@VerTotalFacturas =1) BEGIN");
                 Query.AppendLine("	  IF(@Modulo =2)BEGIN");
                 Query.AppendLine("		  UPDATE A69 SET A69.TotalFacturasVigentesGuardata = G.TotalFacturas  FROM #Articulo69 A69");
-                Query.AppendLine("		  INNER JOIN #TempCantVigentesG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Query.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Query.AppendLine("");
                 Query.AppendLine("		  UPDATE A69 SET A69.TotalFacturasCanceladosGuardata = G.TotalFacturas  FROM #Articulo69 A69");
-                Query.AppendLine("		  INNER JOIN #TempCantCanceladosG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Query.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Query.AppendLine("");
                 Query.AppendLine("		  UPDATE A69 SET A69.TotalFacturasVigentesAuditaNET = A.TotalFacturas  FROM #Articulo69 A69");
-                Query.AppendLine("		  INNER JOIN #TempCantVigentesA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Query.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Query.AppendLine("");
                 Query.AppendLine("		  UPDATE A69 SET A69.TotalFacturasCanceladosAuditaNET = A.TotalFacturas  FROM #Articulo69 A69");
-                Query.AppendLine("		  INNER JOIN #TempCantCanceladosA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
+                Query.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
                 Query.AppendLine("");
                 Query.AppendLine("		  SELECT *  FROM #Articulo69");
                 Query.AppendLine("");
                 Query.AppendLine("	  END ELSE BEGIN");
                 Query.AppendLine("		  IF (@Modulo =0) BEGIN");
                 Query.AppendLine("			  UPDATE A69 SET A69.TotalFacturasVigentesGuardata = G.TotalFacturas  FROM #Articulo69 A69");
-                Query.AppendLine("			  INNER JOIN #TempCantVigentesG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Query.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Query.AppendLine("");
                 Query.AppendLine("			  UPDATE A69 SET A69.TotalFacturasCanceladosGuardata = G.TotalFacturas  FROM #Articulo69 A69");
-                Query.AppendLine("			  INNER JOIN #TempCantCanceladosG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Query.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Query.AppendLine("");
                 Query.AppendLine("			  SELECT Division,DivisionOrigen,Empresa,RFC,RazonSocial,OrigenLN,EstatusInvestigacion,Tipo,Persona,FechaInicial,FechaPublicacion,FechaListaSAT,FechaActualizacionLista,FechaCambio, Usuario,UsuarioCambioEstatusInvestigacion,TotalFacturasVigentesGuardata,TotalFacturasCanceladosGuardata FROM #Articulo69");
                 Query.AppendLine("");
                 Query.AppendLine("		  END ELSE BEGIN");
                 Query.AppendLine("			  UPDATE A69 SET A69.TotalFacturasVigentesAuditaNET = A.TotalFacturas  FROM #Articulo69 A69");
-                Query.AppendLine("			  INNER JOIN #TempCantVigentesA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Query.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Query.AppendLine("");
                 Query.AppendLine("			  UPDATE A69 SET A69.TotalFacturasCanceladosAuditaNET = A.TotalFacturas  FROM #Articulo69 A69");
-                Query.AppendLine("			  INNER JOIN #TempCantCanceladosA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
+                Query.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
                 Query.AppendLine("			  SELECT Division,DivisionOrigen,Empresa,RFC,RazonSocial,OrigenLN,EstatusInvestigacion,Tipo,Persona,FechaInicial,FechaPublicacion,FechaListaSAT,FechaActualizacionLista,FechaCambio, Usuario,UsuarioCambioEstatusInvestigacion,TotalFacturasVigentesAuditaNET,TotalFacturasCanceladosAuditaNET FROM #Articulo69");
                 Query.AppendLine("		  END");
                 Query.AppendLine("	  END");
