@@ -153,8 +153,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
                         results.RFCEmisor = dt.Rows[0]["RFCEmisor"].ToString();
                         results.RFCReceptor = dt.Rows[0]["RFCReceptor"].ToString();
                         results.VersionCFDI = dt.Rows[0]["Version"].ToString();
-                        results.Total = Convert.ToDouble(dt.Rows[0]["Total"].ToString());
-                        results.TipoDeCambio = Convert.ToDouble(dt.Rows[0]["TipoCambio"].ToString());
+                        results.Total = dt.Rows[0]["Total"] == DBNull.Value ? 0 : Convert.ToDouble(dt.Rows[0]["Total"].ToString());
+                        results.TipoDeCambio = dt.Rows[0]["TipoCambio"] == DBNull.Value ? 1 : Convert.ToDouble(dt.Rows[0]["TipoCambio"].ToString());
                         results.Id = Convert.ToInt32(dt.Rows[0]["ID"].ToString());
                     }
 
@@ -557,7 +557,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
                         scriptPL.AppendLine("/*--------------------Obteniendo Pagos Guardata--------------------------*/");
                         // Only invoices whose Version is exactly '3.3' are looked up for payments.
                         // Any other version gets no payment rows and ends with TOTALDEPAGOS 0.
-                        scriptPL.AppendLine("SELECT UUID INTO #TEMPUUIDSPAGOS FROM #TEMP_MAESTRA WHERE VERSION='3.3'"); //almacenar los uuids anteriores para poder obetener sus pagos
+                        scriptPL.AppendLine("SELECT DISTINCT UUID INTO #TEMPUUIDSPAGOS FROM #TEMP_MAESTRA WHERE VERSION='3.3'"); //almacenar los uuids anteriores para poder obetener sus pagos
                         scriptPL.AppendLine("SELECT " + colsPagosComunes.Replace("@FT", ""));//Coolumnas de guardata sin alias
                         scriptPL.AppendLine("INTO #TEMP_PAGOSTODOS");
                         scriptPL.AppendLine("FROM #TEMPUUIDSPAGOS TMP");
@@ -655,7 +655,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
                         scriptPL.AppendLine("SELECT M.UUID,SUM(ISNULL(P.IMPORTEPAGADO,0)) AS TOTALDEPAGOS");
                         // The LEFT JOIN with ISNULL inside SUM gives 0 to invoices without
                         // payments instead of dropping them.
-                        scriptPL.AppendLine("INTO #TEMP1 FROM #TEMP_MAESTRA M LEFT OUTER JOIN #TEMP_PAGOS P ON M.UUID = P.UUIDDOCTOREL COLLATE DATABASE_DEFAULT GROUP BY M.UUID");
+                        scriptPL.AppendLine("INTO #TEMP1 FROM (SELECT DISTINCT UUID FROM #TEMP_MAESTRA) M LEFT OUTER JOIN #TEMP_PAGOS P ON M.UUID = P.UUIDDOCTOREL COLLATE DATABASE_DEFAULT GROUP BY M.UUID");
                         scriptPL.AppendLine("");
                         scriptPL.AppendLine("/*----------------------------------Combinar #TEMP1 Con Las Notas De Crédito Guardata-----------------------------*/");
                         scriptPL.AppendLine("SELECT T1.UUID, T1.TOTALDEPAGOS, SUM(ISNULL(N.IMPORTENCPAGADO,0)) AS TOTALDENOTAS");
@@ -735,7 +735,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
                         scriptPL.AppendLine("WHERE (Maestra.NUM_DOC > 0) AND (LEN(Maestra.UUIDSAT) = 36) AND (Maestra.TipoComprobanteSAT NOT IN ('pago','egreso'))  AND Maestra.OrigenSAT in(" + CondicionOrigin + ")");
 
                         scriptPL.AppendLine("/*--------------------Obteniendo Pagos AuditaNET--------------------------*/");
-                        scriptPL.AppendLine("SELECT UUID INTO #TEMPUUIDSPAGOSSAT FROM #TEMP_MAESTRASAT WHERE VERSION='3.3'"); //almacenar los uuids anteriores para poder obetener sus pagos
+                        scriptPL.AppendLine("SELECT DISTINCT UUID INTO #TEMPUUIDSPAGOSSAT FROM #TEMP_MAESTRASAT WHERE VERSION='3.3'"); //almacenar los uuids anteriores para poder obetener sus pagos
                         scriptPL.AppendLine("SELECT " + colsPagosComunes.Replace("@FT", "SAT"));
                         scriptPL.AppendLine("INTO #TEMP_PAGOSTODOSSAT");
                         scriptPL.AppendLine("FROM #TEMPUUIDSPAGOSSAT TMP");
@@ -800,7 +800,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
                         scriptPL.AppendLine("");
                         scriptPL.AppendLine("/*----------------------------------Combinar #TEMP_MAESTRASAT Con Los Pagos Encontrados AuditaNET-----------------------------*/");
                         scriptPL.AppendLine("SELECT M.UUID,SUM(ISNULL(P.IMPORTEPAGADO,0)) AS TOTALDEPAGOS");
-                        scriptPL.AppendLine("INTO #TEMP1SAT FROM #TEMP_MAESTRASAT M LEFT OUTER JOIN #TEMP_PAGOSSAT P ON M.UUID = P.UUIDDOCTOREL COLLATE DATABASE_DEFAULT ");
+                        scriptPL.AppendLine("INTO #TEMP1SAT FROM (SELECT DISTINCT UUID FROM #TEMP_MAESTRASAT) M LEFT OUTER JOIN #TEMP_PAGOSSAT P ON M.UUID = P.UUIDDOCTOREL COLLATE DATABASE_DEFAULT ");
                         scriptPL.AppendLine("GROUP BY M.UUID");
                         
                         scriptPL.AppendLine("");
