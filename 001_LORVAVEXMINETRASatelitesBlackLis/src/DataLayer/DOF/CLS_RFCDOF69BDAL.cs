@@ -968,8 +968,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.DOF
             builder.AppendLine("   END TRY");
             builder.AppendLine("   BEGIN CATCH");
             // The rollback also undoes the FOL_ACT change in DBCONF_BLOQ, so numbering stays
-            // consistent with the rows kept. The error is not re-raised.
+            // consistent with the rows kept. The error is then re-raised to the caller.
             builder.AppendLine("	    ROLLBACK TRANSACTION;");
+            builder.AppendLine("	    THROW;");
             builder.AppendLine("   END CATCH");
             builder.AppendLine("");
             builder.AppendLine("END");
@@ -1007,7 +1008,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.DOF
                // becomes "12, 15,7". A null or empty list leaves IN (), which SQL Server rejects,
                // so at least one id is required.
                string safeListaID = Regex.Replace(ListaID ?? string.Empty, @"[^0-9,\s-]", string.Empty);
-               string strSql = string.Format("UPDATE {0} SET EstatusInvestigacion = '{1}', UsuarioCambioEstatus='{2}' WHERE NUM_DOC in ({3});", tableHeader, safeEstatus, safeLogin, safeListaID);
+               string strSql = string.Format("UPDATE {0} SET EstatusInvestigacion = '{1}', UsuarioCambioEstatus='{2}' WHERE NUM_DOC in ({3}); SELECT @@ROWCOUNT;", tableHeader, safeEstatus, safeLogin, safeListaID);
                return Convert.ToInt32(SqlHelper.ExecuteScalar(strSql, this.ConnectionString)); 
             }
             // -1 signals that the book table could not be resolved.
@@ -1115,7 +1116,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.DOF
                       string value = rfc.Trim().Trim('\'').Trim();
                       rfcLiterals.Add("'" + value.Replace("'", "''") + "'");
                   }
-                  string strSql = "UPDATE " + tableHeader + " SET EstatusInvestigacionGeneral = '" + safeEstatus + "', UsuarioCambioEstatusGeneral='" + safeLogin + "' WHERE RFC in (" + string.Join(",", rfcLiterals) + ")";
+                  string strSql = "UPDATE " + tableHeader + " SET EstatusInvestigacionGeneral = '" + safeEstatus + "', UsuarioCambioEstatusGeneral='" + safeLogin + "' WHERE RFC in (" + string.Join(",", rfcLiterals) + "); SELECT @@ROWCOUNT;";
                   return Convert.ToInt32(SqlHelper.ExecuteScalar(strSql, this.ConnectionString));
               }
               return -1;
