@@ -553,7 +553,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
                             { "Serie", typeof(string) },
                             { "Folio", typeof(string) },
                             { "UUID", typeof(string) },
-                            { "Fecha", typeof(decimal) },
+                            { "Fecha", typeof(DateTime) },
                             { "Subtotal", typeof(decimal) },
                             { "Descuento", typeof(decimal) },
                             { "IVA", typeof(decimal) },
