@@ -884,9 +884,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
         #region ---- Detalles Pago Guardata
 
         /// <summary>
-        /// Gets or creates the Guardata payment details report. As written, it reads and saves the
-        /// catalogue entry named by ReportNamePag_Guardata, the same name as the Guardata payments
-        /// report, so both methods operate on one stored definition.
+        /// Gets or creates the Guardata payment details report. It reads and saves the
+        /// catalogue entry named by ReportNameDetPag_Guardata, separate from the Guardata payments
+        /// report.
         /// </summary>
         public int GetOrCreateReporteDetallesPagosGuardata()
         {
@@ -903,7 +903,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
                     CLS_Articulo69DAL A69 = new CLS_Articulo69DAL();
                     CLS_ReportBAL _RBAL = new CLS_ReportBAL();
                     // Crea o recupera reporte 
-                    string reportName = ReportNamePag_Guardata;
+                    string reportName = ReportNameDetPag_Guardata;
                     CLS_ReportInfo _RInfo = _RBAL.GetReport(reportName);
 
                     if (_RInfo == null || _RInfo.Id <= 0)
@@ -964,7 +964,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
 
         /// <summary>
         /// Gets or creates the AuditaNET payment details report. It uses the
-        /// ReportNamePag_AuditaNET name, which is the same catalogue entry as the AuditaNET
+        /// ReportNameDetPag_AuditaNET name, a catalogue entry separate from the AuditaNET
         /// payments report.
         /// </summary>
         public int GetOrCreateReporteDetallesPagosAuditaNET()
@@ -982,7 +982,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
                     CLS_Articulo69DAL A69 = new CLS_Articulo69DAL();
                     CLS_ReportBAL _RBAL = new CLS_ReportBAL();
                     // Crea o recupera reporte 
-                    string reportName = ReportNamePag_AuditaNET;
+                    string reportName = ReportNameDetPag_AuditaNET;
                     CLS_ReportInfo _RInfo = _RBAL.GetReport(reportName);
 
                     if (_RInfo == null || _RInfo.Id <= 0)
