@@ -850,9 +850,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
         }
 
         /// <summary>
-        /// Runs the subset download on a wait form. Exceptions are swallowed, the per-ID result
-        /// flag is ignored, and so the completion message appears even when files failed. If an
-        /// exception is thrown, that message is skipped and the wait form may stay open.
+        /// Runs the subset download on a wait form. When any file fails, the collected errors are
+        /// shown instead of the completion message. An exception closes the wait form and is shown
+        /// in a message.
         /// </summary>
         public void DownloadXMLSubSet(string IDs, CLS_Enums_Info.InvoicesModule Module, string savePath)
         {
@@ -888,6 +888,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     }
                     SplashScreenManager.Default.SetWaitFormDescription("Descargando XML...");
                 }
+                bool lbAllSucceded = true;
                 for (int i = 0; i < arreglo.Length; i++)
                 {
                     bool lsOperationSucceded = true;
@@ -898,22 +899,38 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     SplashScreenManager.Default.SetWaitFormCaption("Espere por favor...");
                     SplashScreenManager.Default.SetWaitFormDescription(string.Format("Descargando XML... {0} de {1}", i + 1, arreglo.Length));
                     DownloadXML(ID,Module, savePath, ref lsOperationSucceded);
+                    if (!lsOperationSucceded)
+                    {
+                        lbAllSucceded = false;
+                    }
                 }
                 if (SplashScreenManager.Default.IsSplashFormVisible)
                 {
                     SplashScreenManager.Default.CloseWaitForm();
                 }
-                MessageBox.Show("Proceso descarga XML finalizado.", "Información", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (lbAllSucceded)
+                {
+                    MessageBox.Show("Proceso descarga XML finalizado.", "Información", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
+                else
+                {
+                    MessageBox.Show(string.Join(Environment.NewLine, ErrorList), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }
             catch (Exception ex)
             {
+                if (SplashScreenManager.Default != null && SplashScreenManager.Default.IsSplashFormVisible)
+                {
+                    SplashScreenManager.Default.CloseWaitForm();
+                }
+                MessageBox.Show(string.Format("DownloadXMLSubSet:{0}", ex.Message), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
         /// <summary>
         /// Shows one report for all IDs. As in VisualizarPDF, only the last ID gets a QR code. That
-        /// code is deleted as soon as PerformReport returns, so it survives only if the report has
-        /// finished reading it by then. Any error is swallowed.
+        /// code is deleted as soon as PerformReport returns or fails, so it survives only if the
+        /// report has finished reading it by then. An error is shown in a message.
         /// </summary>
         public void VisualizarPDFSubSet(string IDs, CLS_Enums_Info.InvoicesModule Module, CLS_Enums_Info.eCFDDirection Direction)
         {
@@ -985,16 +1002,23 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 }
 
                 // The last argument is 0, while the grid path passes the last ID through OL.
-                new CLS_Report().PerformReport(_ReportInfo.Id, _ArrayListIDs, 0);
-                _QRCodeBAL.DeleteQRCode(99, ID);
+                try
+                {
+                    new CLS_Report().PerformReport(_ReportInfo.Id, _ArrayListIDs, 0);
+                }
+                finally
+                {
+                    _QRCodeBAL.DeleteQRCode(99, ID);
+                }
             }
             catch (Exception ex)
             {
+                MessageBox.Show(string.Format("VisualizarPDFSubSet:{0}", ex.Message), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         /// <summary>
         /// Subset counterpart of DownloadPDF, showing a wait form instead of sending callbacks. An
-        /// exception thrown at any ID stops the remaining IDs and is swallowed with no message.
+        /// exception thrown at any ID stops the remaining IDs, closes the wait form and is shown in a message.
         /// </summary>
         public void DownloadPDFSubSet(string IDs, CLS_Enums_Info.InvoicesModule Module, string savePath, CLS_Enums_Info.eCFDDirection Direction)
         {
@@ -1087,6 +1111,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
             }
             catch (Exception ex)
             {
+                if (SplashScreenManager.Default != null && SplashScreenManager.Default.IsSplashFormVisible)
+                {
+                    SplashScreenManager.Default.CloseWaitForm();
+                }
+                MessageBox.Show(string.Format("DownloadPDFSubSet:{0}", ex.Message), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -1136,15 +1165,14 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     _ButtonInfo.Enabled = true;
                     logo = _Comprobante_Funciones.GetResourceIcon_Path("BtnVerXML_New");
 
-                    // The icon is uploaded under Id, which at this point still holds the previous
-                    // button's saved id, or 0 for the first button. The icon therefore is not
-                    // keyed to the button saved below.
+                    // The icon is uploaded under the id that Save returns for this button.
                     if (!String.IsNullOrEmpty(logo) && System.IO.File.Exists(logo))
                     {
-                        _Button.UploadIconImageFile(Id, logo, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
                         _ButtonInfo.IconPath = logo;
                     }
                     Id = _Button.Save(_ButtonInfo);
+                    if (!String.IsNullOrEmpty(logo) && System.IO.File.Exists(logo))
+                        _Button.UploadIconImageFile(Id, logo, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
                 }
                 //Programa de DescargarXML
                 _ButtonInfo = new CLS_ButtonInfo();
@@ -1170,10 +1198,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     logo = _Comprobante_Funciones.GetResourceIcon_Path("BtnDescXML_New");
                     if (!String.IsNullOrEmpty(logo) && System.IO.File.Exists(logo))
                     {
-                        _Button.UploadIconImageFile(Id, logo, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
                         _ButtonInfo.IconPath = logo;
                     }
                     Id = _Button.Save(_ButtonInfo);
+                    if (!String.IsNullOrEmpty(logo) && System.IO.File.Exists(logo))
+                        _Button.UploadIconImageFile(Id, logo, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
                 }
                 //Programa de VerPDF
                 _ButtonInfo = new CLS_ButtonInfo();
@@ -1199,10 +1228,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     logo = _Comprobante_Funciones.GetResourceIcon_Path("BtnVerPDF_New");
                     if (!String.IsNullOrEmpty(logo) && System.IO.File.Exists(logo))
                     {
-                        _Button.UploadIconImageFile(Id, logo, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
                         _ButtonInfo.IconPath = logo;
                     }
                     Id = _Button.Save(_ButtonInfo);
+                    if (!String.IsNullOrEmpty(logo) && System.IO.File.Exists(logo))
+                        _Button.UploadIconImageFile(Id, logo, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
                 }
                 //Programa de DescargarPDF
                 _ButtonInfo = new CLS_ButtonInfo();
@@ -1228,10 +1258,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     logo = _Comprobante_Funciones.GetResourceIcon_Path("BtnDescPDF_New");
                     if (!String.IsNullOrEmpty(logo) && System.IO.File.Exists(logo))
                     {
-                        _Button.UploadIconImageFile(Id, logo, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
                         _ButtonInfo.IconPath = logo;
                     }
                     Id = _Button.Save(_ButtonInfo);
+                    if (!String.IsNullOrEmpty(logo) && System.IO.File.Exists(logo))
+                        _Button.UploadIconImageFile(Id, logo, LORVAVEX.PROCNASA.GLOBAL.gUsuario.Iniciales);
                 }
 
                 return true;
