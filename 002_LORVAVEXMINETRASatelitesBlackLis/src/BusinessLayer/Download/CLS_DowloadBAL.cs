@@ -147,7 +147,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Download
                             DownloadDAL.ImportarCSVLN(DirXML + "LN69_Local.xml", item ?? "", "LN69");
                     }
                          }
-                    catch (Exception ex){}
+                    catch (Exception ex) { throw new Exception("ImportarCSVLN " + Path.GetFileName(item) + ": " + ex.Message); }
                 }
             }
             catch (Exception ex)
