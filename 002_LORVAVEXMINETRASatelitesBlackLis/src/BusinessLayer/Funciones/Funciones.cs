@@ -101,7 +101,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones
 					}
 				}
 
-				String[] _ArrayTime = Em.Split('/');
+				String[] _ArrayTime = Em.Split('/', '-');
 				int _Day = 0, _Mounth = 0, _Year = 0, _ContTime = 0;
 
 				// A string with no '/' or '-' part splits to a single empty entry, so the whole
