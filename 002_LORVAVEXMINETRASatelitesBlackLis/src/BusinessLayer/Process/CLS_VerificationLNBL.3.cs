@@ -122,20 +122,26 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                 // case reaches InsertarRegistroVacio.
                                 if (DT_Result == null || DT_Result.Rows.Count == 0) InsertarRegistroVacio(_RazonSocial, rowNode["Division"].ToString(), rowNode["Origen_Division"].ToString());
 
-                                // Each per-division table is named after the RFC, so two divisions
-                                // that resolve to the same RFC give duplicate table names in
-                                // DsConcentrado, and Tables.Add throws on a duplicate name.
-                                DsConcentrado.Tables.Add(DT_Result);
+                                // Each per-division table is named after the RFC, so the rows of
+                                // divisions that resolve to the same RFC are merged into the
+                                // table of that name already in DsConcentrado.
+                                if (DsConcentrado.Tables.Contains(_Rfc))
+                                    DsConcentrado.Tables[_Rfc].Merge(DT_Result);
+                                else
+                                    DsConcentrado.Tables.Add(DT_Result);
                                 DT_Result_Concentrado.Merge(DT_Result);
 
                                 if (Detalles == CLS_Enums_Info.ConcentratedReport.ConDetalles)
                                 {
                                     // Related invoices are only gathered when the report is
-                                    // requested with details; each table is named by RFC, so the
-                                    // same duplicate-name rule applies to DsFacturas.
+                                    // requested with details; each table is named by RFC, so
+                                    // divisions sharing an RFC are merged the same way in DsFacturas.
                                     var facturasrelacionadas = new ComprobantesDAL { ConnectionString = ConnectionStringDivision }.GetRelatedInvoicesCallBack(Article, OriginType, Modulo, ConnectionStringDivision);
                                     facturasrelacionadas.TableName = _Rfc;
-                                    DsFacturas.Tables.Add(facturasrelacionadas);
+                                    if (DsFacturas.Tables.Contains(_Rfc))
+                                        DsFacturas.Tables[_Rfc].Merge(facturasrelacionadas);
+                                    else
+                                        DsFacturas.Tables.Add(facturasrelacionadas);
                                 }
                             }
 
