@@ -153,9 +153,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                     valoresUsuario = valoresUsuario + ",'" + drColUsuariosGrupos["INICPW"].ToString().Replace("'", "''") + "'";
                             }
                         }
-                        // If every group member is ROOT, valoresUsuario stays empty and the filter
-                        // becomes "INICPW in ()". That filter is passed to Select as is.
-                        DataRow[] collaboratorsRows = dtUsuariosMinetra.Select("INICPW in (" + valoresUsuario + ")");
+                        // If every group member is ROOT, valoresUsuario stays empty and no
+                        // collaborator rows are selected.
+                        DataRow[] collaboratorsRows = string.IsNullOrEmpty(valoresUsuario) ? new DataRow[0] : dtUsuariosMinetra.Select("INICPW in (" + valoresUsuario + ")");
 
                         if (collaboratorsRows.Length > 0)
                         {
