@@ -233,7 +233,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                         else
                         {
                             callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "SHOWLOADING", MssgDet = "Obteniendo datos verificados del articulo 69B", MssgGral = "Por favor espere..." });
-                            dtResultIndividual = LoadGridIndividualA69B(CLS_Enums_Info.OriginType.Todos, CLS_Enums_Info.LoadType.CargarGrid, TipoVerificacion, "", ref Ok, ref SqlCn);
+                            dtResultIndividual = LoadGridIndividualA69B(Origen, CLS_Enums_Info.LoadType.CargarGrid, TipoVerificacion, "", ref Ok, ref SqlCn);
                             if (!Ok)
                             {
                                 throw new Exception();
