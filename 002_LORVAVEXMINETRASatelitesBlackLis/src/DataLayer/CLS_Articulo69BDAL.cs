@@ -351,7 +351,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 sbProcedure.AppendLine("CLIENTS = 2*/");
                 sbProcedure.AppendLine("");
                 // All steps run in one transaction. Any error rolls everything back inside CATCH
-                // and returns no error to the caller.
+                // and is raised again to the caller.
                 sbProcedure.AppendLine("BEGIN TRY");
                 sbProcedure.AppendLine("   BEGIN TRANSACTION;");
                 sbProcedure.AppendLine("");
@@ -569,6 +569,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 sbProcedure.AppendLine("END TRY");
                 sbProcedure.AppendLine("BEGIN CATCH");
                 sbProcedure.AppendLine("	ROLLBACK TRANSACTION;");
+                sbProcedure.AppendLine("	THROW;");
                 sbProcedure.AppendLine("END CATCH");
                 sbProcedure.AppendLine("");
                 sbProcedure.AppendLine("END");
@@ -682,7 +683,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     sbQuery.AppendLine("     INSERT INTO #ARTICULO69B");
                     // Every row of the web list enters with ID 0 and empty statuses. The join
                     // below fills in the local book's NUM_DOC and statuses.
-                    sbQuery.AppendLine("     SELECT 0,RFC,NOMBRE,TIPO,INFOSATPRESUNTO,FHASATPRESUNTO,INFODOFPRESUNTO,FHADOFPRESUNTO,INFODESVIRTUARON,FHASATDESVIRTUARON,INFODESVIRTUARONDOF,FHADOFDESVIRTUARON,INFODEFINITIVO,FHASATDEFINITIVOS,INFODEFINITIVODOF,FHADOFDEFINITIVOS,INFOSENTENCIAFAVORABLE,INFOSENTENCIAFAVORABLE2,FHADOFSENTENCIAFAVORABLE,FHASATSENTENCIAFAVORABLE,'','','','','',FECHASATPRESUNTOCORREGIDA,0");
+                    sbQuery.AppendLine("     SELECT 0,RFC,NOMBRE,TIPO,INFOSATPRESUNTO,FHASATPRESUNTO,INFODOFPRESUNTO,FHADOFPRESUNTO,INFODESVIRTUARON,FHASATDESVIRTUARON,INFODESVIRTUARONDOF,FHADOFDESVIRTUARON,INFODEFINITIVO,FHASATDEFINITIVOS,INFODEFINITIVODOF,FHADOFDEFINITIVOS,INFOSENTENCIAFAVORABLE,INFOSENTENCIAFAVORABLE2,FHASATSENTENCIAFAVORABLE,FHADOFSENTENCIAFAVORABLE,'','','','','',FECHASATPRESUNTOCORREGIDA,0");
                     sbQuery.AppendLine("     FROM " + web69TableName + "");
                     sbQuery.AppendLine("");
                     sbQuery.AppendLine("     UPDATE A69 SET A69.ID= R.NUM_DOC, A69.ESTATUSINVESTIGACION =R.ESTATUSINVESTIGACION, A69.USUARIOCAMBIOESTATUS = R.USUARIOCAMBIOESTATUS,A69.ESTATUSINVESTIGACIONGENERAL= R.ESTATUSINVESTIGACIONGENERAL, A69.USUARIOCAMBIOESTATUSGENERAL=R.USUARIOCAMBIOESTATUSGENERAL FROM #ARTICULO69B A69");
@@ -983,7 +984,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                         }
                     }
                     using (SqlConnection objConnection = new SqlConnection(ConnectionString))
-                    using (SqlCommand objCommand = new SqlCommand(String.Format(@"UPDATE {0} SET EstatusInvestigacion = @ESTATUS, UsuarioCambioEstatus=@USUARIO WHERE NUM_DOC in ({1});",
+                    using (SqlCommand objCommand = new SqlCommand(String.Format(@"UPDATE {0} SET EstatusInvestigacion = @ESTATUS, UsuarioCambioEstatus=@USUARIO WHERE NUM_DOC in ({1}); SELECT @@ROWCOUNT;",
                         HeaderTableName, sbListaID.ToString()), objConnection))
                     {
                         objCommand.Parameters.AddWithValue("@ESTATUS", Estatus ?? string.Empty);
@@ -1052,7 +1053,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     sbQuery.AppendLine("END");
                     sbQuery.AppendLine("CLOSE #ListaNegra");
                     sbQuery.AppendLine("DEALLOCATE #ListaNegra ");
-                    sbQuery.AppendLine("select *  from #Articulo69 order by ID");
+                    sbQuery.AppendLine("select *  from #Articulo69 order by RFC");
                     sbQuery.AppendLine("drop table #Articulo69");
                     // Runs against the division's own connection string, and the book name is
                     // resolved on that same database. Division, origin and company are passed as
@@ -1222,35 +1223,35 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 sbQuery.AppendLine("  IF (@VerTotalFacturas =1) BEGIN");
                 sbQuery.AppendLine("	  IF(@Modulo =2)BEGIN");
                 sbQuery.AppendLine("		  UPDATE A69 SET A69.TotalFacturasVigentesGuardata = G.TotalFacturas  FROM #Articulo69B A69");
-                sbQuery.AppendLine("		  INNER JOIN #TempCantVigentesG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sbQuery.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sbQuery.AppendLine("");
                 sbQuery.AppendLine("		  UPDATE A69 SET A69.TotalFacturasCanceladosGuardata = G.TotalFacturas  FROM #Articulo69B A69");
-                sbQuery.AppendLine("		  INNER JOIN #TempCantCanceladosG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sbQuery.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sbQuery.AppendLine("");
                 sbQuery.AppendLine("		  UPDATE A69 SET A69.TotalFacturasVigentesAuditaNET = A.TotalFacturas  FROM #Articulo69B A69");
-                sbQuery.AppendLine("		  INNER JOIN #TempCantVigentesA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sbQuery.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sbQuery.AppendLine("");
                 sbQuery.AppendLine("		  UPDATE A69 SET A69.TotalFacturasCanceladosAuditaNET = A.TotalFacturas  FROM #Articulo69B A69");
-                sbQuery.AppendLine("		  INNER JOIN #TempCantCanceladosA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
+                sbQuery.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
                 sbQuery.AppendLine("");
                 sbQuery.AppendLine("		  SELECT *  FROM #Articulo69B");
                 sbQuery.AppendLine("");
                 sbQuery.AppendLine("	  END ELSE BEGIN");
                 sbQuery.AppendLine("		  IF (@Modulo =0) BEGIN");
                 sbQuery.AppendLine("			  UPDATE A69 SET A69.TotalFacturasVigentesGuardata = G.TotalFacturas  FROM #Articulo69B A69");
-                sbQuery.AppendLine("			  INNER JOIN #TempCantVigentesG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sbQuery.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sbQuery.AppendLine("");
                 sbQuery.AppendLine("			  UPDATE A69 SET A69.TotalFacturasCanceladosGuardata = G.TotalFacturas  FROM #Articulo69B A69");
-                sbQuery.AppendLine("			  INNER JOIN #TempCantCanceladosG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sbQuery.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sbQuery.AppendLine("");
                 sbQuery.AppendLine("			  SELECT Division,DivisionOrigen,Empresa,RFC,RazonSocial,OrigenLN,EstatusInvestigacion,Tipo, InfoSATpresunto,InfoDOFpresunto,InfoDesvirtuaron,InfoDefinitivo,FechaSATpresunto,FechaDOFpresunto,FechaSATdesvirtuaron,FechaDOFdesvirtuaron,FechaSATdefinitivo,FechaDOFdefinitivo, FechaListaSAT, FechaActualizacionLista,FechaCambio,Usuario,UsuarioCambioEstatusInvestigacion,TotalFacturasVigentesGuardata,TotalFacturasCanceladosGuardata FROM #Articulo69B");
                 sbQuery.AppendLine("");
                 sbQuery.AppendLine("		  END ELSE BEGIN");
                 sbQuery.AppendLine("			  UPDATE A69 SET A69.TotalFacturasVigentesAuditaNET = A.TotalFacturas  FROM #Articulo69B A69");
-                sbQuery.AppendLine("			  INNER JOIN #TempCantVigentesA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                sbQuery.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 sbQuery.AppendLine("");
                 sbQuery.AppendLine("			  UPDATE A69 SET A69.TotalFacturasCanceladosAuditaNET = A.TotalFacturas  FROM #Articulo69B A69");
-                sbQuery.AppendLine("			  INNER JOIN #TempCantCanceladosA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
+                sbQuery.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
                 sbQuery.AppendLine("			  SELECT Division,DivisionOrigen,Empresa,RFC,RazonSocial,OrigenLN,EstatusInvestigacion,Tipo, InfoSATpresunto,InfoDOFpresunto,InfoDesvirtuaron,InfoDefinitivo,FechaSATpresunto,FechaDOFpresunto,FechaSATdesvirtuaron,FechaDOFdesvirtuaron,FechaSATdefinitivo,FechaDOFdefinitivo, FechaListaSAT, FechaActualizacionLista,FechaCambio,Usuario,UsuarioCambioEstatusInvestigacion,TotalFacturasVigentesAuditaNET,TotalFacturasCanceladosAuditaNET FROM #Articulo69B");
                 sbQuery.AppendLine("		  END");
                 sbQuery.AppendLine("	   END");
@@ -1426,7 +1427,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                         // changed by CambiarEstatusInvestigacion. It applies to every row of each
                         // listed RFC, including negated ones.
                         objCommand.CommandText = "UPDATE " + HeaderTableName +
-                            " SET EstatusInvestigacionGeneral = @ESTATUS, UsuarioCambioEstatusGeneral=@USUARIO WHERE RFC in (" + string.Join(",", lstParametros) + ")";
+                            " SET EstatusInvestigacionGeneral = @ESTATUS, UsuarioCambioEstatusGeneral=@USUARIO WHERE RFC in (" + string.Join(",", lstParametros) + "); SELECT @@ROWCOUNT;";
                         objCommand.Connection = objConnection;
                         objConnection.Open();
                         return Convert.ToInt32(objCommand.ExecuteScalar());
