@@ -89,7 +89,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
 
                 // A return value of -1 means the Article 69 register table is not configured, and
                 // no update was sent.
-                if (!string.IsNullOrEmpty(HeaderTableName)) return (Convert.ToInt32(LORVAVEX.PROCNASA.DataAccess.SqlHelper.ExecuteScalar(String.Format("UPDATE {0} SET EstatusInvestigacion = '{1}', UsuarioCambioEstatus='{2}' WHERE NUM_DOC in ({3});", HeaderTableName, EstatusSeguro, UsuarioSeguro, ListaIDNumerica), ConnectionString)));
+                if (!string.IsNullOrEmpty(HeaderTableName)) return (Convert.ToInt32(LORVAVEX.PROCNASA.DataAccess.SqlHelper.ExecuteScalar(String.Format("UPDATE {0} SET EstatusInvestigacion = '{1}', UsuarioCambioEstatus='{2}' WHERE NUM_DOC in ({3}); SELECT @@ROWCOUNT;", HeaderTableName, EstatusSeguro, UsuarioSeguro, ListaIDNumerica), ConnectionString)));
                 else return -1;
             }
             catch (Exception Ex)
@@ -397,6 +397,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     Script.AppendLine("    EXECUTE SP_EXECUTESQL @SQL");
                     Script.AppendLine(" END");
                     Script.AppendLine(" ELSE BEGIN");
+                    Script.AppendLine("   IF (@ORIGEN=0) SET @FILTROORIGEN =' AND A69.ORIGEN COLLATE DATABASE_DEFAULT IN (''CLIENTES'',''PROVEEDORES'')'");
+                    Script.AppendLine("   ELSE IF (@ORIGEN=1) SET @FILTROORIGEN =' AND A69.ORIGEN COLLATE DATABASE_DEFAULT =''PROVEEDORES'''");
+                    Script.AppendLine("   ELSE SET @FILTROORIGEN =' AND A69.ORIGEN COLLATE DATABASE_DEFAULT = ''CLIENTES'''");
                     Script.AppendLine("   SET @SQL='INSERT INTO #ARTICULO69");
                     Script.AppendLine("   SELECT A69.NUM_DOC,A69.RFC,A69.RAZONSOCIAL,A69.TIPO,A69.ESTATUSINVESTIGACION,A69.USUARIOCAMBIOESTATUS,A69.PERSONA,A69.FECHAINICIAL,A69.FECHAPUBLICACION,UPPER(A69.ORIGEN), A69.FECHAINICIALCORREGIDA,0");
                     Script.AppendLine("   FROM " + HeaderTableName + " A69");
@@ -467,7 +470,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 if (SqlHelper.StoreProcedureExists("getFormattedDateA69")) Scripts.AppendLine("ALTER FUNCTION [dbo].[getFormattedDateA69] @DateValue AS NVARCHAR(100)");
                 else
                 {
-                    Scripts.AppendLine("CREATE FUNCTION [dbo].[getFormattedDateA69] @DateValue AS NVARCHAR(100)");
+                    Scripts.AppendLine("CREATE FUNCTION [dbo].[getFormattedDateA69] (@DateValue AS NVARCHAR(100))");
                     Scripts.AppendLine("RETURNS VARCHAR(50)");
                     Scripts.AppendLine("AS");
                     Scripts.AppendLine("BEGIN");
@@ -952,6 +955,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 Procedure.AppendLine("END TRY");
                 Procedure.AppendLine("BEGIN CATCH");
                 Procedure.AppendLine("	ROLLBACK TRANSACTION;");
+                Procedure.AppendLine("	THROW;");
                 Procedure.AppendLine("END CATCH");
                 Procedure.AppendLine("END");
 
@@ -1217,35 +1221,35 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 Script.AppendLine("  IF (@VerTotalFacturas =1) BEGIN");
                 Script.AppendLine("	  IF(@Modulo =2)BEGIN");
                 Script.AppendLine("		  UPDATE A69 SET A69.TotalFacturasVigentesGuardata = G.TotalFacturas  FROM #Articulo69 A69");
-                Script.AppendLine("		  INNER JOIN #TempCantVigentesG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Script.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Script.AppendLine("");
                 Script.AppendLine("		  UPDATE A69 SET A69.TotalFacturasCanceladosGuardata = G.TotalFacturas  FROM #Articulo69 A69");
-                Script.AppendLine("		  INNER JOIN #TempCantCanceladosG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Script.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Script.AppendLine("");
                 Script.AppendLine("		  UPDATE A69 SET A69.TotalFacturasVigentesAuditaNET = A.TotalFacturas  FROM #Articulo69 A69");
-                Script.AppendLine("		  INNER JOIN #TempCantVigentesA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Script.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Script.AppendLine("");
                 Script.AppendLine("		  UPDATE A69 SET A69.TotalFacturasCanceladosAuditaNET = A.TotalFacturas  FROM #Articulo69 A69");
-                Script.AppendLine("		  INNER JOIN #TempCantCanceladosA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
+                Script.AppendLine("		  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
                 Script.AppendLine("");
                 Script.AppendLine("		  SELECT *  FROM #Articulo69");
                 Script.AppendLine("");
                 Script.AppendLine("	  END ELSE BEGIN");
                 Script.AppendLine("		  IF (@Modulo =0) BEGIN");
                 Script.AppendLine("			  UPDATE A69 SET A69.TotalFacturasVigentesGuardata = G.TotalFacturas  FROM #Articulo69 A69");
-                Script.AppendLine("			  INNER JOIN #TempCantVigentesG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Script.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Script.AppendLine("");
                 Script.AppendLine("			  UPDATE A69 SET A69.TotalFacturasCanceladosGuardata = G.TotalFacturas  FROM #Articulo69 A69");
-                Script.AppendLine("			  INNER JOIN #TempCantCanceladosG G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Script.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosG GROUP BY RFC) G on G.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Script.AppendLine("");
                 Script.AppendLine("			  SELECT Division,DivisionOrigen,Empresa,RFC,RazonSocial,OrigenLN,EstatusInvestigacion,Tipo,Persona,FechaInicial,FechaPublicacion,FechaListaSAT,FechaActualizacionLista,FechaCambio, Usuario,UsuarioCambioEstatusInvestigacion,TotalFacturasVigentesGuardata,TotalFacturasCanceladosGuardata FROM #Articulo69");
                 Script.AppendLine("");
                 Script.AppendLine("		  END ELSE BEGIN");
                 Script.AppendLine("			  UPDATE A69 SET A69.TotalFacturasVigentesAuditaNET = A.TotalFacturas  FROM #Articulo69 A69");
-                Script.AppendLine("			  INNER JOIN #TempCantVigentesA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
+                Script.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantVigentesA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT");
                 Script.AppendLine("");
                 Script.AppendLine("			  UPDATE A69 SET A69.TotalFacturasCanceladosAuditaNET = A.TotalFacturas  FROM #Articulo69 A69");
-                Script.AppendLine("			  INNER JOIN #TempCantCanceladosA A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
+                Script.AppendLine("			  INNER JOIN (SELECT RFC, SUM(TotalFacturas) AS TotalFacturas FROM #TempCantCanceladosA GROUP BY RFC) A on A.RFC COLLATE DATABASE_DEFAULT = a69.rfc COLLATE DATABASE_DEFAULT	");
                 Script.AppendLine("			  SELECT Division,DivisionOrigen,Empresa,RFC,RazonSocial,OrigenLN,EstatusInvestigacion,Tipo,Persona,FechaInicial,FechaPublicacion,FechaListaSAT,FechaActualizacionLista,FechaCambio, Usuario,UsuarioCambioEstatusInvestigacion,TotalFacturasVigentesAuditaNET,TotalFacturasCanceladosAuditaNET FROM #Articulo69");
                 Script.AppendLine("		  END");
                 Script.AppendLine("	  END");
