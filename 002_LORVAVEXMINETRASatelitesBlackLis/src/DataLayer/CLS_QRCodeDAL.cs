@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Text;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.PROCNASA.DataAccess;
@@ -120,7 +121,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 // Reads the current folio of the active block named by BookName; that value
                 // becomes this row's Num_doc and the counter then moves one past it, e.g. fol_act
                 // 41 gives folio 41 and leaves 42.
-                Sql.AppendLine(string.Format("select @NextFolio = fol_act, @Cve_bloq = cve_bloq from dbconf_bloq where des_bloq = '{0}' and estatus = 'A';", BookName));
+                Sql.AppendLine(string.Format("select @NextFolio = fol_act, @Cve_bloq = cve_bloq from dbconf_bloq with (updlock, holdlock) where des_bloq = '{0}' and estatus = 'A';", BookName));
                 Sql.AppendLine("if @@error > 0 rollback tran;");
                 Sql.AppendLine("insert into " + TableName + " (Cve_bloq, Num_doc, Fha_alta, Usuario,ComprobanteBookId, ComprobanteId, Direction, QRCode) values (@Cve_bloq, @NextFolio, getdate(), @Usuario, @ComprobanteBookId, @ComprobanteId, @Direction, @QRCode)");
                 Sql.AppendLine("if @@error > 0 rollback tran;");
@@ -199,19 +200,18 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 // triple and then selects that row's num_doc, so the folio the row already had is
                 // returned and no new folio is taken.
                 commandUpdate.CommandText = string.Format("UPDATE {0} SET FHA_CAMBIO = '{1}', ComprobanteBookId = @ComprobanteBookId, ComprobanteId = @ComprobanteId, Direction = @Direction, QRCode = @QRCode WHERE ComprobanteId = @ComprobanteId and ComprobanteBookId = @ComprobanteBookId and Direction = @Direction; select num_doc from {0} WHERE ComprobanteId = @ComprobanteId and ComprobanteBookId = @ComprobanteBookId and Direction = @Direction",
-                                                       TableName, String.Format(DateTime.Now.Date.ToString(), "MM/dd/yyyy HH:mm:ss"));
+                                                       TableName, DateTime.Now.ToString("yyyyMMdd HH:mm:ss", CultureInfo.InvariantCulture));
 
                 commandUpdate.Parameters.Add(new SqlParameter("@ComprobanteBookId", SqlDbType.Float, 50, "ComprobanteBookId"));
                 commandUpdate.Parameters.Add(new SqlParameter("@ComprobanteId", SqlDbType.Float, 50, "ComprobanteId"));
                 commandUpdate.Parameters.Add(new SqlParameter("@Direction", SqlDbType.Float, 50, "Direction"));
                 commandUpdate.Parameters.Add(new SqlParameter("@QRCode", SqlDbType.VarBinary, Int32.MaxValue, "QRCode"));
 
-                // These AddWithValue calls add a second parameter under each name declared just
-                // above.
-                commandUpdate.Parameters.AddWithValue("@ComprobanteBookId", QRCodeInfo.ComprobanteBookId);
-                commandUpdate.Parameters.AddWithValue("@ComprobanteId", QRCodeInfo.ComprobanteId);
-                commandUpdate.Parameters.AddWithValue("@Direction", QRCodeInfo.Direction);
-                commandUpdate.Parameters.AddWithValue("@QRCode", QRCodeInfo.QRCode);
+                // These assignments set the value of each parameter declared just above.
+                commandUpdate.Parameters["@ComprobanteBookId"].Value = QRCodeInfo.ComprobanteBookId;
+                commandUpdate.Parameters["@ComprobanteId"].Value = QRCodeInfo.ComprobanteId;
+                commandUpdate.Parameters["@Direction"].Value = Convert.ToInt32(QRCodeInfo.Direction);
+                commandUpdate.Parameters["@QRCode"].Value = QRCodeInfo.QRCode;
 
                 // The cast to int expects num_doc as an int; when no row matches the triple,
                 // ExecuteScalar has no row to return.
@@ -247,10 +247,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 string TableName = new LORVAVEX.MINETRA.CoreFoundation.eBOOK.DataLayer.CLS_MAESTRA { ConnectionString = ConnectionString }.GetHeaderTableName(BookName);
                 StringBuilder SQL = new StringBuilder();
 
-                SQL.AppendLine(string.Format("Delete from {0} where ComprobanteId = {1} and comprobanteBookId = {2}", TableName, Id, BookId));
-                // Moves the folio counter back by one after the delete, whichever folio the
-                // deleted row held.
-                SQL.AppendLine("Update dbconf_bloq set Fol_Act = (Fol_Act - 1) where des_bloq = 'eFact_QRCode' ");
+                SQL.AppendLine("declare @Deleted table (num_doc int);");
+                SQL.AppendLine(string.Format("Delete from {0} output deleted.num_doc into @Deleted where ComprobanteId = {1} and comprobanteBookId = {2}", TableName, Id, BookId));
+                // Moves the folio counter back by one after the delete, only when a deleted row
+                // held the latest folio.
+                SQL.AppendLine("Update dbconf_bloq set Fol_Act = (Fol_Act - 1) where des_bloq = 'eFact_QRCode' and exists(select 1 from @Deleted d where d.num_doc = dbconf_bloq.Fol_Act - 1) ");
 
                 // Both statements go in one call: the delete by ComprobanteId and
                 // comprobanteBookId, for every Direction, and the counter decrement.
