@@ -53,6 +53,13 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
             }
         }
         /// <summary>
+        /// Formats a date for the book, or returns null when the date was never set.
+        /// </summary>
+        private static string FormatDate(DateTime value)
+        {
+            return value == DateTime.MinValue ? null : value.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+        /// <summary>
         /// Metodo para Insertar un registro en el CLS_RESUMENGENLN.
         /// </summary>
         /// <param name="ResumenGenLN">Objeto de Entidad.</param>
@@ -76,16 +83,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     HeaderFieldValues.Add(new CLS_FieldValues("TipoSAT", ResumenGenLN.TipoSAT, ModEnums.FieldType.varchar));
                     // Dates are sent as invariant yyyy-MM-dd HH:mm:ss text, so the server does not
                     // read day and month by the client's culture. Milliseconds are dropped. An
-                    // unset DateTime is sent as 0001-01-01, which a SQL datetime column cannot
-                    // hold.
-                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_SAT", ResumenGenLN.Fecha_SAT.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
+                    // unset DateTime is sent as null.
+                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_SAT", FormatDate(ResumenGenLN.Fecha_SAT), ModEnums.FieldType.DateTime));
                     HeaderFieldValues.Add(new CLS_FieldValues("DOF", ResumenGenLN.DOF.ToString().Trim(), ModEnums.FieldType.Bit));
                     HeaderFieldValues.Add(new CLS_FieldValues("TipoDOF", ResumenGenLN.TipoDOF, ModEnums.FieldType.varchar));
-                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_DOF", ResumenGenLN.Fecha_DOF.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
+                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_DOF", FormatDate(ResumenGenLN.Fecha_DOF), ModEnums.FieldType.DateTime));
                     HeaderFieldValues.Add(new CLS_FieldValues("Dias_Restantes", ResumenGenLN.Dias_Restantes, ModEnums.FieldType.varchar));
                     HeaderFieldValues.Add(new CLS_FieldValues("Notificaciones", ResumenGenLN.Notificaciones.ToString().Trim(), ModEnums.FieldType.Bit));
                     HeaderFieldValues.Add(new CLS_FieldValues("TipoNotificacion", ResumenGenLN.TipoNotificacion, ModEnums.FieldType.varchar));
-                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_Notificacion", ResumenGenLN.Fecha_Notificacion.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
+                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_Notificacion", FormatDate(ResumenGenLN.Fecha_Notificacion), ModEnums.FieldType.DateTime));
                     HeaderFieldValues.Add(new CLS_FieldValues("Advertencia", ResumenGenLN.Advertencia, ModEnums.FieldType.varchar));
                     HeaderFieldValues.Add(new CLS_FieldValues("Articulo", ResumenGenLN.Articulo, ModEnums.FieldType.varchar));
                     // When the constructor found no connection string or no header table, nothing
@@ -126,14 +132,14 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     HeaderFieldValues.Add(new CLS_FieldValues("UsuarioCambioEstatusGeneral", ResumenGenLN.UsuarioCambioEstatusGeneral, ModEnums.FieldType.varchar));
                     HeaderFieldValues.Add(new CLS_FieldValues("SAT", ResumenGenLN.SAT.ToString().Trim(), ModEnums.FieldType.Bit));
                     HeaderFieldValues.Add(new CLS_FieldValues("TipoSAT", ResumenGenLN.TipoSAT, ModEnums.FieldType.varchar));
-                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_SAT", ResumenGenLN.Fecha_SAT.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
+                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_SAT", FormatDate(ResumenGenLN.Fecha_SAT), ModEnums.FieldType.DateTime));
                     HeaderFieldValues.Add(new CLS_FieldValues("DOF", ResumenGenLN.DOF.ToString().Trim(), ModEnums.FieldType.Bit));
                     HeaderFieldValues.Add(new CLS_FieldValues("TipoDOF", ResumenGenLN.TipoDOF, ModEnums.FieldType.varchar));
-                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_DOF", ResumenGenLN.Fecha_DOF.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
+                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_DOF", FormatDate(ResumenGenLN.Fecha_DOF), ModEnums.FieldType.DateTime));
                     HeaderFieldValues.Add(new CLS_FieldValues("Dias_Restantes", ResumenGenLN.Dias_Restantes, ModEnums.FieldType.varchar));
                     HeaderFieldValues.Add(new CLS_FieldValues("Notificaciones", ResumenGenLN.Notificaciones.ToString().Trim(), ModEnums.FieldType.Bit));
                     HeaderFieldValues.Add(new CLS_FieldValues("TipoNotificacion", ResumenGenLN.TipoNotificacion, ModEnums.FieldType.varchar));
-                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_Notificacion", ResumenGenLN.Fecha_Notificacion.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
+                    HeaderFieldValues.Add(new CLS_FieldValues("Fecha_Notificacion", FormatDate(ResumenGenLN.Fecha_Notificacion), ModEnums.FieldType.DateTime));
                     HeaderFieldValues.Add(new CLS_FieldValues("Advertencia", ResumenGenLN.Advertencia, ModEnums.FieldType.varchar));
                     HeaderFieldValues.Add(new CLS_FieldValues("Articulo", ResumenGenLN.Articulo, ModEnums.FieldType.varchar));
                     // When there is no header table, nothing is updated and 0 is returned. Id
