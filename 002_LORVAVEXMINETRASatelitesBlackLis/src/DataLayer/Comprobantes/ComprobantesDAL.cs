@@ -148,8 +148,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
                         // Total and TipoCambio are parsed from text with the current culture. An
                         // empty value throws, and that error reaches the caller only as a plain
                         // Exception carrying the same message.
-                        local.Total = Convert.ToDouble(dt.Rows[0]["Total"].ToString());
-                        local.TipoDeCambio = Convert.ToDouble(dt.Rows[0]["TipoCambio"].ToString());
+                        local.Total = dt.Rows[0]["Total"] == DBNull.Value ? 0 : Convert.ToDouble(dt.Rows[0]["Total"].ToString());
+                        local.TipoDeCambio = dt.Rows[0]["TipoCambio"] == DBNull.Value ? 1 : Convert.ToDouble(dt.Rows[0]["TipoCambio"].ToString());
                         local.Id = Convert.ToInt32(dt.Rows[0]["ID"].ToString());
                     }
                     // This check also covers the no-row case, where XML was never assigned.
@@ -542,7 +542,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
                             #region Obtener Pagos Guardata
                             SQL.AppendLine("/*--------------------Obteniendo Pagos Guardata--------------------------*/");
                             // Payment complements are looked up only for invoices of version 3.3.
-                            SQL.AppendLine("SELECT UUID INTO #TEMPUUIDSPAGOS FROM #TEMP_MAESTRA WHERE VERSION='3.3'");
+                            SQL.AppendLine("SELECT DISTINCT UUID INTO #TEMPUUIDSPAGOS FROM #TEMP_MAESTRA WHERE VERSION='3.3'");
                             SQL.AppendLine("SELECT " + SelectColumns_Pago.Replace("@FT", ""));
                             SQL.AppendLine("INTO #TEMP_PAGOSTODOS");
                             SQL.AppendLine("FROM #TEMPUUIDSPAGOS TMP");
@@ -636,7 +636,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
                         // The left join keeps invoices that have no payments, with a payment total
                         // of 0.
                         SQL.AppendLine("SELECT M.UUID,SUM(ISNULL(P.IMPORTEPAGADO,0)) AS TOTALDEPAGOS");
-                        SQL.AppendLine("INTO #TEMP1 FROM #TEMP_MAESTRA M LEFT OUTER JOIN #TEMP_PAGOS P ON M.UUID = P.UUIDDOCTOREL COLLATE DATABASE_DEFAULT GROUP BY M.UUID");
+                        SQL.AppendLine("INTO #TEMP1 FROM (SELECT DISTINCT UUID FROM #TEMP_MAESTRA) M LEFT OUTER JOIN #TEMP_PAGOS P ON M.UUID = P.UUIDDOCTOREL COLLATE DATABASE_DEFAULT GROUP BY M.UUID");
 
                         SQL.AppendLine("");
                         SQL.AppendLine("/*----------------------------------Combinar #TEMP1 Con Las Notas De Crédito Guardata-----------------------------*/");
@@ -742,7 +742,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
 
                         #region Obtener Pagos AuditaNET
                         SQL.AppendLine("/*--------------------Obteniendo Pagos AuditaNET--------------------------*/");
-                        SQL.AppendLine("SELECT UUID INTO #TEMPUUIDSPAGOSSAT FROM #TEMP_MAESTRASAT WHERE VERSION='3.3'");
+                        SQL.AppendLine("SELECT DISTINCT UUID INTO #TEMPUUIDSPAGOSSAT FROM #TEMP_MAESTRASAT WHERE VERSION='3.3'");
                         SQL.AppendLine("SELECT " + SelectColumns_Pago.Replace("@FT", "SAT"));
                         SQL.AppendLine("INTO #TEMP_PAGOSTODOSSAT");
                         SQL.AppendLine("FROM #TEMPUUIDSPAGOSSAT TMP");
@@ -809,7 +809,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Comprobantes
                         SQL.AppendLine("");
                         SQL.AppendLine("/*----------------------------------Combinar #TEMP_MAESTRASAT Con Los Pagos Encontrados AuditaNET-----------------------------*/");
                         SQL.AppendLine("SELECT M.UUID,SUM(ISNULL(P.IMPORTEPAGADO,0)) AS TOTALDEPAGOS");
-                        SQL.AppendLine("INTO #TEMP1SAT FROM #TEMP_MAESTRASAT M LEFT OUTER JOIN #TEMP_PAGOSSAT P ON M.UUID = P.UUIDDOCTOREL COLLATE DATABASE_DEFAULT "); 
+                        SQL.AppendLine("INTO #TEMP1SAT FROM (SELECT DISTINCT UUID FROM #TEMP_MAESTRASAT) M LEFT OUTER JOIN #TEMP_PAGOSSAT P ON M.UUID = P.UUIDDOCTOREL COLLATE DATABASE_DEFAULT "); 
                         SQL.AppendLine("GROUP BY M.UUID");
                         
                         SQL.AppendLine("");
