@@ -37,8 +37,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Download
         }
 
         /// <summary>
-        /// This overload copies the three fixed columns CVE_BLOQ, NUM_DOC and USUARIO plus every
-        /// described field. Any column not mapped here is left to the table default.
+        /// This overload copies the fixed columns CVE_BLOQ, NUM_DOC and USUARIO, FHA_ALTA when the
+        /// DataTable has it, plus every described field. Any column not mapped here is left to the
+        /// table default.
         /// </summary>
         public void BulkIns(DataTable dt, string TableName, DataSet ds, string NewConn)
         {
@@ -52,6 +53,10 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Download
                     bc.ColumnMappings.Add(new SqlBulkCopyColumnMapping("CVE_BLOQ", "CVE_BLOQ"));
                     bc.ColumnMappings.Add(new SqlBulkCopyColumnMapping("NUM_DOC", "NUM_DOC"));
                     bc.ColumnMappings.Add(new SqlBulkCopyColumnMapping("USUARIO", "USUARIO"));
+                    if (dt.Columns.Contains("FHA_ALTA"))
+                    {
+                        bc.ColumnMappings.Add(new SqlBulkCopyColumnMapping("FHA_ALTA", "FHA_ALTA"));
+                    }
                     foreach (DataRow row in ds.Tables["Field"].Rows)
                     {
                         bc.ColumnMappings.Add(new SqlBulkCopyColumnMapping(row["FieldName"].ToString(), row["FieldName"].ToString()));
@@ -383,9 +388,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Download
                                             if (dtResult[0]["FieldType"].ToString() == "FECHA")
                                             {
                                                 // The es-MX "a. m." / "p. m." markers are removed
-                                                // before parsing. A value such as "05/03/2021
-                                                // 02:10:00 p. m." is therefore read as 02:10, not
-                                                // 14:10.
+                                                // before parsing and applied to the hour afterwards,
+                                                // so "05/03/2021 02:10:00 p. m." is read as 14:10.
                                                 string FechaHora = row[Convert.ToInt32(dtResult[0]["Position"]) - 1].ToString().Replace(" p. m.", "").Replace(" P. M.", "")
                                                     .Replace(" a. m.", "")
                                                     .Replace(" A. M.", "");
@@ -396,6 +400,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Download
                                                 if (!string.IsNullOrEmpty(row[Convert.ToInt32(dtResult[0]["Position"]) - 1].ToString()))
                                                 {
                                                     DateTime fecha = Convert.ToDateTime(FechaHora, CultureInfo.CreateSpecificCulture("es-MX"));
+                                                    string Marca = row[Convert.ToInt32(dtResult[0]["Position"]) - 1].ToString();
+                                                    if ((Marca.Contains(" p. m.") || Marca.Contains(" P. M.")) && fecha.Hour < 12)
+                                                    {
+                                                        fecha = fecha.AddHours(12);
+                                                    }
+                                                    else if ((Marca.Contains(" a. m.") || Marca.Contains(" A. M.")) && fecha.Hour == 12)
+                                                    {
+                                                        fecha = fecha.AddHours(-12);
+                                                    }
                                                     // Stored as text in an invariant-looking layout, for
                                                     // example "2021-03-05 2:10:00", so that the bulk
                                                     // copy converts it to DATETIME independently of the
