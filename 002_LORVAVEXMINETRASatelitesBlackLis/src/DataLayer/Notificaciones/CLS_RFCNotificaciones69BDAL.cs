@@ -391,6 +391,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones
                     theSql.AppendLine("END TRY");
                     theSql.AppendLine("BEGIN CATCH");
                     theSql.AppendLine("	ROLLBACK TRANSACTION;");
+                    theSql.AppendLine("	THROW;");
                     theSql.AppendLine("END CATCH");
                 }
                                 
@@ -533,6 +534,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones
                     theSql.AppendLine("END TRY");
                     theSql.AppendLine("BEGIN CATCH");
                     theSql.AppendLine("	ROLLBACK TRANSACTION;");
+                    theSql.AppendLine("	THROW;");
                     theSql.AppendLine("END CATCH");
                 }
                 return theSql.ToString();
@@ -975,6 +977,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones
                 scriptTemp.AppendLine("END TRY");
                 scriptTemp.AppendLine("BEGIN CATCH");
                 scriptTemp.AppendLine("	ROLLBACK TRANSACTION;");
+                scriptTemp.AppendLine("	THROW;");
                 scriptTemp.AppendLine("END CATCH");
                 scriptTemp.AppendLine("");
                 scriptTemp.AppendLine("END");
@@ -1004,7 +1007,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones
                 {
                     // The status and login are escaped as text literals. Each id is parsed as an
                     // integer, so a value that is not numeric throws before the SQL runs.
-                    return Convert.ToInt32(SqlHelper.ExecuteScalar(string.Format("UPDATE {0} SET EstatusInvestigacion = '{1}', UsuarioCambioEstatus='{2}' WHERE NUM_DOC in ({3});",
+                    return Convert.ToInt32(SqlHelper.ExecuteScalar(string.Format("UPDATE {0} SET EstatusInvestigacion = '{1}', UsuarioCambioEstatus='{2}' WHERE NUM_DOC in ({3}); SELECT @@ROWCOUNT;",
                         HeaderTableName, EscapeSqlText(Estatus), EscapeSqlText(gUsuario.Login), FormatIdList(ListaID)), this.ConnectionString));
                 }
                 return -1;
@@ -1080,7 +1083,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones
                     // Every row with a listed RFC is updated, including soft-deleted ones, because
                     // there is no NUM_DOC filter.
                     return Convert.ToInt32(SqlHelper.ExecuteScalar("UPDATE " + HeaderTableName + " SET " +
-                         "EstatusInvestigacionGeneral = '" + EscapeSqlText(Estatus) + "', UsuarioCambioEstatusGeneral='" + EscapeSqlText(gUsuario.Login) + "' WHERE RFC in (" + FormatTextList(ListaRfcs) + ")", this.ConnectionString));
+                         "EstatusInvestigacionGeneral = '" + EscapeSqlText(Estatus) + "', UsuarioCambioEstatusGeneral='" + EscapeSqlText(gUsuario.Login) + "' WHERE RFC in (" + FormatTextList(ListaRfcs) + "); SELECT @@ROWCOUNT;", this.ConnectionString));
                 }
                 return -1;
             }
