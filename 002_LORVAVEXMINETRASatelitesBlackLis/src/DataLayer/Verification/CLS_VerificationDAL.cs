@@ -798,7 +798,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification
                     // after bracket-quoting. OBJECT_ID looks the name up in tempdb.
                     SqlBuilderEx.AppendLine("IF OBJECT_ID('tempdb.." + QuoteIdentifier(TableName).Replace("'", "''") + "') IS NOT NULL");
                     SqlBuilderEx.AppendLine("\tBEGIN;");
-                    SqlBuilderEx.AppendLine("   DROP TABLE #RFCs");
+                    SqlBuilderEx.AppendLine("   DROP TABLE " + QuoteIdentifier(TableName));
                     SqlBuilderEx.AppendLine(" END");
 
                     return SqlHelper.ExecuteNonQuery(SqlBuilderEx.ToString(), ConnectionString,999);
@@ -1018,13 +1018,19 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification
                 SqlBuilder.AppendLine("\tEND");
                 SqlBuilder.AppendLine("\tELSE BEGIN");
                 SqlBuilder.AppendLine(string.Format("\t\tIF (@ORIGEN = {0}) BEGIN", Convert.ToInt32(CLS_Enums_Info.OriginType.Clientes)));
+                SqlBuilder.AppendLine("\t\t\tIF (@TIPO = 1) BEGIN");//TIPO = INDIVIDUAL
+                SqlBuilder.AppendLine("\t\t\t\tUPDATE T1 SET T1.ORIGEN= 'PROVEEDORES' FROM #RFCTMP T1");
+                SqlBuilder.AppendLine("\t\t\t\tINNER JOIN " + MaestraProveedores + " T2 ON T2.RFC COLLATE DATABASE_DEFAULT = T1.RFC COLLATE DATABASE_DEFAULT");
+                SqlBuilder.AppendLine("\t\t\t\tWHERE T2.RFC COLLATE DATABASE_DEFAULT = T1.RFC COLLATE DATABASE_DEFAULT");
+                SqlBuilder.AppendLine("");
+                SqlBuilder.AppendLine("\t\t\t\tUPDATE T1 SET T1.ORIGEN= 'CLIENTES' FROM #RFCTMP T1");
+                SqlBuilder.AppendLine("\t\t\t\tINNER JOIN " + MaestraClientes + " T2 ON T2.RFC COLLATE DATABASE_DEFAULT = T1.RFC COLLATE DATABASE_DEFAULT");
+                SqlBuilder.AppendLine("\t\t\t\tWHERE T2.RFC COLLATE DATABASE_DEFAULT = T1.RFC COLLATE DATABASE_DEFAULT");
+                SqlBuilder.AppendLine("\t\t\tEND");
+                SqlBuilder.AppendLine("");
                 SqlBuilder.AppendLine("\t\t\tINSERT INTO #RFCTMP2");
                 SqlBuilder.AppendLine("\t\t\tSELECT CLI.RFC,'CLIENTES' FROM #RFCS RFC");
                 SqlBuilder.AppendLine("\t\t\tINNER JOIN " + MaestraClientes + " CLI ON RFC.RFC COLLATE DATABASE_DEFAULT = CLI.RFC COLLATE DATABASE_DEFAULT AND CLI.NUM_DOC>0 AND CLI.RFC NOT IN('XAXX010101000', 'XEXX010101000')");
-                SqlBuilder.AppendLine("");
-                SqlBuilder.AppendLine("\t\t\tINSERT INTO #RFCTMP2");
-                SqlBuilder.AppendLine("\t\t\tSELECT PROV.RFC,'CLIENTES' FROM #RFCS RFC");
-                SqlBuilder.AppendLine("\t\t\tINNER JOIN " + MaestraProveedores + " PROV ON RFC.RFC COLLATE DATABASE_DEFAULT = PROV.RFC COLLATE DATABASE_DEFAULT AND PROV.NUM_DOC>0 AND PROV.RFC NOT IN('XAXX010101000', 'XEXX010101000')");
                 SqlBuilder.AppendLine("");
                 SqlBuilder.AppendLine("\t\t\tIF (@TIPO = 1) BEGIN");
                 SqlBuilder.AppendLine("\t\t\t\tSET @TOTAL_SN_REGISTRAR = (SELECT COUNT(DISTINCT T1.RFC) FROM  #RFCTMP2 T1");
