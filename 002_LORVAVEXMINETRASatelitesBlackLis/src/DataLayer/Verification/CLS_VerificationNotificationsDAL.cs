@@ -44,13 +44,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification
             }
             catch (Exception pEx)
             {
-                DataRow dr = dt.NewRow();
-                dr["RFC"] = "";
-                dr["HasError"] = true;
-                dr["IsArticulo69"] = true;
-                dr["Message"] = pEx.Message.ToString();
-                dt.TableName = "A69";
-                return dt;
+                throw new Exception("ValidateListArticle69B_V2: " + pEx.Message);
             }
         }
 
@@ -130,21 +124,17 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification
                 sBuilder.AppendLine("	COMMIT TRANSACTION;");
                 sBuilder.AppendLine("END TRY");
                 sBuilder.AppendLine("BEGIN CATCH");
-                // An error inside TRY is rolled back on the server and not raised again, so it
-                // shows up as a missing result rather than as an exception here.
+                // An error inside TRY is rolled back on the server and raised again, so it
+                // shows up as an exception here.
                 sBuilder.AppendLine("	ROLLBACK TRANSACTION;");
+                sBuilder.AppendLine("	THROW;");
                 sBuilder.AppendLine("END CATCH");
                 dt = SqlHelper.ExecuteDatatable(sBuilder.ToString(), Connection, 9999);
                 return dt;
             }
             catch (Exception pEx)
             {
-                DataRow dr = dt.NewRow();
-                dr["RFC"] = "";
-                dr["HasError"] = true;
-                dr["IsArticulo69"] = true;
-                dr["Message"] = pEx.Message.ToString();
-                return dt;
+                throw new Exception(pEx.Message);
             }
         }
 
