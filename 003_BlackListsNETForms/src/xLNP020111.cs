@@ -1271,11 +1271,11 @@ namespace BlackListsNET.Forms
                     DataTable dtIndividual = new DataTable();
                     _style = CLS_Enums_Info.GeneralOrIndividual.General;
                     dtIndividual = (DataTable)gridControlSAT.DataSource;
-                    // The bound tables are read back into the fields, so the e-mail uses exactly
-                    // what the grids currently show.
-                    DtDOF = (DataTable)gridControlDOF.DataSource;
-                    DtNot = (DataTable)gridControlNotificaciones.DataSource;
-                    DtResumen = (DataTable)gridControlResumen.DataSource;
+                    // The bound tables are read back, so the e-mail uses exactly what the grids
+                    // currently show.
+                    DataTable dtDOFMail = (DataTable)gridControlDOF.DataSource;
+                    DataTable dtNotMail = (DataTable)gridControlNotificaciones.DataSource;
+                    DataTable dtResumenMail = (DataTable)gridControlResumen.DataSource;
                     int IdBitacoraInd = GetLastBitacora(_style);
                     // Without any stored history there is nothing to send. The guard is released
                     // before returning.
@@ -1315,7 +1315,7 @@ namespace BlackListsNET.Forms
                         VerificationBAL.AutoSend = false;
                         // After a successful send bEnableEvents is not set back here, so it
                         // depends on a later callback such as HIDELOADING to release the guard.
-                        VerificationBAL.SendResult(IdBitacoraInd, CurrentArticle, dtIndividual, EMAIL, EMAILCC, DtDOF, DtNot, DtResumen);
+                        VerificationBAL.SendResult(IdBitacoraInd, CurrentArticle, dtIndividual, EMAIL, EMAILCC, dtDOFMail, dtNotMail, dtResumenMail);
                         VerificationBAL.AutoSend = AutomanticEnvio;
                     }
                     else
