@@ -1389,7 +1389,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
                     CLS_Articulo69DAL Articulo69DAL = new CLS_Articulo69DAL();
                     CLS_ReportBAL ReportBAL = new CLS_ReportBAL();
 
-                    string ReportName = ReportNamePag_Guardata;
+                    string ReportName = ReportNameDetPag_Guardata;
                     CLS_ReportInfo ReportInfo = ReportBAL.GetReport(ReportName);
 
                     if (ReportInfo == null || ReportInfo.Id <= 0)
@@ -1462,7 +1462,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer
                     CLS_Articulo69DAL Articulo69DAL = new CLS_Articulo69DAL();
                     CLS_ReportBAL ReportBAL = new CLS_ReportBAL();
 
-                    string ReportName = ReportNamePag_AuditaNET;
+                    string ReportName = ReportNameDetPag_AuditaNET;
                     CLS_ReportInfo ReportInfo = ReportBAL.GetReport(ReportName);
 
                     if (ReportInfo == null || ReportInfo.Id <= 0)
