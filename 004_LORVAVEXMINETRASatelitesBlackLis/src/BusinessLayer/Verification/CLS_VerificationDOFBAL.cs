@@ -170,9 +170,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                     };
                     string resultXML = ds.GetXml();
                     // There are at most 5 attempts, with a 5 s pause after every failure,
-                    // including the last, so up to 25 s of sleeping. If all attempts fail,
-                    // RFCsResp keeps the empty table it started with and strError holds only the
-                    // last message.
+                    // including the last, so up to 25 s of sleeping. If all attempts fail, the
+                    // last message, held in strError, is thrown.
                     while (Error == true && Retries > 0)
                     {
                         try
@@ -194,6 +193,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                         }
                     }
 
+                    if (Error)
+                        throw new Exception(strError);
                     DownloadDAL.CreateTableTMP(Ds69BDOF, TableTMP, Connection);
                     DownloadDAL.BulkIns(RFCsResp, TableTMP, Ds69BDOF, Connection);
                     //Guardamos el plegable del Libro del Administrador
@@ -348,8 +349,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                     // GetXml() returns a String.                
                     string resultXML = ds.GetXml();
                     // There are at most 5 attempts, with a 5 s pause after every failure,
-                    // including the last. If all fail, RFCsResp stays the empty table created at
-                    // the start of the method.
+                    // including the last. If all fail, the last error is thrown.
                     while (Error == true && Retries > 0)
                     {
                         try
@@ -369,6 +369,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                         }
                     }
 
+                    if (Error)
+                        throw new Exception(strError);
                     DownloadDAL.CreateTableTMP(Ds69BDOF, TableTMP, Connection);
                     DownloadDAL.BulkIns(RFCsResp, TableTMP, Ds69BDOF, Connection);
                 }
