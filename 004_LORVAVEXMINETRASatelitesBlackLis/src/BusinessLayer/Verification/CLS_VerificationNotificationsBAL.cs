@@ -193,8 +193,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                     string punto = dsr.GetXml();
 
                     // Up to 5 attempts, with a 5000 ms pause after every failed one. Five failures
-                    // add 25 s of waiting, and the loop then ends with ResultListArticle69B still
-                    // the empty table created above.
+                    // add 25 s of waiting, and the last error is then thrown.
                     while (bandera && maxretires > 0)
                     {
                         try
@@ -216,9 +215,14 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                         catch (Exception ex)
                         {
                             string Errores = ex.Message;
+                            ErroresTXT = Errores;
                             maxretires--;
                             Thread.Sleep(5000);
                         }
+                    }
+                    if (bandera)
+                    {
+                        throw new Exception(ErroresTXT);
                     }
 
                     DownloadDAL.CreateTableTMP(listArticle69B, TMP_TableName, Connection);
@@ -405,9 +409,14 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
                         catch (Exception ex)
                         {
                             string Errores = ex.Message;
+                            ErroresTXT = Errores;
                             maxretires--;
                             Thread.Sleep(5000);
                         }
+                    }
+                    if (bandera)
+                    {
+                        throw new Exception(ErroresTXT);
                     }
 
                     DownloadDAL.CreateTableTMP(listArticle69B, TMP_TableName, Connection);
