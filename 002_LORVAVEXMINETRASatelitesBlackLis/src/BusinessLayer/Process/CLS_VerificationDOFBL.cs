@@ -605,6 +605,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 DescripcionPaso = "Cargando Lista de URLs."; NumeroPaso = "1";
                 bool _Load = true;
                 callback.FireEvent(new CLS_BackgroundResponseInfo()
@@ -665,6 +667,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         { 
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 DescripcionPaso = "Descargar Lista de URLs Oficios."; NumeroPaso = "1";
                 bool _Load = true;
                 DownLoadURLs(TempGridCheckMark, DownloadDirectory, ref _Load); 
@@ -730,6 +734,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         { 
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 DescripcionPaso = "Abriebdo de URLs de Oficios."; NumeroPaso = "1";
                 bool _Load = true;
                 VerOficios(TempGridCheckMark, Default_Browser_Path, ref _Load);
