@@ -811,6 +811,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 DescripcionPaso = "Cargando Lista de URLs.";
                 NumeroPaso = "1";
                 bool _result = true;
@@ -876,6 +878,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             try
             {
+                HasError = false;
+                if (ErrorList != null) ErrorList.Clear();
                 DescripcionPaso = "Descargar Lista de URLs Oficios.";
                 NumeroPaso = "1";
 
