@@ -159,12 +159,12 @@ namespace BlackListsNET.Forms
                     DataTable _DataTable = new DataTable();
                     // These casts assume each grid is bound directly to a DataTable. A grid bound
                     // to any other source makes the cast throw. The DOF, notification and summary
-                    // tables are stored in the form fields, so the later send and other handlers
-                    // see the same instances.
+                    // tables are read into locals for the send, so the form fields keep their
+                    // tables for the other handlers.
                     _DataTable = (DataTable)gridControlIndividual.DataSource;
-                    DtDOF = (DataTable)gridControlDOF.DataSource;
-                    DtNot = (DataTable)gridControlNotificaciones.DataSource;
-                    DtResumen = (DataTable)gridControlResumen.DataSource;
+                    DataTable dtDOFMail = (DataTable)gridControlDOF.DataSource;
+                    DataTable dtNotMail = (DataTable)gridControlNotificaciones.DataSource;
+                    DataTable dtResumenMail = (DataTable)gridControlResumen.DataSource;
                     // Zero means GetLastHistorial returned null, which means there is no
                     // verification history for the current article. Zero is treated as "nothing to
                     // send" below.
@@ -214,7 +214,7 @@ namespace BlackListsNET.Forms
                         // stays false.
                         bool TempBalInvestigacion = this.VerificationBAL.AutoSend;
                         this.VerificationBAL.AutoSend = false;
-                        this.VerificationBAL.SendResult(LastId, CurrentArticle, _DataTable, email_para, email_cc, DtDOF, DtNot, DtResumen);
+                        this.VerificationBAL.SendResult(LastId, CurrentArticle, _DataTable, email_para, email_cc, dtDOFMail, dtNotMail, dtResumenMail);
                         this.VerificationBAL.AutoSend = TempBalInvestigacion;
                     }
                     else
