@@ -152,9 +152,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 
                         }
 
-                        // RFC becomes the table name here and in DsConcentrado and DsFacturas.
-                        // Each division must therefore resolve to a distinct RFC, because
-                        // DataSet.Tables.Add throws on a repeated name and ends the whole run.
+                        // RFC becomes the table name here and in DsConcentrado and DsFacturas;
+                        // the rows of divisions that resolve to the same RFC are merged into the
+                        // table of that name.
                         DT_Result.TableName = RFC;
 
                         // The concentrated table takes its schema from the first division's
@@ -169,7 +169,10 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                             InsertarRegistroVacio(RazonSocial, row["Division"].ToString(),
                                                   row["Origen_Division"].ToString());
 
-                        DsConcentrado.Tables.Add(DT_Result);
+                        if (DsConcentrado.Tables.Contains(RFC))
+                            DsConcentrado.Tables[RFC].Merge(DT_Result);
+                        else
+                            DsConcentrado.Tables.Add(DT_Result);
 
                         DT_Result_Concentrado.Merge(DT_Result);
 
@@ -187,7 +190,10 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                                                                            _ConnectionString);
 
                             dtFacturas.TableName = RFC;
-                            DsFacturas.Tables.Add(dtFacturas);
+                            if (DsFacturas.Tables.Contains(RFC))
+                                DsFacturas.Tables[RFC].Merge(dtFacturas);
+                            else
+                                DsFacturas.Tables.Add(dtFacturas);
                         }
                     }
                 }
