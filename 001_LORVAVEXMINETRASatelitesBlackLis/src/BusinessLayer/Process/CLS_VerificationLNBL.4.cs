@@ -157,7 +157,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                             }
                         }
 
-                        foundUsuariosEmail = dtUsuariosGeneral.Select("INICPW in (" + empresasCorp + ")");
+                        foundUsuariosEmail = string.IsNullOrEmpty(empresasCorp) ? new DataRow[0] : dtUsuariosGeneral.Select("INICPW in (" + empresasCorp + ")");
                         if (foundUsuariosEmail.Length != 0)
                         {
                             foreach (DataRow dr in foundUsuariosEmail)
