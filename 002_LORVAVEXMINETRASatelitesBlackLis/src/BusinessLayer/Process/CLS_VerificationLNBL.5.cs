@@ -262,12 +262,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                     Cuerpo = Cuerpo.Replace("@CANT_DOF", RowsNewRFC69_ln_dof.ToString());
                                     Cuerpo = Cuerpo.Replace("@CANT_NOT", RowsNewRFC69_ln_not.ToString());
 
-                                    // Every @Estatus* placeholder gets the message of the last
-                                    // general verification, not itemHistoria.Message.
-                                    if (HistorialVerificacion.Message.ToUpper() == "OK")
-                                        Cuerpo = Cuerpo.Replace("@Estatus" + ArticuloProceso, "<b style='color:#093'>" + HistorialVerificacion.Message + "</b>");
+                                    // Each @Estatus* placeholder gets the message of its own
+                                    // history entry, itemHistoria.Message.
+                                    if (itemHistoria.Message.ToUpper() == "OK")
+                                        Cuerpo = Cuerpo.Replace("@Estatus" + ArticuloProceso, "<b style='color:#093'>" + itemHistoria.Message + "</b>");
                                     else
-                                        Cuerpo = Cuerpo.Replace("@Estatus" + ArticuloProceso, "<b style='color:#F00'>" + HistorialVerificacion.Message + "</b>");
+                                        Cuerpo = Cuerpo.Replace("@Estatus" + ArticuloProceso, "<b style='color:#F00'>" + itemHistoria.Message + "</b>");
                                 }
                             }
                         }
