@@ -153,16 +153,15 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
                                     noVersion = noVersion.Replace("@Reg_Rep_" + _sufijo, string.Format("{0}", data.RegistrosDuplicados));
                                     noVersion = noVersion.Replace("@Cant_RFC_SN_Reg_" + _sufijo, string.Format("{0}", data.CantidadRFC_SN_Registrar));
 
-                                    // The status colour always follows the message of the entry
-                                    // being emailed, not the message of each row. So every suffix
-                                    // shows the same status text.
-                                    if (_infoVerificacion.Message.ToUpper() == "OK")
+                                    // The status colour follows the message of each row, so every
+                                    // suffix shows the status of its own source list.
+                                    if (data.Message.ToUpper() == "OK")
                                     {
-                                        noVersion = noVersion.Replace("@Estatus" + _sufijo, "<b style='color:#093'>" + _infoVerificacion.Message + "</b>");
+                                        noVersion = noVersion.Replace("@Estatus" + _sufijo, "<b style='color:#093'>" + data.Message + "</b>");
                                     }
                                     else
                                     {
-                                        noVersion = noVersion.Replace("@Estatus" + _sufijo, "<b style='color:#F00'>" + _infoVerificacion.Message + "</b>");
+                                        noVersion = noVersion.Replace("@Estatus" + _sufijo, "<b style='color:#F00'>" + data.Message + "</b>");
                                     }
                                 }
                             }
