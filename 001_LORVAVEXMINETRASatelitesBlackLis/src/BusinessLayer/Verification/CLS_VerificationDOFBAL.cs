@@ -163,9 +163,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
 					// The serialized DataSet is the request payload. The table name "RFCS" becomes
 					// the row element name.
 					string xmlDataSet = oDataSet.GetXml();
-					// If all attempts fail, the loop exits without throwing. The empty table
-					// created above is then bulk-loaded, and only the last error message is held
-					// in ErrorWebService.
+					// If all attempts fail, the last error message, held in ErrorWebService, is
+					// thrown after the loop.
 					while (Continue == true && i > 0)
 					{
 						try
@@ -186,6 +185,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
 							System.Threading.Thread.Sleep(5000);
 						}
 					}
+					if (Continue)
+						throw new Exception(ErrorWebService);
 
 					DownloadDAL.CreateTableTMP(ds, NomTabla, Connection);
 					DownloadDAL.BulkIns(ListaRFCArticulo69, NomTabla, ds, Connection);
@@ -355,6 +356,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Verificati
 							System.Threading.Thread.Sleep(5000);
 						}
 					}
+					if (Continue)
+						throw new Exception(ErrorWebService);
 
 					DownloadDAL.CreateTableTMP(ds, NomTabla, Connection);
 					DownloadDAL.BulkIns(ListaRFCArticulo69, NomTabla, ds, Connection);
