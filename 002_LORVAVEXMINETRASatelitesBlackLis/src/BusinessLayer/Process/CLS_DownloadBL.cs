@@ -779,7 +779,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 					else
 					{
 						SendMailSATLN(IdBitacora, To, CC);
-						strResult = string.Format("{0}|{1}|{2}|||||||", BitacoraDOFInfo.Id, HasError ? "false" : "true", HasError ? string.Join("", ErrorList) : "OK");//Resultado para NAST's Process
+						strResult = string.Format("{0}|{1}|{2}|||||||", IdBitacora, HasError ? "false" : "true", HasError ? string.Join("", ErrorList) : "OK");//Resultado para NAST's Process
 					}
 					ResetError();
 				}
@@ -867,6 +867,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 			{
 				// Rethrowing with only the message drops the stack trace. It still reaches
 				// Download's catch, which marks HasError.
+				AddError(string.Format("OpenBitacora:{0}", ex.Message));
 				throw new Exception(ex.Message);
 			}
 		}
@@ -995,6 +996,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 		/// <param name="_result"></param>
 		public virtual void ValidateBookLN(string _FileName, string _TableName, ref bool _result)
 		{
+			string _connOriginal = CONFIG.SystemConnectionString;
 			try
 			{
 				CLS_DowloadBAL _bal = new CLS_DowloadBAL();
@@ -1085,6 +1087,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 			{
 				_result = false;
 				AddError(string.Format("ValidateBookLN:{0}", ex.Message));
+			}
+			finally
+			{
+				// A failed check must not leave the project's connection in the configuration.
+				CONFIG.SystemConnectionString = _connOriginal;
 			}
 		}
 
@@ -2087,7 +2094,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 					else
 					{
 						SendMailDOFLN(IdBitacora, To, CC);
-						strResult = string.Format("{0}|{1}|{2}|||||||", BitacoraDOFInfo.Id, HasError ? "false" : "true", HasError ? string.Join("", ErrorList) : "OK");//Resultado para NAST's Process
+						strResult = string.Format("{0}|{1}|{2}|||||||", IdBitacora, HasError ? "false" : "true", HasError ? string.Join("", ErrorList) : "OK");//Resultado para NAST's Process
 					}
 				}
 				ResetError();
@@ -2106,7 +2113,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 					else
 					{
 						SendMailNOTLN(IdBitacora, To, CC);
-						strResult = string.Format("{0}|{1}|{2}|||||||", BitacoraDOFInfo.Id, HasError ? "false" : "true", HasError ? string.Join("", ErrorList) : "OK");//Resultado para NAST's Process
+						strResult = string.Format("{0}|{1}|{2}|||||||", IdBitacora, HasError ? "false" : "true", HasError ? string.Join("", ErrorList) : "OK");//Resultado para NAST's Process
 					}
 				}
 				ResetError();
@@ -2885,6 +2892,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 			}
 			catch (Exception ex)
 			{
+				AddError(string.Format("OpenBitacoraDOF:{0}", ex.Message));
 				throw new Exception(ex.Message);
 			}
 		}
@@ -2957,6 +2965,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 			}
 			catch (Exception ex)
 			{
+				AddError(string.Format("OpenBitacoraNot:{0}", ex.Message));
 				throw new Exception(ex.Message);
 			}
 		}
