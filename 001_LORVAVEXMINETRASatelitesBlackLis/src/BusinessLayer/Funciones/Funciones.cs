@@ -103,7 +103,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones
                     }
                 }
                 string[] FechaA = null;
-                FechaA = NewFecha2.Split('/');
+                FechaA = NewFecha2.Split('/', '-');
                 int dias = 0, mes = 0, año = 0, conteo = 0;
 
                 // With no token containing "/" or "-", the whole input is read as a year. For
