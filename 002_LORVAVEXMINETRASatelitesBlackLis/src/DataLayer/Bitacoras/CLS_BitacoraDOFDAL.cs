@@ -156,7 +156,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     bookFields.Add(new CLS_FieldValues("NoControl", BitacoraDOF.NoControl, ModEnums.FieldType.Text));
                     // The bool is sent as "True" or "False" text under an Integer field type.
                     // UpdateEnvioCorreo converts it to 1 or 0 explicitly.
-                    bookFields.Add(new CLS_FieldValues("CorreoEnviado", BitacoraDOF.CorreoEnviado.ToString().Trim(), ModEnums.FieldType.Integer));
+                    bookFields.Add(new CLS_FieldValues("CorreoEnviado", (BitacoraDOF.CorreoEnviado ? 1 : 0).ToString(), ModEnums.FieldType.Integer));
                     #endregion
 
                     #region Manejo de los detalles
@@ -217,7 +217,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     bookFields.Add(new CLS_FieldValues("Estatus", BitacoraDOF.Estatus, ModEnums.FieldType.Text));
                     bookFields.Add(new CLS_FieldValues("Mensaje", BitacoraDOF.Mensaje, ModEnums.FieldType.Text));
                     bookFields.Add(new CLS_FieldValues("NoControl", BitacoraDOF.NoControl, ModEnums.FieldType.Text));
-                    bookFields.Add(new CLS_FieldValues("CorreoEnviado", BitacoraDOF.CorreoEnviado.ToString().Trim(), ModEnums.FieldType.Integer));
+                    bookFields.Add(new CLS_FieldValues("CorreoEnviado", (BitacoraDOF.CorreoEnviado ? 1 : 0).ToString(), ModEnums.FieldType.Integer));
                     #endregion
 
                     #region Manejo de los detalles
