@@ -1,10 +1,14 @@
+using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using ClosedXML.Excel;
 using Ionic.Zip;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
+using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.GeneralConfig;
 using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.PROCNASA.BusinessLayer;
@@ -109,7 +113,8 @@ namespace BlackListsNET.Tests
 
         /// <summary>
         /// An unattended SAT download (BLAB, BLAC) with no SQL Server answers a failed result that
-        /// names the step, instead of ending the run with an exception.
+        /// names the steps, the log that could not be opened first, instead of ending the run with
+        /// an exception.
         /// </summary>
         [Fact]
         public void Download_ServerNotListening_AnswersFailedResult()
@@ -120,7 +125,7 @@ namespace BlackListsNET.Tests
 
             download.Start();
 
-            Assert.StartsWith("0|false|", download.strResult);
+            Assert.StartsWith("0|false|OpenBitacora:", download.strResult);
             Assert.Contains("CloseBitacora:", download.strResult);
             Directory.Delete(folder, true);
         }
@@ -203,6 +208,27 @@ namespace BlackListsNET.Tests
             var books = new LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.CHKBlackListsNET().GetDefaultBookStruct();
 
             Assert.Contains(books, book => book.Book.Name == "RFCS_Notificados_LN");
+        }
+
+        /// <summary>
+        /// DOF and notifications checks: when the list query fails, the error reaches the check,
+        /// which logs it, instead of an empty result that reads as "no RFC is listed".
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(CLS_VerificationDOFDAL))]
+        [InlineData(typeof(CLS_VerificationNotificationsDAL))]
+        public void ListCheck_QueryFails_RaisesTheError(Type type)
+        {
+            string folder = TempFolder.Create();
+            GLOBAL.CONFIG = new CLS_Config99("Lorvavex", folder);
+            string layout = Path.Combine(folder, "LN69BDOF_Local.xml");
+            File.WriteAllText(layout, "<Layout><Field><FieldName>RFC</FieldName><FieldType>Texto</FieldType></Field></Layout>");
+            object dal = Activator.CreateInstance(type);
+
+            var error = Assert.Throws<TargetInvocationException>(() => type.GetMethod("ValidateListArticle69B_V2")
+                .Invoke(dal, new object[] { layout, new SqlConnection(), "no es una conexion" }));
+
+            Assert.StartsWith("ValidateListArticle69B_V2: ", error.InnerException.Message);
         }
     }
 }

@@ -4,11 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BlackListsNET.Forms;
+using DevExpress.XtraGrid.Views.Grid;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process;
 using LORVAVEX.PROCNASA;
+using LORVAVEX.PROCNASA.BackgroundTask;
 using LORVAVEX.PROCNASA.BusinessLayer;
+using LORVAVEX.MINETRA.WinForms.Common;
 using Xunit;
 
 namespace BlackListsNET.Tests
@@ -113,6 +116,32 @@ namespace BlackListsNET.Tests
             var shown = steps.Single(e => e.StepCustom == "SHOWERROR").MssgGral;
             Assert.StartsWith(error, shown);
             Assert.Contains("MinetraCorp", shown);
+        }
+
+        /// <summary>
+        /// The DOF and notifications history forms keep one process for all their downloads: after
+        /// a failed download, one that succeeds reports that it finished, not the earlier error.
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(CLS_VerificationDOFBL))]
+        [InlineData(typeof(CLS_VerificationNotificationsBL))]
+        public void HistoryDownloads_AfterAFailedOne_ReportTheirOwnResult(Type type)
+        {
+            GLOBAL.CONFIG = new CLS_Config99("Lorvavex", AppDomain.CurrentDomain.BaseDirectory) { SystemConnectionString = "" };
+            object process = Activator.CreateInstance(type, new CLS_LorvavexProcess_Info { FORM = true }, "");
+            var steps = new List<CLS_BackgroundResponseInfo>();
+            Action<object, CLS_BackgroundResponseInfo> record = (s, e) => steps.Add(e);
+            var onCallback = type.GetEvent("OnCallback");
+            onCallback.AddEventHandler(process, Delegate.CreateDelegate(onCallback.EventHandlerType, record.Target, record.Method));
+            var download = type.GetMethod("DownLoadURLs", new[] { typeof(GridCheckBoxRowSelector), typeof(string) });
+
+            download.Invoke(process, new object[] { null, TempFolder.Create() });
+            Assert.StartsWith("DownLoadURLs:", steps.Single(e => e.StepCustom == "SHOWERROR").MssgGral);
+            steps.Clear();
+            download.Invoke(process, new object[] { new GridCheckBoxRowSelector(new GridView()), TempFolder.Create() });
+
+            Assert.DoesNotContain(steps, e => e.StepCustom == "SHOWERROR");
+            Assert.Equal("Proceso finalizado correctamente", steps.Single(e => e.StepCustom == "SHOWMSSG").MssgGral);
         }
     }
 }
