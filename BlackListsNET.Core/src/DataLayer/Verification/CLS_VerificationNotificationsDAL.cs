@@ -33,9 +33,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification
             DataTable dt = new DataTable();
             try
             {
-                // The XML layout file defines the columns, and the same file drives the SELECT
-                // list, so both stay in the same order.
-                dt = EstructuraArticulo(DirXML);
                 dt = ConsultListArticle69B_V2(DirXML, Connection, ConnectionMaestra);
                 // The table uses the same "A69" name as the gazette check, so callers treat both
                 // results alike.
