@@ -173,10 +173,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 if (BitacoraControl_LN != null)
                 {
                     List<CLS_FieldValues> values = new List<CLS_FieldValues>();
-                    // Here the dates use the current culture's default DateTime text, unlike
-                    // Insert.
-                    values.Add(new CLS_FieldValues("FHA_INICIO", BitacoraControl_LN.FHA_INICIO.ToString().Trim(), ModEnums.FieldType.DateTime));
-                    values.Add(new CLS_FieldValues("FHA_FIN", BitacoraControl_LN.FHA_FIN.ToString().Trim(), ModEnums.FieldType.DateTime));
+                    // The dates use the same fixed form as Insert.
+                    values.Add(new CLS_FieldValues("FHA_INICIO", BitacoraControl_LN.FHA_INICIO.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
+                    values.Add(new CLS_FieldValues("FHA_FIN", BitacoraControl_LN.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
                     values.Add(new CLS_FieldValues("Evento", BitacoraControl_LN.Evento, ModEnums.FieldType.String));
                     values.Add(new CLS_FieldValues("Articulo", BitacoraControl_LN.Articulo.ToString().Trim(), ModEnums.FieldType.Numeric));
                     values.Add(new CLS_FieldValues("TipoAccion", BitacoraControl_LN.TipoAccion.ToString().Trim(), ModEnums.FieldType.Numeric));
@@ -227,7 +226,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                 if (BitacoraControl_LN != null)
                 {
                     List<CLS_FieldValues> values = new List<CLS_FieldValues>();
-                    values.Add(new CLS_FieldValues("FHA_FIN", BitacoraControl_LN.FHA_FIN.ToString().Trim(), ModEnums.FieldType.DateTime));
+                    values.Add(new CLS_FieldValues("FHA_FIN", BitacoraControl_LN.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
                     values.Add(new CLS_FieldValues("Estatus", BitacoraControl_LN.Estatus, ModEnums.FieldType.String));
                     values.Add(new CLS_FieldValues("Mensaje", BitacoraControl_LN.Mensaje, ModEnums.FieldType.String));
                     values.Add(new CLS_FieldValues("FHA_CAMBIO_SAT_69", BitacoraControl_LN.FHA_CAMBIO_SAT_69, ModEnums.FieldType.String));
@@ -494,9 +493,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
             }
         }
         /// <summary>
-        /// Both an empty result and any failure return null, never an empty list, so callers must
-        /// check for null. With no detail table name, the query text is empty and the exception
-        /// path returns null.
+        /// An empty result gives an empty list and a failure is raised. With no detail table name,
+        /// the query text is empty and fails.
         /// </summary>
         public List<CLS_BitacoraControl_LNDET_Info> GetDetalle(int Id)
         {
@@ -520,11 +518,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                     return ObjResult;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                return null;
+                throw new Exception("GetDetalle: " + ex.Message);
             }
-            return null;
+            return new List<CLS_BitacoraControl_LNDET_Info>();
         }
         /// <summary>
         /// Any conversion failure yields null rather than a partial object. GetDetalle adds that

@@ -72,8 +72,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 // negative id, or a row with a NULL NUM_DOC, is returned without details.
                 if (entityObject.Id > 0)
                 {
-                    // GetDetalle returns null, not an empty list, when there are no detail rows.
-                    // Detalles can therefore be null here.
+                    // GetDetalle returns an empty list when there are no detail rows.
                     entityObject.Detalles = GetDetalle(entityObject.Id);
                 }
                 return entityObject;
@@ -95,10 +94,10 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 if (BitacoraDOF != null)
                 {
                     var HeadFieldsCollection = new List<MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues>();
-                    // DateTime.ToString() uses the current culture's format, so the text sent
-                    // depends on the machine's regional settings.
-                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_INI", BitacoraDOF.FHA_INI.ToString().Trim(), ModEnums.FieldType.Date));
-                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_FIN", BitacoraDOF.FHA_FIN.ToString().Trim(), ModEnums.FieldType.Date));
+                    // The dates are sent in a fixed yyyy-MM-dd HH:mm:ss form, so the text does not
+                    // depend on the machine's regional settings.
+                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_INI", BitacoraDOF.FHA_INI.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Date));
+                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_FIN", BitacoraDOF.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Date));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Evento", BitacoraDOF.Evento, ModEnums.FieldType.Text));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Articulo", BitacoraDOF.Articulo.ToString().Trim(), ModEnums.FieldType.Number));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("TipoAccion", BitacoraDOF.TipoAccion.ToString().Trim(), ModEnums.FieldType.Number));
@@ -112,8 +111,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
 
                     var DetFieldsCollectionCollection = new List<List<MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues>>();
 
-                    // Enumerating Detalles throws when it is null, for example on an entity read
-                    // back without detail rows.
+                    // Enumerating Detalles throws when it is null.
                     foreach (CLS_BitacoraDOFDETInfo item in BitacoraDOF.Detalles)
                     {
                         var DetFieldsCollection = new List<MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues>();
@@ -149,8 +147,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 {
                     var HeadFieldsCollection = new List<MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues>();
 
-                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_INI", BitacoraDOF.FHA_INI.ToString().Trim(), ModEnums.FieldType.Date));
-                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_FIN", BitacoraDOF.FHA_FIN.ToString().Trim(), ModEnums.FieldType.Date));
+                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_INI", BitacoraDOF.FHA_INI.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Date));
+                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_FIN", BitacoraDOF.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Date));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Evento", BitacoraDOF.Evento, ModEnums.FieldType.Text));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Articulo", BitacoraDOF.Articulo.ToString().Trim(), ModEnums.FieldType.Number));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("TipoAccion", BitacoraDOF.TipoAccion.ToString().Trim(), ModEnums.FieldType.Number));
@@ -206,7 +204,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 {
                     var HeadFieldsCollection = new List<MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues>();
 
-                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_FIN", BitacoraDOFInfo.FHA_FIN.ToString().Trim(), ModEnums.FieldType.Date));
+                    HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("FHA_FIN", BitacoraDOFInfo.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Date));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Estatus", BitacoraDOFInfo.Estatus, ModEnums.FieldType.Text));
                     HeadFieldsCollection.Add(new MINETRA.CoreFoundation.Common.DataLayer.CLS_FieldValues("Mensaje", BitacoraDOFInfo.Mensaje, ModEnums.FieldType.Text));
 
@@ -375,11 +373,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     return result;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                return null;
+                throw new Exception("GetDetalle: " + ex.Message);
             }
-            return null;
+            return new List<CLS_BitacoraDOFDETInfo>();
         }
 
         /// <summary>

@@ -137,8 +137,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 {
                     var CabeceraCampos = new List<CLS_FieldValues>();
                     {
-                        CabeceraCampos.Add(new CLS_FieldValues("FHA_INI", BitacoraNotificaciones.FHA_INI.ToString().Trim(), ModEnums.FieldType.DateTime));
-                        CabeceraCampos.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotificaciones.FHA_FIN.ToString().Trim(), ModEnums.FieldType.DateTime));
+                        CabeceraCampos.Add(new CLS_FieldValues("FHA_INI", BitacoraNotificaciones.FHA_INI.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
+                        CabeceraCampos.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotificaciones.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
                         CabeceraCampos.Add(new CLS_FieldValues("Evento", BitacoraNotificaciones.Evento, ModEnums.FieldType.Cadena));
                         CabeceraCampos.Add(new CLS_FieldValues("Articulo", BitacoraNotificaciones.Articulo.ToString().Trim(), ModEnums.FieldType.Numeric));
                         CabeceraCampos.Add(new CLS_FieldValues("TipoAccion", BitacoraNotificaciones.TipoAccion.ToString().Trim(), ModEnums.FieldType.Numeric));
@@ -188,8 +188,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 {
                     var CabeceraCampos = new List<CLS_FieldValues>();
                     {
-                        CabeceraCampos.Add(new CLS_FieldValues("FHA_INI", BitacoraNotificaciones.FHA_INI.ToString().Trim(), ModEnums.FieldType.DateTime));
-                        CabeceraCampos.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotificaciones.FHA_FIN.ToString().Trim(), ModEnums.FieldType.DateTime));
+                        CabeceraCampos.Add(new CLS_FieldValues("FHA_INI", BitacoraNotificaciones.FHA_INI.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
+                        CabeceraCampos.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotificaciones.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
                         CabeceraCampos.Add(new CLS_FieldValues("Evento", BitacoraNotificaciones.Evento, ModEnums.FieldType.Cadena));
                         CabeceraCampos.Add(new CLS_FieldValues("Articulo", BitacoraNotificaciones.Articulo.ToString().Trim(), ModEnums.FieldType.Numeric));
                         CabeceraCampos.Add(new CLS_FieldValues("TipoAccion", BitacoraNotificaciones.TipoAccion.ToString().Trim(), ModEnums.FieldType.Numeric));
@@ -252,7 +252,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 {
                     var CabeceraCampos = new List<CLS_FieldValues>();
                     {
-                        CabeceraCampos.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotInfo.FHA_FIN.ToString().Trim(), ModEnums.FieldType.DateTime));
+                        CabeceraCampos.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotInfo.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.DateTime));
                         CabeceraCampos.Add(new CLS_FieldValues("Estatus", BitacoraNotInfo.Estatus, ModEnums.FieldType.Cadena));
                         CabeceraCampos.Add(new CLS_FieldValues("Mensaje", BitacoraNotInfo.Mensaje, ModEnums.FieldType.Cadena));
                     }
@@ -416,8 +416,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
 
                 if (Table != null && Table.Rows.Count > 0)
                 {
-                    // With no matching detail rows the method returns null, not an empty list.
-                    // Callers must handle null Detalles.
                     var Detalles = new List<CLS_BitacoraNotificacionesDETInfo>();
                     foreach (DataRow Row in Table.Rows)
                     {
@@ -426,14 +424,13 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     return Detalles;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Any error while reading details is swallowed and becomes null, so a failed
-                // detail read looks the same as a record without details.
-                return null;
+                // A failed read is raised; a record without details gives an empty list.
+                throw new Exception("GetDetalle: " + ex.Message);
             }
 
-            return null;
+            return new List<CLS_BitacoraNotificacionesDETInfo>();
         }
 
         public CLS_BitacoraNotificacionesDETInfo GetDetailEntityObject(DataRow row)

@@ -144,10 +144,10 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 if (BitacoraDOF != null)
                 {
                     List<CLS_FieldValues> bookFields = new List<CLS_FieldValues>();
-                    // Dates are stored as text using the current culture's DateTime.ToString(), so
-                    // the stored format depends on the machine's regional settings.
-                    bookFields.Add(new CLS_FieldValues("FHA_INI", BitacoraDOF.FHA_INI.ToString().Trim(), ModEnums.FieldType.Varchar));
-                    bookFields.Add(new CLS_FieldValues("FHA_FIN", BitacoraDOF.FHA_FIN.ToString().Trim(), ModEnums.FieldType.Varchar));
+                    // Dates are sent as text in a fixed yyyy-MM-dd HH:mm:ss form, so the text does
+                    // not depend on the machine's regional settings.
+                    bookFields.Add(new CLS_FieldValues("FHA_INI", BitacoraDOF.FHA_INI.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Varchar));
+                    bookFields.Add(new CLS_FieldValues("FHA_FIN", BitacoraDOF.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Varchar));
                     bookFields.Add(new CLS_FieldValues("Evento", BitacoraDOF.Evento, ModEnums.FieldType.Text));
                     bookFields.Add(new CLS_FieldValues("Articulo", BitacoraDOF.Articulo.ToString().Trim(), ModEnums.FieldType.Integer));
                     bookFields.Add(new CLS_FieldValues("TipoAccion", BitacoraDOF.TipoAccion.ToString().Trim(), ModEnums.FieldType.Integer));
@@ -209,8 +209,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 {
 
                     List<CLS_FieldValues> bookFields = new List<CLS_FieldValues>();
-                    bookFields.Add(new CLS_FieldValues("FHA_INI", BitacoraDOF.FHA_INI.ToString().Trim(), ModEnums.FieldType.Varchar));
-                    bookFields.Add(new CLS_FieldValues("FHA_FIN", BitacoraDOF.FHA_FIN.ToString().Trim(), ModEnums.FieldType.Varchar));
+                    bookFields.Add(new CLS_FieldValues("FHA_INI", BitacoraDOF.FHA_INI.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Varchar));
+                    bookFields.Add(new CLS_FieldValues("FHA_FIN", BitacoraDOF.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Varchar));
                     bookFields.Add(new CLS_FieldValues("Evento", BitacoraDOF.Evento, ModEnums.FieldType.Text));
                     bookFields.Add(new CLS_FieldValues("Articulo", BitacoraDOF.Articulo.ToString().Trim(), ModEnums.FieldType.Integer));
                     bookFields.Add(new CLS_FieldValues("TipoAccion", BitacoraDOF.TipoAccion.ToString().Trim(), ModEnums.FieldType.Integer));
@@ -274,7 +274,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 if (BitacoraDOFInfo != null)
                 {
                     List<CLS_FieldValues> bookFields = new List<CLS_FieldValues>();
-                    bookFields.Add(new CLS_FieldValues("FHA_FIN", BitacoraDOFInfo.FHA_FIN.ToString().Trim(), ModEnums.FieldType.Varchar));
+                    bookFields.Add(new CLS_FieldValues("FHA_FIN", BitacoraDOFInfo.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.Varchar));
                     bookFields.Add(new CLS_FieldValues("Estatus", BitacoraDOFInfo.Estatus, ModEnums.FieldType.Text));
                     bookFields.Add(new CLS_FieldValues("Mensaje", BitacoraDOFInfo.Mensaje, ModEnums.FieldType.Text));
                     #endregion
@@ -460,8 +460,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
             try
             {
                 // If DetailTableName is empty, Query stays empty and still goes to
-                // ExecuteDatatable; any exception from that call is swallowed by the catch below,
-                // which returns null.
+                // ExecuteDatatable; any exception from that call is raised by the catch below.
                 if (!string.IsNullOrEmpty(DetailTableName))
                 {
                     Query = string.Format("SELECT * FROM {0} WHERE NUM_DOC={1}", DetailTableName, Id);
@@ -477,13 +476,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     return listDetalle;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Any failure reading details yields null, the same as having no detail rows, so
-                // callers cannot tell an error from an empty log.
-                return null;
+                // A failed read is raised; a log with no detail rows gives an empty list.
+                throw new Exception("GetDetalle: " + ex.Message);
             }
-            return null;
+            return new List<CLS_BitacoraDOFDETInfo>();
         }
 
         public CLS_BitacoraDOFDETInfo GetDetailEntityObject(DataRow row)

@@ -105,10 +105,10 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 if (BitacoraNotificaciones != null)
                 {
                     List<CLS_FieldValues> ColumnValues = new List<CLS_FieldValues>();
-                    // The dates are sent as text from DateTime.ToString(), so their format follows
-                    // the current culture of the process.
-                    ColumnValues.Add(new CLS_FieldValues("FHA_INI", BitacoraNotificaciones.FHA_INI.ToString().Trim(), ModEnums.FieldType.String));
-                    ColumnValues.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotificaciones.FHA_FIN.ToString().Trim(), ModEnums.FieldType.String));
+                    // The dates are sent as text in a fixed yyyy-MM-dd HH:mm:ss form, whatever the
+                    // culture of the process.
+                    ColumnValues.Add(new CLS_FieldValues("FHA_INI", BitacoraNotificaciones.FHA_INI.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.String));
+                    ColumnValues.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotificaciones.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.String));
                     ColumnValues.Add(new CLS_FieldValues("Evento", BitacoraNotificaciones.Evento, ModEnums.FieldType.Text));
                     ColumnValues.Add(new CLS_FieldValues("Articulo", BitacoraNotificaciones.Articulo.ToString().Trim(), ModEnums.FieldType.NumberDec));
                     ColumnValues.Add(new CLS_FieldValues("TipoAccion", BitacoraNotificaciones.TipoAccion.ToString().Trim(), ModEnums.FieldType.NumberDec));
@@ -159,8 +159,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                 if (BitacoraNotificaciones != null)
                 {
                     List<CLS_FieldValues> ColumnValues = new List<CLS_FieldValues>();
-                    ColumnValues.Add(new CLS_FieldValues("FHA_INI", BitacoraNotificaciones.FHA_INI.ToString().Trim(), ModEnums.FieldType.String));
-                    ColumnValues.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotificaciones.FHA_FIN.ToString().Trim(), ModEnums.FieldType.String));
+                    ColumnValues.Add(new CLS_FieldValues("FHA_INI", BitacoraNotificaciones.FHA_INI.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.String));
+                    ColumnValues.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotificaciones.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.String));
                     ColumnValues.Add(new CLS_FieldValues("Evento", BitacoraNotificaciones.Evento, ModEnums.FieldType.Text));
                     ColumnValues.Add(new CLS_FieldValues("Articulo", BitacoraNotificaciones.Articulo.ToString().Trim(), ModEnums.FieldType.NumberDec));
                     ColumnValues.Add(new CLS_FieldValues("TipoAccion", BitacoraNotificaciones.TipoAccion.ToString().Trim(), ModEnums.FieldType.NumberDec));
@@ -212,7 +212,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     List<CLS_FieldValues> ColumnValues = new List<CLS_FieldValues>();
                     // Partial update of a run's result: only the end time, status, message and
                     // details are sent. The start time, event and control number are not included.
-                    ColumnValues.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotInfo.FHA_FIN.ToString().Trim(), ModEnums.FieldType.String));
+                    ColumnValues.Add(new CLS_FieldValues("FHA_FIN", BitacoraNotInfo.FHA_FIN.ToString("yyyy-MM-dd HH:mm:ss"), ModEnums.FieldType.String));
                     ColumnValues.Add(new CLS_FieldValues("Estatus", BitacoraNotInfo.Estatus, ModEnums.FieldType.Text));
                     ColumnValues.Add(new CLS_FieldValues("Mensaje", BitacoraNotInfo.Mensaje, ModEnums.FieldType.Text));
 
@@ -405,8 +405,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     query = string.Format("SELECT * FROM {0} WHERE NUM_DOC={1}", DetailTableName, Id);
                 }
 
-                // When DetailTableName is empty the query is still the empty string. Any exception
-                // is swallowed by the catch below and reported as null, the same as "no rows".
+                // When DetailTableName is empty the query is still the empty string, and the
+                // failed query reaches the catch below.
                 Table = SqlHelper.ExecuteDatatable(query, ConnectionString);
                 if (Table != null && Table.Rows.Count > 0)
                 {
@@ -419,14 +419,13 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras
                     return List;
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // Callers cannot tell a failed query from a document with no details; both give
-                // null, never an empty list.
-                return null;
+                // A failed query is raised; a document with no details gives an empty list.
+                throw new Exception("GetDetalle: " + ex.Message);
             }
 
-            return null;
+            return new List<CLS_BitacoraNotificacionesDETInfo>();
         }
 
         public CLS_BitacoraNotificacionesDETInfo GetDetailEntityObject(DataRow row)
