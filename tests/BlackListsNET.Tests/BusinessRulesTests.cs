@@ -9,6 +9,7 @@ using Ionic.Zip;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Funciones;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Verification;
+using static LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.CLS_Enums_Info;
 using LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.GeneralConfig;
 using GLOBAL = LORVAVEX.PROCNASA.GLOBAL;
 using LORVAVEX.PROCNASA.BusinessLayer;
@@ -128,6 +129,58 @@ namespace BlackListsNET.Tests
             Assert.StartsWith("0|false|OpenBitacora:", download.strResult);
             Assert.Contains("CloseBitacora:", download.strResult);
             Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// The forms' first loads (the SAT comparison of BLAB, the grids of the verification forms)
+        /// run on a worker thread. When the web service or the database does not answer, they end
+        /// by hiding the splash and showing the error, instead of leaving the splash up or
+        /// throwing on the worker thread.
+        /// </summary>
+        [Fact]
+        public void FirstLoads_ServerNotAnswering_HideTheSplashAndShowTheError()
+        {
+            GLOBAL.CONFIG = new CLS_Config99("Lorvavex", TempFolder.Create()) { SystemConnectionString = "" };
+            string noServer = "server=localhost," + ExecuteTests.FreePort() + ";Connect Timeout=1;uid=u;pwd=p;database=d";
+            var process = new LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process.CLS_LorvavexProcess_Info { FORM = true };
+            var download = new CLS_DownloadBL(process, "");
+            var dof = new CLS_VerificationDOFBL(process, "") { ConnectionString = noServer };
+            var notifications = new CLS_VerificationNotificationsBL(process, "") { ConnectionString = noServer };
+            var verification = new CLS_VerificationLNBL(process, "") { ConnectionString = noServer };
+            var steps = new System.Collections.Generic.List<string>();
+            download.OnCallback += (s, e) => steps.Add(e.StepCustom + ":" + e.MssgGral);
+            dof.OnCallback += (s, e) => steps.Add(e.StepCustom);
+            notifications.OnCallback += (s, e) => steps.Add(e.StepCustom);
+            verification.OnCallback += (s, e) => steps.Add(e.StepCustom);
+
+            download.GetLastResultVs();
+            Assert.StartsWith("SHOWERROR:GetLastResultVs:", steps.Last());
+            Assert.Contains("HIDELOADING:", steps);
+            steps.Clear();
+            dof.LoadDefaultValuesDOF69B(OriginType.Todos, ArticleType.DOF69B);
+            notifications.LoadDefaultValuesNOT69B(OriginType.Todos, ArticleType.NOTIFICACIONES69B);
+            verification.LoadDefaultValuesA69(OriginType.Todos, (int)ArticleType.Articulo69, VerificationType.Local);
+
+            Assert.Equal(new[] { "HIDELOADING", "SHOWERROR", "HIDELOADING", "SHOWERROR", "HIDELOADING", "SHOWERROR" }, steps);
+        }
+
+        /// <summary>
+        /// The DOF and notifications download logs: a failed read of a log's details is raised, so
+        /// the comparison with the servers reports it instead of counting no local rows.
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras.CLS_BitacoraDOFDAL))]
+        [InlineData(typeof(LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Bitacoras.CLS_BitacoraNotificacionesDAL))]
+        public void LogDetails_ReadFails_RaisesTheError(Type type)
+        {
+            GLOBAL.CONFIG = new CLS_Config99("Lorvavex", TempFolder.Create()) { SystemConnectionString = "" };
+            object dal = Activator.CreateInstance(type);
+            type.GetProperty("ConnectionString").SetValue(dal, "server=localhost," + ExecuteTests.FreePort() + ";Connect Timeout=1;uid=u;pwd=p;database=d");
+            type.GetField("DetailTableName").SetValue(dal, "DET");
+
+            var error = Assert.Throws<TargetInvocationException>(() => type.GetMethod("GetDetalle").Invoke(dal, new object[] { 1 }));
+
+            Assert.StartsWith("GetDetalle: ", error.InnerException.Message);
         }
 
         /// <summary>Verification mail: each result table goes as a workbook (sheet "Result") zipped on its own.</summary>

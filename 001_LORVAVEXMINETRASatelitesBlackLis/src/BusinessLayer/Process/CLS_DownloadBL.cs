@@ -1900,6 +1900,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             }
             catch (Exception ex)
             {
+                AddError(string.Format("GetLastResultVs:{0}", ex.Message));
+                StopByError();
             }
         }
 

@@ -400,9 +400,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             CLS_DownloadBL DownloadBL = new CLS_DownloadBL(IDProcess_SZ);
             CLS_VerificationBAL VerificacionBAL = new CLS_VerificationBAL();
             SqlConnection Connection = new SqlConnection(ConnectionString);
-            Connection.Open();//Abrimos una conexion generica
             try
             {
+                Connection.Open();//Abrimos una conexion generica
                 DataTable InvoiceHeaders = new DataTable();
                 return;
             }
@@ -438,9 +438,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         public virtual void LoadDefaultValuesDOF69B(OriginType Origen, ArticleType CurrentArticle)
         {
             SqlConnection Connection = new SqlConnection(ConnectionString);
-            Connection.Open();
             try
             {
+                Connection.Open();
                 bool Result = true;
                 if (dtResultDOFGeneral != null)
                 {

@@ -22,12 +22,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             CLS_VerificationDOFBL clsBLVerDOF = new CLS_VerificationDOFBL();
             CLS_VerificationNotificationsBL clsBLVerNOT = new CLS_VerificationNotificationsBL();
             SqlConnection SqlCn = new SqlConnection(ConnectionString);
-            SqlCn.Open(); //Abrir conexión
             // Every loader below receives the same open connection by ref, so all grids for one
             // preview are read over this single connection; it is closed in the finally block
             // whatever the outcome.
             try
             {
+                SqlCn.Open(); //Abrir conexión
                 // Shared success flag: each helper sets it to false instead of throwing, and each
                 // call is followed by a check that turns a false into an exception so the catch
                 // block runs StopByError.

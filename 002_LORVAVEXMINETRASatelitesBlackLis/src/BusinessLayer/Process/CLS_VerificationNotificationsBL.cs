@@ -548,11 +548,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 
             CLS_DownloadBL downbl = new CLS_DownloadBL(IDProcess_SZ);
             CLS_VerificationBAL verbal = new CLS_VerificationBAL();
-            // The connection is opened before the try, so a failure to open it is not caught here.
+            // The connection is opened inside the try, so a failure to open it reaches StopByError.
             SqlConnection Connection = new SqlConnection(ConnectionString);
-            Connection.Open();
             try
             {
+                Connection.Open();
 
                 DataTable result = new DataTable();
             }
@@ -592,9 +592,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         public virtual void LoadDefaultValuesNOT69B(CLS_Enums_Info.OriginType Origen, CLS_Enums_Info.ArticleType CurrentArticle)
         {
             SqlConnection Connection = new SqlConnection(ConnectionString);
-            Connection.Open();
             try
             {
+                Connection.Open();
                 Boolean _result = true;
 
                 if (dtResultNotifGeneral != null)

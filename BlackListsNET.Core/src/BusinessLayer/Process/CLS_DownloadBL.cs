@@ -1411,6 +1411,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 			}
 			catch (Exception ex)
 			{
+				AddError(string.Format("GetLastResultVs:{0}", ex.Message));
+				StopByError();
 			}
 		}
 
@@ -3550,8 +3552,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 
 				if (_BitaInfo != null)
 				{
-					// Detalles is iterated without a null check, so a log with null details throws
-					// and is reported through StopByError.
+					// A log read back always has its details, an empty list when it has none; a
+					// failed read throws and is reported through StopByError.
 					foreach (var item in _BitaInfo.Detalles)
 					{
 						_dtTot += item.TotalDescargados;

@@ -365,9 +365,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
             CLS_DownloadBL download = new CLS_DownloadBL(IDProcess_SZ);
             CLS_VerificationBAL BAL = new CLS_VerificationBAL();
             var sqlCon = new SqlConnection(ConnectionString);
-            sqlCon.Open();
             try
             {
+                sqlCon.Open();
             }
             catch (Exception)
             {
@@ -399,9 +399,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         public virtual void LoadDefaultValuesDOF69B(CLS_Enums_Info.OriginType Origen, CLS_Enums_Info.ArticleType CurrentArticle)
         {
             var sqlCon = new SqlConnection(ConnectionString);
-            sqlCon.Open();
             try
             {
+                sqlCon.Open();
                 bool _result = true;
                 // The previous table is disposed before being replaced, so the form must not keep
                 // using the old reference after a reload.

@@ -23,13 +23,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             var _CLS_VerificationDOFBL = new CLS_VerificationDOFBL();
             var _CLS_VerificationNotificationsBL = new CLS_VerificationNotificationsBL();
-            // The connection is opened outside the try, so a failure to open propagates to the
-            // caller instead of reaching StopByError. The same connection is passed by ref to
-            // every loader.
+            // The connection is opened inside the try, so a failure to open reaches StopByError.
+            // The same connection is passed by ref to every loader.
             var _conn = new SqlConnection(ConnectionString);
-            _conn.Open();
             try
             {
+                _conn.Open();
 
                 Boolean _result = true;
                 //Carga inicial de datos

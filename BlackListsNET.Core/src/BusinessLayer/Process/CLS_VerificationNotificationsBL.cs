@@ -498,9 +498,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
 
             CLS_VerificationBAL verificacionBAL = new CLS_VerificationBAL();
             SqlConnection conexion = new SqlConnection(ConnectionString); //Connection
-            conexion.Open();
             try
             {
+                conexion.Open();
                 DataTable dtResult = new DataTable();
             }
             catch (Exception)
@@ -658,9 +658,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Process
         {
             SqlConnection Connection;
             Connection = new SqlConnection(ConnectionString);
-            Connection.Open();
             try
             {
+                Connection.Open();
                 bool result = true;
 
                 //try validate
