@@ -271,7 +271,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer
                             }
                             if (objDataRow["FieldType"].ToString().ToUpper() == "BIT")
                             {
-                                if (objDataRow["FieldName"].ToString().ToUpper() == "IsArticulo69")
+                                if (objDataRow["FieldName"].ToString().ToUpper() == "ISARTICULO69")
                                 {
                                     tmpsetXML += "1" + ",";
                                 }

@@ -640,7 +640,7 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Notificaciones
                         if (drFieldxml["FieldType"].ToString().ToUpper() == "FECHA") fieldsEnable += "null,";
                         if (drFieldxml["FieldType"].ToString().ToUpper() == "BIT")
                         {
-                            if (drFieldxml["FieldName"].ToString().ToUpper() == "IsArticulo69") fieldsEnable += "1,";
+                            if (drFieldxml["FieldName"].ToString().ToUpper() == "ISARTICULO69") fieldsEnable += "1,";
                             else fieldsEnable += "0,";
                         }
 
