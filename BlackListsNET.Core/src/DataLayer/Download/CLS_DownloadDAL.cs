@@ -11,6 +11,7 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.Text;
 using System.Threading;
+using System.Transactions;
 
 namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Download
 {
@@ -453,10 +454,14 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.DataLayer.Download
                 {
                     // The truncate runs only when at least one data row was built. An empty CSV,
                     // or one holding only the header row, leaves the existing table contents
-                    // untouched. Truncate comes before the bulk copy, so a failed copy leaves the
-                    // table empty.
-                    TruncateTable(TableName, NewConn69);
-                    BulkIns(dt, TableName, dsXML, NewConn69);
+                    // untouched. Truncate and bulk copy run in one transaction, so a failed copy
+                    // keeps the previous list.
+                    using (TransactionScope Scope = new TransactionScope(TransactionScopeOption.Required, TimeSpan.FromSeconds(1000)))
+                    {
+                        TruncateTable(TableName, NewConn69);
+                        BulkIns(dt, TableName, dsXML, NewConn69);
+                        Scope.Complete();
+                    }
                     // After n data rows L_Num_Doc is n + 1, and the folio written is n + 2. For
                     // example, 3 rows are numbered 1, 2 and 3, and FOL_ACT becomes 5.
                     UpdateFolioActual(BookName, (L_Num_Doc + 1), NewConn69);
