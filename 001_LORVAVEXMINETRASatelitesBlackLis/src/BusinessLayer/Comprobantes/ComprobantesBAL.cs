@@ -478,6 +478,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     int ID = 0;
                     int x = 0;
                     int total = TempGridCheckMark.SelectedCount;
+                    CLS_QRCodeBAL qrBal = new CLS_QRCodeBAL();
+                    CLS_ResultInfo cbrInfo = new CLS_ResultInfo();
                     for (int i = 0; i < TempGridCheckMark.SelectedCount; i++)
                     {
                         callback.FireEvent(new CLS_BackgroundResponseInfo()
@@ -487,6 +489,11 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                             MssgGral = "Por favor espere..."
                         });
                         ID = Convert.ToInt32((TempGridCheckMark.GetSelectedRow(i) as DataRowView)["ID"].ToString());
+                        // Every selected invoice gets its QR entry, stored under 99 with the
+                        // record's Id, when GetResult returns a record.
+                        cbrInfo = GetResult(ID, Module);
+                        string selloCFDI = GetSelloSAT(ID, Module);
+                        if (cbrInfo != null) qrBal.BuildAndInsertQRCode(99, cbrInfo.Id, cbrInfo.Total, cbrInfo.TipoDeCambio, cbrInfo.VersionCFDI, selloCFDI, cbrInfo.RFCEmisor, cbrInfo.RFCReceptor, cbrInfo.UUID, 2, Direction);
                         // The first ID starts the list and each later one is appended after a
                         // comma: IDs 12, 7 and 30 give "12,7,30".
                         if (string.IsNullOrEmpty(ids))
@@ -503,22 +510,12 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     List<object> parametros = new List<object>();
                     array.Add(ids);
 
-                    //Generar códigos QR*******************
                     callback.FireEvent(new CLS_BackgroundResponseInfo()
                     {
                         StepCustom = "SHOWLOADING",
                         MssgDet = "Visualizando PDF",
                         MssgGral = "Por favor espere..."
                     });
-
-                    CLS_QRCodeBAL qrBal = new CLS_QRCodeBAL();
-                    CLS_ResultInfo cbrInfo = new CLS_ResultInfo();
-                    cbrInfo = GetResult(ID, Module);
-                    string selloCFDI = GetSelloSAT(ID, Module);
-                    // The QR entry is built only when GetResult returns a record. It is stored
-                    // under 99 with that record's Id.
-                    if (cbrInfo != null) qrBal.BuildAndInsertQRCode(99, cbrInfo.Id, cbrInfo.Total, cbrInfo.TipoDeCambio, cbrInfo.VersionCFDI, selloCFDI, cbrInfo.RFCEmisor, cbrInfo.RFCReceptor, cbrInfo.UUID, 2, Direction);
-                    //**************************************************
 
                     int intIdReport = cri.Id;
                     // Entry order is: report id, then an ArrayList holding the comma-joined IDs,
@@ -984,11 +981,16 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 if (cri == null) throw new Exception("No se ha encontrado el reporte.");
 
                 int ID = 0;
+                CLS_QRCodeBAL qrBal = new CLS_QRCodeBAL();
+                CLS_ResultInfo cbrInfo = new CLS_ResultInfo();
                 for (int i = 0; i < vIDs.Length; i++)
                 {
                     // After this loop, ID holds the last entry and ids the full list: "4,9" gives
-                    // ID 9 and ids "4,9".
+                    // ID 9 and ids "4,9". Each entry gets its QR code.
                     ID = Convert.ToInt32(vIDs[i]);
+                    cbrInfo = GetResult(ID, Module);
+                    string selloCFDI = GetSelloSAT(ID, Module);
+                    if (cbrInfo != null) qrBal.BuildAndInsertQRCode(99, cbrInfo.Id, cbrInfo.Total, cbrInfo.TipoDeCambio, cbrInfo.VersionCFDI, selloCFDI, cbrInfo.RFCEmisor, cbrInfo.RFCReceptor, cbrInfo.UUID, 2, Direction);
                     if (string.IsNullOrEmpty(ids))
                     {
                         ids = ID.ToString();
@@ -1002,16 +1004,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 List<object> parametros = new List<object>();
                 array.Add(ids);
 
-                //Generar códigos QR*******************   
-
-                CLS_QRCodeBAL qrBal = new CLS_QRCodeBAL();
-                CLS_ResultInfo cbrInfo = new CLS_ResultInfo();
-                cbrInfo = GetResult(ID, Module);
-                string selloCFDI = GetSelloSAT(ID, Module);
-                if (cbrInfo != null) qrBal.BuildAndInsertQRCode(99, cbrInfo.Id, cbrInfo.Total, cbrInfo.TipoDeCambio, cbrInfo.VersionCFDI, selloCFDI, cbrInfo.RFCEmisor, cbrInfo.RFCReceptor, cbrInfo.UUID, 2, Direction);
-                //**************************************************
                 LORVAVEX.MINETRA.WinForms.eBook.CLS_Report rpt = new WinForms.eBook.CLS_Report();
-                // PerformReport receives the whole comma list; the QR entry under 99 is deleted
+                // PerformReport receives the whole comma list; the QR entries under 99 are deleted
                 // after it returns.
                 try
                 {
@@ -1020,7 +1014,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 finally
                 {
                     //Eliminar codigo QR despues de crear PDF
-                    qrBal.DeleteQRCode(99, ID);
+                    foreach (string item in vIDs)
+                        qrBal.DeleteQRCode(99, Convert.ToInt32(item));
                 }
             }
             catch (Exception ex)

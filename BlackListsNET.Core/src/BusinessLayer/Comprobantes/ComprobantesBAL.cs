@@ -456,9 +456,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
         }
 
         /// <summary>
-        /// Builds one report request for all selected IDs. Only the last selected ID gets a QR code
-        /// and appears in OL as the single ID. No DeleteQRCode runs here, so the inserted QR row
-        /// stays in place for the viewer.
+        /// Builds one report request for all selected IDs. Each selected ID gets a QR code, and the
+        /// last one appears in OL as the single ID. No DeleteQRCode runs here, so the inserted QR
+        /// rows stay in place for the viewer.
         /// </summary>
         public virtual void VisualizarPDF(GridCheckBoxRowSelector TempGridCheckMark, CLS_Enums_Info.InvoicesModule Module, CLS_Enums_Info.eCFDDirection Direction)
         {
@@ -490,12 +490,24 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     int ID = 0;
                     int NumDocs = 0;
                     int NumSlcDocs = TempGridCheckMark.SelectedCount;
+                    CLS_QRCodeBAL _QRCodeBAL = new CLS_QRCodeBAL();
+                    CLS_ResultInfo _Result = new CLS_ResultInfo();
 
                     for (int i = 0; i < TempGridCheckMark.SelectedCount; i++)
                     {
                         callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "SHOWLOADING", MssgDet = string.Format("Procesando comprobantes {0} de {1}", i + 1, NumSlcDocs), MssgGral = "Por favor espere..." });
                         DataRowView drSelectedRow = TempGridCheckMark.GetSelectedRow(i) as DataRowView;
                         ID = Convert.ToInt32(drSelectedRow["ID"].ToString());
+                        // The report shows every selected invoice, so each one gets its QR code.
+                        _Result = GetResult(ID, Module);
+                        string strSelloSAT = GetSelloSAT(ID, Module);
+                        if (_Result != null)
+                        {
+                            // The literals 99 and 2 are passed unchanged to the QR builder.
+                            // DeleteQRCode elsewhere uses the same 99, so the two must be changed
+                            // together.
+                            _QRCodeBAL.BuildAndInsertQRCode(99, _Result.Id, _Result.Total, _Result.TipoDeCambio, _Result.VersionCFDI, strSelloSAT, _Result.RFCEmisor, _Result.RFCReceptor, _Result.UUID, 2, Direction);
+                        }
                         if (string.IsNullOrEmpty(IDs))
                         {
                             IDs = ID.ToString();
@@ -514,17 +526,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                     List<object> OL = new List<object>();
 
                     callback.FireEvent(new CLS_BackgroundResponseInfo() { StepCustom = "SHOWLOADING", MssgDet = "Visualizando PDF", MssgGral = "Por favor espere..." });
-                    CLS_QRCodeBAL _QRCodeBAL = new CLS_QRCodeBAL();
-                    CLS_ResultInfo _Result = new CLS_ResultInfo();
-                    _Result = GetResult(ID, Module);
-                    string strSelloSAT = GetSelloSAT(ID, Module);
-                    if (_Result != null)
-                    {
-                        // The literals 99 and 2 are passed unchanged to the QR builder.
-                        // DeleteQRCode elsewhere uses the same 99, so the two must be changed
-                        // together.
-                        _QRCodeBAL.BuildAndInsertQRCode(99, _Result.Id, _Result.Total, _Result.TipoDeCambio, _Result.VersionCFDI, strSelloSAT, _Result.RFCEmisor, _Result.RFCReceptor, _Result.UUID, 2, Direction);
-                    }
 
                     // OL carries report id, ID list and last ID in that order. The form's
                     // LOADREPORTRPT handler reads it by position.
@@ -928,9 +929,9 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
         }
 
         /// <summary>
-        /// Shows one report for all IDs. As in VisualizarPDF, only the last ID gets a QR code. That
-        /// code is deleted as soon as PerformReport returns or fails, so it survives only if the
-        /// report has finished reading it by then. An error is shown in a message.
+        /// Shows one report for all IDs. As in VisualizarPDF, each ID gets a QR code. Those codes
+        /// are deleted as soon as PerformReport returns or fails, so they survive only if the
+        /// report has finished reading them by then. An error is shown in a message.
         /// </summary>
         public void VisualizarPDFSubSet(string IDs, CLS_Enums_Info.InvoicesModule Module, CLS_Enums_Info.eCFDDirection Direction)
         {
@@ -975,10 +976,18 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 }
 
                 int ID = 0;
+                CLS_QRCodeBAL _QRCodeBAL = new CLS_QRCodeBAL();
+                CLS_ResultInfo _Result = new CLS_ResultInfo();
 
                 for (int i = 0; i < arreglo.Length; i++)
                 {
                     ID = Convert.ToInt32(arreglo[i]);
+                    _Result = GetResult(ID, Module);
+                    string strSelloSAT = GetSelloSAT(ID, Module);
+                    if (_Result != null)
+                    {
+                        _QRCodeBAL.BuildAndInsertQRCode(99, _Result.Id, _Result.Total, _Result.TipoDeCambio, _Result.VersionCFDI, strSelloSAT, _Result.RFCEmisor, _Result.RFCReceptor, _Result.UUID, 2, Direction);
+                    }
                     if (string.IsNullOrEmpty(IDs2))
                     {
                         IDs2 = ID.ToString();
@@ -992,15 +1001,6 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 List<object> OL = new List<object>();
                 _ArrayListIDs.Add(IDs2);
 
-                CLS_QRCodeBAL _QRCodeBAL = new CLS_QRCodeBAL();
-                CLS_ResultInfo _Result = new CLS_ResultInfo();
-                _Result = GetResult(ID, Module);
-                string strSelloSAT = GetSelloSAT(ID, Module);
-                if (_Result != null)
-                {
-                    _QRCodeBAL.BuildAndInsertQRCode(99, _Result.Id, _Result.Total, _Result.TipoDeCambio, _Result.VersionCFDI, strSelloSAT, _Result.RFCEmisor, _Result.RFCReceptor, _Result.UUID, 2, Direction);
-                }
-
                 // The last argument is 0, while the grid path passes the last ID through OL.
                 try
                 {
@@ -1008,7 +1008,8 @@ namespace LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.BusinessLayer.Comprobant
                 }
                 finally
                 {
-                    _QRCodeBAL.DeleteQRCode(99, ID);
+                    foreach (string Item in arreglo)
+                        _QRCodeBAL.DeleteQRCode(99, Convert.ToInt32(Item));
                 }
             }
             catch (Exception ex)
