@@ -32,6 +32,9 @@ namespace BlackListsNET.Tests
             return new CLS_DownloadBL("") { ConfigLNInfo = new CLS_ConfiguracionLNInfo { DirDescargaCSV = folder } };
         }
 
+        /// <summary>A connection string to a local port where no SQL Server listens.</summary>
+        private static string NoServer() => "server=localhost," + ExecuteTests.FreePort() + ";Connect Timeout=1;uid=u;pwd=p;database=d";
+
         private static string Zip(string folder, params string[] entries)
         {
             string file = Path.Combine(folder, "lista.zip");
@@ -122,7 +125,7 @@ namespace BlackListsNET.Tests
         {
             string folder = TempFolder.Create();
             CLS_DownloadBL download = Download(folder);
-            GLOBAL.CONFIG.SystemConnectionString = "server=localhost," + ExecuteTests.FreePort() + ";Connect Timeout=1;uid=u;pwd=p;database=d";
+            GLOBAL.CONFIG.SystemConnectionString = NoServer();
 
             download.Start();
 
@@ -141,12 +144,11 @@ namespace BlackListsNET.Tests
         public void FirstLoads_ServerNotAnswering_HideTheSplashAndShowTheError()
         {
             GLOBAL.CONFIG = new CLS_Config99("Lorvavex", TempFolder.Create()) { SystemConnectionString = "" };
-            string noServer = "server=localhost," + ExecuteTests.FreePort() + ";Connect Timeout=1;uid=u;pwd=p;database=d";
             var process = new LORVAVEX.MINETRA.Satelites.BlackListsNET.Core.EntityObjects.Process.CLS_LorvavexProcess_Info { FORM = true };
             var download = new CLS_DownloadBL(process, "");
-            var dof = new CLS_VerificationDOFBL(process, "") { ConnectionString = noServer };
-            var notifications = new CLS_VerificationNotificationsBL(process, "") { ConnectionString = noServer };
-            var verification = new CLS_VerificationLNBL(process, "") { ConnectionString = noServer };
+            var dof = new CLS_VerificationDOFBL(process, "") { ConnectionString = NoServer() };
+            var notifications = new CLS_VerificationNotificationsBL(process, "") { ConnectionString = NoServer() };
+            var verification = new CLS_VerificationLNBL(process, "") { ConnectionString = NoServer() };
             var steps = new System.Collections.Generic.List<string>();
             download.OnCallback += (s, e) => steps.Add(e.StepCustom + ":" + e.MssgGral);
             dof.OnCallback += (s, e) => steps.Add(e.StepCustom);
@@ -175,7 +177,7 @@ namespace BlackListsNET.Tests
         {
             GLOBAL.CONFIG = new CLS_Config99("Lorvavex", TempFolder.Create()) { SystemConnectionString = "" };
             object dal = Activator.CreateInstance(type);
-            type.GetProperty("ConnectionString").SetValue(dal, "server=localhost," + ExecuteTests.FreePort() + ";Connect Timeout=1;uid=u;pwd=p;database=d");
+            type.GetProperty("ConnectionString").SetValue(dal, NoServer());
             type.GetField("DetailTableName").SetValue(dal, "DET");
 
             var error = Assert.Throws<TargetInvocationException>(() => type.GetMethod("GetDetalle").Invoke(dal, new object[] { 1 }));
